@@ -1,0 +1,617 @@
+/*
+ * Loads and unloads the native module inside the managed runtime, and adds a few native array
+ * helpers. LoadNativeModule raises the load count bnx, stores an error message in a GCHandle slot
+ * and runs coi. On failure it unwinds through HandleUnloadFailure and throws ModuleLoadException
+ * with that message. OnProcessUnload, registered through RegisterUninitializer, runs the app exit
+ * callback once and calls col when the count reaches zero. Exit functions from _atexit_helper go
+ * into a growable array of encoded pointers, guarded by a monitor on a lazily stored sync object
+ * whose open scopes boi counts.
+ */
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Threading;
+using b;
+
+/// <summary>
+/// Four-byte value that the GCHandle helpers below treat as a slot holding a GCHandle as an int.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size= 4)]
+[NativeCppClass]
+unsafe internal struct lx
+{
+}
+
+unsafe internal partial class Module1
+{
+    internal static void FreeNativeObject(std.jr* n)
+    {
+        Hnc.Shape.SupplementalFont* _theHncShapeSupplementalFont;
+        // The first four bytes of n are read as the object pointer; a null pointer leaves nothing
+        // to free, and the slot itself is not cleared.
+        _theHncShapeSupplementalFont = (Hnc.Shape.SupplementalFont*)*(int*)n;
+        if (_theHncShapeSupplementalFont != null) {
+            dqb(_theHncShapeSupplementalFont);
+            delete((void*)_theHncShapeSupplementalFont);
+        }
+    }
+    
+    internal static void ReleaseJoinArray(std.jo* n, std.JdNode** _Ptr)
+    {
+    }
+    
+    internal static void ReleaseGroupArray(std.jq* n, std.JgNode** _Ptr)
+    {
+    }
+    
+    internal static unsafe std.JdNode* AllocateJdArray(uint _Count, std.JdNode* unused)
+    {
+        void* memory;
+        // A zero count returns null without allocating.
+        if (_Count == 0u) {
+            return (std.JdNode*)0;
+        }
+        // The bound keeps _Count * 20 inside uint: 214748364 * 20 = 4294967280, while 214748365 *
+        // 20 would pass 4294967295 and wrap. Larger counts, or a null from new, go on to cqc and a
+        // null result.
+        if (214748364u >= _Count) {
+            memory = @new(_Count * 20u);
+            if (memory != null) {
+                return (std.JdNode*)memory;
+            }
+        }
+        cqc();
+        return (std.JdNode*)0;
+    }
+    
+    internal static unsafe std.JgNode* AllocateJgArray(uint _Count, std.JgNode* unused)
+    {
+        void* memory;
+        if (_Count == 0u) {
+            return (std.JgNode*)0;
+        }
+        // Uses the same zero, overflow and failure handling as AllocateJdArray, also with 20-byte
+        // elements.
+        if (214748364u >= _Count) {
+            memory = @new(_Count * 20u);
+            if (memory != null) {
+                return (std.JgNode*)memory;
+            }
+        }
+        cqc();
+        return (std.JgNode*)0;
+    }
+    
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsNativeDllMainUnset()
+    {
+        // True for uint.MaxValue and for any reason other than 0 and 1; reason 1 gives false and
+        // reason 3 gives true.
+        if (__native_dllmain_reason == uint.MaxValue) {
+            return true;
+        }
+        return __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
+    }
+    
+    internal static void ThrowNestedLoadFailure(Exception innerException, Exception nestedException)
+    {
+        // Carries both the failure that stopped loading and the one raised while cleaning up, so
+        // neither is lost.
+        throw new ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+    }
+    
+    internal static void ThrowModuleLoadFailure(string errorMessage)
+    {
+        throw new ModuleLoadException(errorMessage);
+    }
+    
+    internal static void ThrowModuleLoadFailure(string errorMessage, Exception innerException)
+    {
+        throw new ModuleLoadException(errorMessage, innerException);
+    }
+    
+    internal static void RegisterUninitializer(EventHandler handler)
+    {
+        ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    }
+    
+    [SecuritySafeCritical]
+    internal static unsafe Guid ToManagedGuid(_GUID* guid)
+    {
+        // Reads the native GUID field by field: four bytes at offset 0, two-byte values at offsets
+        // 4 and 6, then single bytes at offsets 8 to 15, in the order the Guid constructor
+        // expects.
+        Guid managedGuid = new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
+        return managedGuid;
+    }
+    
+    [SecuritySafeCritical]
+    internal static unsafe int KeepAliveCookie(void* cookie)
+    {
+        GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+    
+    [SecuritySafeCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ShouldRunStartup()
+    {
+        // Because && binds tighter than ||, the uninitialized-state test applies only to the
+        // second clause. The result is true when cnq holds and bnu is false, or when cnr holds,
+        // bnw is false and startup is still uninitialized.
+        if (cnq() && !bnu || cnr() && !bnw && __native_startup_state == __enative_startup_state.__uninitialized) {
+            return true;
+        }
+        return false;
+    }
+    
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsInitialized()
+    {
+        return bnv;
+    }
+    
+    internal static void ResetPendingCount()
+    {
+        bnm = 0;
+    }
+    
+    internal static void ResetRefCount()
+    {
+        bnc = 0;
+    }
+    
+    internal static void ClearHandlerFlag()
+    {
+        bnh = false;
+    }
+    
+    internal static void ResetPresentProgress()
+    {
+        bnp = default(Progress.State);
+    }
+    
+    internal static void ResetKeyProgress()
+    {
+        bnk = default(Progress.State);
+    }
+    
+    internal static void ResetSecondaryProgress()
+    {
+        bns = default(Progress.State);
+    }
+    
+    internal static void ResetFinalProgress()
+    {
+        bnf = default(Progress.State);
+    }
+    
+    [SecurityCritical]
+    internal static unsafe void InitializeAppDomain(LanguageSupport* n)
+    {
+        // The message goes into the slot before cnu runs, so any report that reads the slot after
+        // a failure in cnu gets this step's text.
+        SetHandleMessage((lx*)n, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        cnu();
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void RegisterUnloadEvents(LanguageSupport* n)
+    {
+        // Sets this step's message first, then registers OnProcessUnload for the unload
+        // notification.
+        SetHandleMessage((lx*)n, "The C++ module failed to load during registration for the unload events.\n");
+        RegisterUninitializer(new EventHandler(OnProcessUnload));
+    }
+    
+    [SecurityCritical]
+    internal static void RunAppExitCallback()
+    {
+        _app_exit_callback();
+    }
+    
+    [SecurityCritical]
+    internal static unsafe int RunExitCallbacks(void* cookie)
+    {
+        // Only when boa is set does this call _cexit, reset the startup state and clear boa. Once
+        // bnw is also cleared, the second clause of ShouldRunStartup can hold again.
+        _exit_callback();
+        bnu = false;
+        if (boa) {
+            _cexit();
+            __native_startup_state = __enative_startup_state.__uninitialized;
+            boa = false;
+        }
+        bnw = false;
+        return 0;
+    }
+    
+    [PrePrepareMethod]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    internal static void OnProcessUnload(object source, EventArgs arguments)
+    {
+        // Runs only when bnm is non-zero, and only for the first caller: Interlocked.Exchange
+        // stores 1 in bnc and returns the old value, so a later event sees 1 and stops.
+        // ResetRefCount re-arms it.
+        if (bnm != 0 && Interlocked.Exchange(ref bnc, 1) == 0) {
+            int lastReference;
+            // bnx is decremented before the callback runs, and col follows only at zero: going
+            // from 2 to 1 skips col, going from 1 to 0 calls it.
+            if (Interlocked.Decrement(ref bnx) == 0) {
+                lastReference = 1;
+            } else {
+                lastReference = 0;
+            }
+            RunAppExitCallback();
+            if (lastReference == 1) {
+                col();
+            }
+        }
+    }
+    
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void HandleUnloadFailure(LanguageSupport* n, Exception innerException)
+    {
+        // Undoes the load count taken in LoadNativeModule and runs the same exit steps as
+        // OnProcessUnload.
+        try {
+            int lastReference;
+            if (Interlocked.Decrement(ref bnx) == 0) {
+                lastReference = 1;
+            } else {
+                lastReference = 0;
+            }
+            RunAppExitCallback();
+            if (lastReference == 1) {
+                col();
+            }
+        } catch (Exception ex) {
+            // A failure while unwinding becomes a nested load failure that still carries the
+            // original innerException.
+            ThrowNestedLoadFailure(innerException, ex);
+        } catch {
+            ThrowNestedLoadFailure(innerException, (Exception)null);
+        }
+    }
+
+    [SecurityCritical]
+    internal static unsafe LanguageSupport* CreateNativeHandle(LanguageSupport* n)
+    {
+        // Fills n with a fresh GCHandle slot for SetHandleMessage; FreeNativeHandle must release
+        // it later.
+        AllocateGcHandle((lx*)n);
+        return n;
+    }
+    
+    [SecurityCritical]
+    internal static unsafe void FreeNativeHandle(LanguageSupport* n)
+    {
+        FreeGcHandle((lx*)n);
+    }
+    
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void LoadNativeModule(LanguageSupport* n)
+    {
+        bool flag;
+        flag = false;
+        RuntimeHelpers.PrepareConstrainedRegions();
+        try {
+            // n must already hold a live handle from CreateNativeHandle, since SetHandleMessage
+            // converts the slot to a GCHandle.
+            SetHandleMessage((lx*)n, "The C++ module failed to load.\n");
+            RuntimeHelpers.PrepareConstrainedRegions();
+            try {
+            } finally {
+                // The increment sits in the finally of an empty try, which a thread abort cannot
+                // interrupt. flag records that the count was taken, so the catch blocks undo it
+                // only in that case.
+                Interlocked.Increment(ref bnx);
+                flag = true;
+            }
+            coi(n);
+        } catch (Exception ex) {
+            if (flag) {
+                HandleUnloadFailure(n, ex);
+            }
+            // Every failure ends in ModuleLoadException with whatever message the slot holds at
+            // that moment.
+            throw new ModuleLoadException(GetHandleMessage((lx*)n), ex);
+        } catch {
+            if (flag) {
+                HandleUnloadFailure(n, (Exception)null);
+            }
+            throw new ModuleLoadException(GetHandleMessage((lx*)n), (Exception)null);
+        }
+    }
+
+    [SecuritySafeCritical]
+    [DebuggerStepThrough]
+    internal static unsafe lx* AllocateGcHandle(lx* n)
+    {
+        // Allocates an empty normal GCHandle and keeps its IntPtr cast to int, which matches the
+        // four-byte slot.
+        IntPtr intPtr = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+        *(int*)n = (int)((void*)intPtr);
+        return n;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void FreeGcHandle(lx* n)
+    {
+        IntPtr intPtr = new IntPtr(*(int*)n);
+        GCHandle gCHandle = (GCHandle)intPtr;
+        // After freeing, the slot is zeroed, so later readers see 0 instead of a freed handle.
+        gCHandle.Free();
+        *(int*)n = 0;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe lx* SetHandleMessage(lx* n, string t)
+    {
+        // A zero slot cannot be converted to a GCHandle and throws, so this needs a handle from
+        // AllocateGcHandle.
+        IntPtr intPtr = new IntPtr(*(int*)n);
+        GCHandle gCHandle = (GCHandle)intPtr;
+        gCHandle.Target = t;
+        return n;
+    }
+    
+    [SecuritySafeCritical]
+    internal static unsafe string GetHandleMessage(lx* n)
+    {
+        IntPtr intPtr = new IntPtr(*(int*)n);
+        GCHandle gCHandle = (GCHandle)intPtr;
+        return (string)gCHandle.Target;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe ValueType GetStoredValue()
+    {
+        // Null while boh is null; otherwise a GCHandle is rebuilt from boh and returned boxed.
+        if (boh != null) {
+            IntPtr intPtr = new IntPtr(boh);
+            return (ValueType)GCHandle.FromIntPtr(intPtr);
+        }
+        return (ValueType)null;
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void StoreValue(object value)
+    {
+        boh = (void*)0;
+        coy(value);
+    }
+    
+    [DebuggerStepThrough]
+    [SecuritySafeCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool HasSyncObject()
+    {
+        if (coz() == null) {
+            return false;
+        }
+        return true;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void EnterSyncScope()
+    {
+        // The first entry with no sync object stores a new object and restarts boi at 0, so the
+        // increment below leaves it at 1.
+        if (!HasSyncObject()) {
+            StoreValue(new object());
+            boi = 0;
+        }
+        boi++;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void ExitSyncScope()
+    {
+        // cpa runs when the count returns to 0, so every EnterSyncScope needs exactly one matching
+        // exit.
+        boi--;
+        if (boi == 0u) {
+            cpa();
+        }
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void EnterLock()
+    {
+        Monitor.Enter(coz());
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void ExitLock()
+    {
+        Monitor.Exit(coz());
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool TryEnterLock()
+    {
+        bool flag;
+        flag = false;
+        // Locks only when a sync object exists and reports whether it did; TryExitLock should
+        // follow only after a true result.
+        if (HasSyncObject()) {
+            EnterLock();
+            flag = true;
+        }
+        return flag;
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool TryExitLock()
+    {
+        bool flag;
+        flag = false;
+        if (HasSyncObject()) {
+            ExitLock();
+            flag = true;
+        }
+        return flag;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool EnsureSyncObject()
+    {
+        // Every call opens a scope and raises boi, so each one needs a matching EndSyncScope, even
+        // when it returns false.
+        EnterSyncScope();
+        return HasSyncObject();
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void EndSyncScope()
+    {
+        ExitSyncScope();
+    }
+    
+    /// <summary>
+    /// Appends func to an exit list. The list's begin and end pointers are stored encoded, and
+    /// __pexit_list_size holds its capacity in four-byte entries. Returns 0 only when the entry was
+    /// written; a null func, a missing sync object or an out-of-memory failure give -1.
+    /// </summary>
+    [SecurityCritical]
+    internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+    {
+        delegate*<void>* onExitEnd;
+        delegate*<void>* onExitBegin;
+        int usedBytes;
+        delegate*<void> registered;
+        registered = null;
+        if ((void*)func == null) {
+            return -1;
+        }
+        if (TryEnterLock()) {
+            try {
+                try {
+                    onExitBegin = (delegate*<void>*)DecodePointer(*(int*)__ponexitbegin_e);
+                    onExitEnd = (delegate*<void>*)DecodePointer(*(int*)__ponexitend_e);
+                    usedBytes = (int)((nint)onExitEnd - (nint)onExitBegin);
+                    // Grows only when the list is full: with capacity 32, 32 used entries gives 31
+                    // < 32 and grows, while 31 entries gives 31 < 31 and does not.
+                    if (*__pexit_list_size - 1u < ((uint)usedBytes >> 2)) {
+                        try {
+                            // The first try doubles the list, capped. A 32-entry list is 128
+                            // bytes, so 128 bytes are added and the capacity becomes 64; from 512
+                            // entries on, each step adds 2048 bytes, or 512 entries.
+                            uint listBytes = *__pexit_list_size * 4u;
+                            uint extraBytes = listBytes < 2048u ? listBytes : 2048u;
+                            IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)onExitBegin), new IntPtr((int)(listBytes + extraBytes)));
+                            onExitEnd = (delegate*<void>*)((nint)grown.ToPointer() + usedBytes);
+                            onExitBegin = (delegate*<void>*)grown.ToPointer();
+                            uint listSize = *__pexit_list_size;
+                            uint extraEntries = 512u < listSize ? 512u : listSize;
+                            *__pexit_list_size = listSize + extraEntries;
+                        } catch (OutOfMemoryException) {
+                            // If doubling fails, a smaller reallocation is tried; the end pointer
+                            // is then moved by the same offset as the block.
+                            IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)onExitBegin), new IntPtr(*(int*)__pexit_list_size * 4 + 8));
+                            onExitEnd = (delegate*<void>*)((nint)grown.ToPointer() - (nint)onExitBegin + (nint)onExitEnd);
+                            onExitBegin = (delegate*<void>*)grown.ToPointer();
+                            *__pexit_list_size = *__pexit_list_size + 4u;
+                        }
+                    }
+                    *(int*)onExitEnd = (int)((void*)func);
+                    // Advances by one four-byte entry; the begin and end pointers are encoded
+                    // again and stored only after the new entry is written.
+                    onExitEnd = (delegate*<void>*)((nint)onExitEnd + 4);
+                    registered = func;
+                    *(int*)__ponexitbegin_e = EncodePointer((void*)onExitBegin);
+                    *(int*)__ponexitend_e = EncodePointer((void*)onExitEnd);
+                } catch (OutOfMemoryException) {
+                }
+            } finally {
+                // The lock is released even when OutOfMemoryException was swallowed above.
+                TryExitLock();
+            }
+            if ((void*)registered != null) {
+                return 0;
+            }
+        }
+        return -1;
+    }
+    
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe int _initatexit_m()
+    {
+        int num;
+        num = 0;
+        if (EnsureSyncObject()) {
+            // 128 bytes give room for 32 four-byte entries, and begin equals end, so the list
+            // starts empty; the result is 1 on success and 0 without a sync object.
+            IntPtr intPtr = Marshal.AllocHGlobal(128);
+            bof = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            bog = bof;
+            boe = 32u;
+            num = 1;
+        }
+        return num;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe int _initatexit_app_domain()
+    {
+        bool vt_true;
+        vt_true = true;
+        if (EnsureSyncObject() == vt_true) {
+            // Gives the app-domain list the same 128-byte, 32-entry empty start.
+            IntPtr intPtr = Marshal.AllocHGlobal(128);
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32u;
+        }
+        return 1;
+    }
+    
+    [DebuggerStepThrough]
+    internal static ModuleHandle GetThisModuleHandle()
+    {
+        return typeof(ThisModule).Module.ModuleHandle;
+    }
+    
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe delegate*<void*> ResolveFunctionPointer(delegate*<void*> methodToken)
+    {
+        IntPtr intPtr;
+        RuntimeMethodHandle runtimeMethodHandle;
+        ModuleHandle moduleHandle;
+
+        // The pointer's value is used as a metadata token in this module and resolved to that
+        // method's native entry point.
+        moduleHandle = GetThisModuleHandle();
+        runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)((void*)methodToken));
+        intPtr = runtimeMethodHandle.GetFunctionPointer();
+        return (delegate*<void*>)((void*)intPtr);
+    }
+}

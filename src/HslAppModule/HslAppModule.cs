@@ -1,0 +1,897 @@
+/*
+ * Provides managed proxies over native presentation-engine objects: clipboard format lookup,
+ * design list state, the template manager, presenter view, slide show control, show preview, the
+ * text font helper, workspace items and thumbnail bitmaps. Each proxy keeps a raw native pointer
+ * and forwards calls through Module1. When the pointer is null, it returns a neutral value such as
+ * 0, -1, false, null or IntPtr.Zero. The presenter, show control and preview proxies share one
+ * shape. InitNative attaches the engine object. ReleaseNative first frees the native site proxy,
+ * then passes the engine object to a Module1 call and clears it. Explicit disposal runs Destruct,
+ * and finalization runs ReleaseNative.
+ */
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using HncBaseModule;
+using HncOfficeModule;
+using HncParameterSetModule;
+
+#nullable disable
+namespace HslAppModule;
+
+public class HslBasePath
+{
+}
+
+/// <summary>
+/// Maps a ClipboardFormatType to the format value held in a Module1 field.
+/// </summary>
+public class HslClipboardFormat
+{
+  public static unsafe uint GetClipboardFormat(ClipboardFormatType type)
+  {
+    switch (type)
+    {
+      case ClipboardFormatType.Slide:
+        return Module1.boz;
+      case ClipboardFormatType.Outline:
+        return Module1.boy;
+      case ClipboardFormatType.HWPSlidePptSave:
+        return Module1.box;
+      case ClipboardFormatType.FromTextBox:
+        return Module1.bow;
+      case ClipboardFormatType.FromHwp:
+        return Module1.bov;
+      case ClipboardFormatType.EMF:
+        return Module1.bou;
+      case ClipboardFormatType.TextHtml:
+        return Module1.bot;
+      case ClipboardFormatType.OpenXmlSlide:
+        return Module1.bos;
+      case ClipboardFormatType.OpenXmlMultiSlides:
+        return Module1.bor;
+      case ClipboardFormatType.HwpxSlide:
+        return Module1.boq;
+      case ClipboardFormatType.HwpxMultiSlides:
+        return Module1.bop;
+      case ClipboardFormatType.MasterPage:
+        return Module1.boo;
+      case ClipboardFormatType.FromInkPen:
+        return Module1.bon;
+      case ClipboardFormatType.FromOleAx:
+        return Module1.bom;
+      case ClipboardFormatType.FromMoviePlayer:
+        return Module1.bol;
+      case ClipboardFormatType.MultiClip:
+        return Module1.bok;
+      // Any other enum value yields 0.
+      default:
+        return 0;
+    }
+  }
+}
+
+public class HslDateTimeManager : DateTimeManager
+{
+}
+
+/// <summary>
+/// Plain data for one design template entry. Dispose and its helpers hold no resources and do
+/// nothing.
+/// </summary>
+public class HslDesignListData : IDisposable
+{
+  public string m_ImagePath;
+  public string m_FilePath;
+  public string m_FileName;
+  public string[] m_Keywords;
+  public bool m_IsUser = false;
+
+  private void Destruct()
+  {
+  }
+
+  private void ReleaseNative()
+  {
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+  }
+
+  /// <summary>
+  /// Compares the user flag first, then image path, file path and file name with ordinal string
+  /// equality, then the keywords pairwise. It stops at the first difference.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  public bool Equals(HslDesignListData other)
+  {
+    if (other == null)
+      return false;
+    if (this.m_IsUser != other.m_IsUser)
+      return false;
+    
+    string mImagePath1 = this.m_ImagePath;
+    string mImagePath2 = other.m_ImagePath;
+    
+    if (mImagePath1 != mImagePath2)
+      return false;
+    
+    string mFilePath1 = this.m_FilePath;
+    string mFilePath2 = other.m_FilePath;
+
+    if (mFilePath1 != mFilePath2)
+      return false;
+    
+    string mFileName1 = this.m_FileName;
+    string mFileName2 = other.m_FileName;
+    
+    if (mFileName1 != mFileName2)
+      return false;
+    
+    string[] mKeywords1 = this.m_Keywords;
+    // Keyword arrays must have equal length and matching entries at each position. For example,
+    // {"a","b"} and {"b","a"} make the objects unequal.
+    int length = mKeywords1.Length;
+    if (length != other.m_Keywords.Length)
+      return false;
+
+    for (int index = 0; index < mKeywords1.Length; ++index)
+    {
+      string mKeyword1 = mKeywords1[index];
+      string s2 = other.m_Keywords[index];
+      // string.Compare here uses the current culture, unlike the != checks above, which compare
+      // ordinally.
+      if (string.Compare(mKeyword1, s2) != 0)
+        return false;
+    }
+
+    return true;
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+public partial class HslDesignList : IDisposable
+{
+  /// <summary>
+  /// Starts null in the constructor. Each accessor below fetches the native list through GetNative
+  /// and falls back to a default when it is null.
+  /// </summary>
+  private unsafe CHslDesignList* m_Impl;
+
+  public unsafe HslDesignList()
+  {
+    this.m_Impl = null;
+  }
+
+  private unsafe void Destruct()
+  {
+    this.m_Impl = null;
+  }
+
+  private unsafe void ReleaseNative()
+  {
+    this.m_Impl = null;
+  }
+
+  public unsafe int GetCategoryType()
+  {
+    CHslDesignList* native = this.GetNative();
+    // Returns -1 when no native list is available; GetSelectedIndex does the same.
+    return native != null ? Module1.cuv(native) : -1;
+  }
+
+  public unsafe void SetCategoryType(int type)
+  {
+    CHslDesignList* native = this.GetNative();
+    if (native == null)
+      return;
+    Module1.cuu(native, type);
+  }
+
+  public unsafe int GetSelectedIndex()
+  {
+    CHslDesignList* native = this.GetNative();
+    return native != null ? Module1.cut(native) : -1;
+  }
+
+  public unsafe void SetSelectedIndex(int index)
+  {
+    CHslDesignList* native = this.GetNative();
+    if (native == null)
+      return;
+    Module1.cus(native, index);
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  public unsafe bool IsCategoryChanged()
+  {
+    CHslDesignList* native = this.GetNative();
+    // False when no native list is available.
+    return native != null && Module1.cup(native);
+  }
+
+  public unsafe void SetCategoryChanged([MarshalAs(UnmanagedType.U1)] bool isChanged)
+  {
+    CHslDesignList* native = this.GetNative();
+    if (native == null)
+      return;
+    Module1.cuo(native, isChanged);
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  public unsafe bool IsUpdateUserCategory()
+  {
+    CHslDesignList* native = this.GetNative();
+    return native != null && Module1.cun(native);
+  }
+
+  public unsafe void ResetUpdateUserCategory()
+  {
+    CHslDesignList* native = this.GetNative();
+    if (native == null)
+      return;
+    // Does nothing without a native list.
+    Module1.cum(native);
+  }
+
+  /// <summary>
+  /// Both branches only clear m_Impl; this class releases no native memory.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.m_Impl = null;
+    }
+    else
+    {
+      this.m_Impl = null;
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+
+public partial class HslDrawTemplateMgr : IDisposable
+{
+  /// <summary>
+  /// Owned native template manager; it starts null and is freed by ReleaseNative.
+  /// </summary>
+  private unsafe CHslDrawTemplateMgr* m_Native;
+
+  public unsafe HslDrawTemplateMgr() => this.m_Native = null;
+
+  private unsafe void ReleaseNative()
+  {
+    CHslDrawTemplateMgr* pNative = this.m_Native;
+    if (pNative == null)
+      return;
+    CHslDrawTemplateMgr* native = pNative;
+    // Cast to CHslCommonTemplateMgr for the cleanup call. The object is then deleted and the field
+    // cleared, so later calls return early.
+    Module1.cvl((CHslCommonTemplateMgr*)native);
+    Module1.delete((void*)native);
+    this.m_Native = null;
+  }
+
+  private void Destruct()
+  {
+    this.ReleaseNative();
+  }
+
+  /// <summary>
+  /// True only when the native call returns exactly 1; any other result, such as 0 or 2, gives
+  /// false.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  public unsafe bool LoadDownloadContents() => Module1.cvc((CHslCommonTemplateMgr*)this.GetNative()) == 1;
+
+  /// <summary>
+  /// Both paths call ReleaseNative because there is no managed state to drop.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.ReleaseNative();
+    }
+    else
+    {
+      this.ReleaseNative();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+public class HslEnableUtilHelper
+{
+}
+
+/// <summary>
+/// Pairs a native presenter frame with an owned native site proxy and a managed site interface.
+/// </summary>
+public class HslPresenterProxy : IDisposable
+{
+  private unsafe CHslFramePresentator* m_Native;
+  private IHslPresenterSiteCli m_Site;
+  /// <summary>
+  /// Native site proxy owned by this object and torn down by FreeUnManagedResource.
+  /// </summary>
+  private unsafe HslPresenterSiteProxy* m_NativeSite;
+  private HslFrameProxy m_Frame;
+
+  public unsafe HslPresenterProxy()
+  {
+    this.m_Native = null;
+    this.m_Site = null;
+    this.m_NativeSite = null;
+  }
+
+  private void Destruct()
+  {
+    this.m_Site = null;
+    this.ReleaseNative();
+  }
+
+  private unsafe void ReleaseNative()
+  {
+    // The site proxy is freed before the presenter is released. It is freed even when m_Native is
+    // already null.
+    this.FreeUnManagedResource();
+    CHslFramePresentator* native = this.m_Native;
+    if (native == null)
+      return;
+    Module1.cyf(native, 0);
+    // Cleared after the Module1 call, so repeated calls do nothing.
+    this.m_Native = null;
+  }
+
+  public unsafe CHslFramePresentator* GetNativePresenter() => this.m_Native;
+
+  /// <summary>
+  /// Attaches an engine object without releasing any earlier one. ReleaseNative later passes
+  /// whichever pointer is current to Module1.cyf.
+  /// </summary>
+  public unsafe void InitNative(CHslFramePresentator* native) => this.m_Native = native;
+
+  public IHslPresenterSiteCli GetPresenterSite() => this.m_Site;
+
+  /// <summary>
+  /// Only drops the managed site; native objects are untouched.
+  /// </summary>
+  public void FreeManagedResource() => this.m_Site = null;
+
+  /// <summary>
+  /// Runs Module1.bwr on the site proxy, deletes it and clears the field. A null field returns at
+  /// once, so the method can be called more than once.
+  /// </summary>
+  public unsafe void FreeUnManagedResource()
+  {
+    HslPresenterSiteProxy* pNativeSite = this.m_NativeSite;
+    if (pNativeSite == null)
+      return;
+    HslPresenterSiteProxy* native = pNativeSite;
+    Module1.bwr(native);
+    Module1.delete((void*)native);
+    this.m_NativeSite = null;
+  }
+
+  /// <summary>
+  /// Explicit disposal also drops the managed site, while finalization only releases the native
+  /// objects.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.Destruct();
+    }
+    else
+    {
+      this.ReleaseNative();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+/// <summary>
+/// Same lifecycle as HslPresenterProxy, built around the slide show control manager, plus queries
+/// and event forwarding.
+/// </summary>
+public class HslShowControlManagerProxy : IDisposable
+{
+  private unsafe CHslShowControlManager* m_Native;
+  private IHslShowControlManagerSiteCli m_Site;
+  private unsafe HslShowControlManagerSiteProxy* m_NativeSite;
+  private HslFrameProxy m_Frame;
+
+  public unsafe HslShowControlManagerProxy()
+  {
+    this.m_Native = null;
+    this.m_Site = null;
+    this.m_NativeSite = null;
+  }
+
+  private void Destruct()
+  {
+    this.m_Site = null;
+    this.ReleaseNative();
+  }
+
+  private unsafe void ReleaseNative()
+  {
+    // Frees the site proxy first, then passes the manager to Module1.dal; both fields end null.
+    this.FreeUnManagedResource();
+    CHslShowControlManager* native = this.m_Native;
+    if (native == null)
+      return;
+    Module1.dal(native, 0);
+    this.m_Native = null;
+  }
+
+  public unsafe CHslShowControlManager* GetNativeShowControlManager() => this.m_Native;
+  public unsafe void InitNative(CHslShowControlManager* native) => this.m_Native = native;
+  public IHslShowControlManagerSiteCli GetShowControlManagerSite() => this.m_Site;
+  public void FreeManagedResource() => this.m_Site = null;
+
+  public unsafe void FreeUnManagedResource()
+  {
+    HslShowControlManagerSiteProxy* pNativeSite = this.m_NativeSite;
+    if (pNativeSite == null)
+      return;
+    HslShowControlManagerSiteProxy* native = pNativeSite;
+    Module1.bxu(native);
+    Module1.delete((void*)native);
+    this.m_NativeSite = null;
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  public unsafe bool IsShowRunning()
+  {
+    CHslShowControlManager* native = this.m_Native;
+    // False with no native manager, so a detached proxy reports that no show is running.
+    return native != null && Module1.dak(native);
+  }
+
+  /// <summary>
+  /// This query and the index queries below return 0 without a native manager. That is the same
+  /// value a real first index would have.
+  /// </summary>
+  public unsafe int GetPageCount()
+  {
+    CHslShowControlManager* native = this.m_Native;
+    return native != null ? Module1.daj(native) : 0;
+  }
+
+  public unsafe int GetViewSize([MarshalAs(UnmanagedType.U1)] bool isWidth)
+  {
+    CHslShowControlManager* native = this.m_Native;
+    // The flag is passed unchanged to Module1.dai.
+    return native != null ? Module1.dai(native, isWidth) : 0;
+  }
+
+  public unsafe int GetWorkingPageIndex()
+  {
+    CHslShowControlManager* native = this.m_Native;
+    return native != null ? Module1.dah(native) : 0;
+  }
+
+  public unsafe int GetShowBeginIndex()
+  {
+    CHslShowControlManager* native = this.m_Native;
+    return native != null ? Module1.daf(native) : 0;
+  }
+
+  /// <summary>
+  /// The event type and coordinates are forwarded unchanged. With no native manager the event is
+  /// dropped.
+  /// </summary>
+  public unsafe void DispatchEvent(int eventType, int x, int y)
+  {
+    CHslShowControlManager* native = this.m_Native;
+    if (native == null)
+      return;
+    Module1.dae(native, eventType, x, y);
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.Destruct();
+    }
+    else
+    {
+      this.ReleaseNative();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+/// <summary>
+/// Show preview frame proxy that also acts as an IHslUpdateThumbnailSiteCli. Its virtual queries
+/// answer from the native frame when one is attached and return fixed defaults otherwise.
+/// </summary>
+public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
+{
+  private unsafe CHslShowPagePreviewFrame* m_Native;
+  private IHslShowPreviewSiteCli m_Site;
+  private unsafe HslShowPreviewSiteProxy* m_NativeSite;
+  private HslFrameProxy m_Frame;
+
+  public unsafe HslShowPreviewProxy()
+  {
+    this.m_Native = null;
+    this.m_Site = null;
+    this.m_NativeSite = null;
+  }
+
+  private void Destruct()
+  {
+    this.m_Site = null;
+    this.ReleaseNative();
+  }
+
+  private unsafe void ReleaseNative()
+  {
+    // Frees the site proxy with Module1.byf first, then passes the frame to Module1.dbd and clears
+    // it.
+    this.FreeUnManagedResource();
+    CHslShowPagePreviewFrame* native = this.m_Native;
+    if (native == null)
+      return;
+    Module1.dbd(native, 0);
+    this.m_Native = null;
+  }
+
+  /// <summary>
+  /// Virtual default of -1; the empty strings and false below are also defaults that a subclass can
+  /// override.
+  /// </summary>
+  public virtual int GetMasterPageIndex(string pageGuid) => -1;
+
+  /// <summary>
+  /// This query, like the hidden-slide and animation queries, passes the page index to the native
+  /// frame. Each reports false when no frame is attached.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  public virtual unsafe bool IsDelayLoad(int pageIndex)
+  {
+    CHslShowPagePreviewFrame* native = this.m_Native;
+    return native != null && Module1.dbb(native, pageIndex);
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  public virtual unsafe bool IsHideSlide(int pageIndex)
+  {
+    CHslShowPagePreviewFrame* native = this.m_Native;
+    return native != null && Module1.dba(native, pageIndex);
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  public virtual unsafe bool IsAnimationTransition(int pageIndex)
+  {
+    CHslShowPagePreviewFrame* native = this.m_Native;
+    return native != null && Module1.daz(native, pageIndex);
+  }
+
+  public virtual string GetAutoTransitionTime(int pageIndex) => "";
+
+  public virtual string GetThumbnailImagePath(int pageIndex) => "";
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  public virtual bool IsPreserveMaster(int pageIndex) => false;
+
+  public unsafe CHslShowPagePreviewFrame* GetNativeShowPreview() => this.m_Native;
+
+  public unsafe void InitNative(CHslShowPagePreviewFrame* native) => this.m_Native = native;
+  public IHslShowPreviewSiteCli GetShowPreviewSite() => this.m_Site;
+  public void FreeManagedResource() => this.m_Site = null;
+
+  public unsafe void FreeUnManagedResource()
+  {
+    HslShowPreviewSiteProxy* pNativeSite = this.m_NativeSite;
+    if (pNativeSite == null)
+      return;
+    HslShowPreviewSiteProxy* native = pNativeSite;
+    Module1.byf(native);
+    Module1.delete((void*)native);
+    this.m_NativeSite = null;
+  }
+
+  public unsafe int GetPageCount()
+  {
+    CHslShowPagePreviewFrame* native = this.m_Native;
+    // Zero pages when no frame is attached.
+    return native != null ? Module1.dat(native) : 0;
+  }
+
+  public unsafe int GetCurrentPageIndex()
+  {
+    CHslShowPagePreviewFrame* native = this.m_Native;
+    // Unlike GetPageCount, this returns -1 rather than 0 when no frame is attached, so 0 remains a
+    // real page index.
+    return native != null ? Module1.das(native) : -1;
+  }
+
+  public unsafe void SetUIFixedClick([MarshalAs(UnmanagedType.U1)] bool bFixed)
+  {
+    CHslShowPagePreviewFrame* native = this.m_Native;
+    if (native == null)
+      return;
+    // The flag is forwarded to Module1.dar; it is ignored when no frame is attached.
+    Module1.dar(native, bFixed);
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.Destruct();
+    }
+    else
+    {
+      this.ReleaseNative();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+public partial class HslTextFontHelper : IDisposable
+{
+  /// <summary>
+  /// Native helper pointer and a managed marker; dtg handles the native side.
+  /// </summary>
+  private unsafe CHslTextFontHelper* m_NativeTextFontHelper;
+  private HslMarker m_Marker;
+
+  private void Destruct()
+  {
+    // Drops the marker reference before calling dtg.
+    this.m_Marker = null;
+    this.dtg();
+  }
+
+  /// <summary>
+  /// Explicit disposal drops the marker and calls dtg, while finalization calls dtg only.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.Destruct();
+    }
+    else
+    {
+      this.dtg();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+/// <summary>
+/// Owns the native workspace manager passed to the constructor and an optional native UI site. Each
+/// getter wraps its result in a new HslWSItem.
+/// </summary>
+public class HslWorkspaceManager : IDisposable
+{
+  private unsafe CHslWorkspaceManager* m_Native;
+  private unsafe CHslWorkspaceUISite* m_NativeSite;
+  private IHslWorkspaceSite m_Site;
+
+  public unsafe HslWorkspaceManager(CHslWorkspaceManager* native)
+  {
+    this.m_Native = native;
+    this.m_NativeSite = null;
+    this.m_Site = null;
+  }
+
+  private void Destruct()
+  {
+    this.m_Site = null;
+    this.ReleaseNative();
+  }
+
+  private unsafe void ReleaseNative()
+  {
+    // Releases the manager with Module1.dlt, then the UI site with Module1.cco and delete. Each is
+    // checked for null separately, so a missing manager does not stop the site from being freed.
+    CHslWorkspaceManager* native1 = this.m_Native;
+    if (native1 != null)
+    {
+      Module1.dlt(native1, 0);
+      this.m_Native = null;
+    }
+    CHslWorkspaceUISite* native2 = this.m_NativeSite;
+    if (native2 == null)
+      return;
+    CHslWorkspaceUISite* native3 = native2;
+    Module1.cco(native3);
+    Module1.delete((void*)native3);
+    this.m_NativeSite = null;
+  }
+
+  public unsafe HslWSItem GetTransitionBase()
+  {
+    CHslWorkspaceManager* native = this.m_Native;
+    // A new HslWSItem is created on every call. Null is returned only when no manager is attached;
+    // a null result from the native call is still wrapped.
+    return native != null ? new HslWSItem(Module1.dls(native)) : (HslWSItem) null;
+  }
+
+  public unsafe HslWSItem GetAnimationBase()
+  {
+    CHslWorkspaceManager* native = this.m_Native;
+    return native != null ? new HslWSItem(Module1.dlr(native)) : (HslWSItem) null;
+  }
+
+  public unsafe HslWSItem GetUserCatalog()
+  {
+    CHslWorkspaceManager* native = this.m_Native;
+    return native != null ? new HslWSItem(Module1.dlq(native)) : (HslWSItem) null;
+  }
+
+  public unsafe HslWSItem GetSelectObjectBase()
+  {
+    CHslWorkspaceManager* native = this.m_Native;
+    return native != null ? new HslWSItem(Module1.dlp(native)) : (HslWSItem) null;
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.Destruct();
+    }
+    else
+    {
+      this.ReleaseNative();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}
+
+/// <summary>
+/// Holds no native pointer. Each call reaches the image manager through the frame proxy, so it
+/// always uses whatever native frame the proxy has at that moment.
+/// </summary>
+public class HslUIImageManager : IDisposable
+{
+  private HslFrameProxy m_Frame;
+
+  public HslUIImageManager(HslFrameProxy frame) => this.m_Frame = frame;
+
+  private void Destruct()
+  {
+    this.m_Frame = null;
+  }
+
+  private void ReleaseNative()
+  {
+  }
+
+  /// <summary>
+  /// Returns the native HBITMAP as an IntPtr. IntPtr.Zero comes back when no image manager is
+  /// reachable or the native call yields no bitmap.
+  /// </summary>
+  public unsafe IntPtr GetPageThumbnail(
+    int pageIndex,
+    int width,
+    int height,
+    [MarshalAs(UnmanagedType.U1)] bool isFrame)
+  {
+    CHslUIImageManager* native = this.GetNative();
+    if (native == null)
+      return IntPtr.Zero;
+    HBITMAP__* pageThumbnail = Module1.dcm(native, pageIndex, width, height, isFrame);
+    return pageThumbnail == null ? IntPtr.Zero : new IntPtr((void*)pageThumbnail);
+  }
+
+  public unsafe IntPtr GetHeaderFooterThumbnail(
+    int activeIndex,
+    int width,
+    int height,
+    [MarshalAs(UnmanagedType.U1)] bool isHeader,
+    [MarshalAs(UnmanagedType.U1)] bool isFooter,
+    [MarshalAs(UnmanagedType.U1)] bool isSlideNum,
+    [MarshalAs(UnmanagedType.U1)] bool dateTime)
+  {
+    CHslUIImageManager* native = this.GetNative();
+    if (native == null)
+      return IntPtr.Zero;
+    // The four flags are passed to Module1.dcl unchanged and in order.
+    HBITMAP__* hbitmap = Module1.dcl(native, activeIndex, width, height, isHeader, isFooter, isSlideNum, dateTime);
+    return hbitmap == null ? IntPtr.Zero : new IntPtr((void*)hbitmap);
+  }
+
+  public unsafe IntPtr GetBulletImagePtr(int width, int height)
+  {
+    CHslUIImageManager* native = this.GetNative();
+    if (native == null)
+      return IntPtr.Zero;
+    HBITMAP__* bulletImagePtr = Module1.dcj(native, width, height);
+    return bulletImagePtr == null ? IntPtr.Zero : new IntPtr((void*)bulletImagePtr);
+  }
+
+  /// <summary>
+  /// Null when the frame proxy is missing or has no native frame; otherwise Module1.dci supplies
+  /// the manager from that frame.
+  /// </summary>
+  private unsafe CHslUIImageManager* GetNative()
+  {
+    CHslFrame* nativeFrame;
+    if (this.m_Frame == null || (nativeFrame = this.m_Frame.GetNativeFrame()) == null)
+      return null;
+    return Module1.dci(nativeFrame);
+  }
+
+  /// <summary>
+  /// Explicit disposal drops the frame reference; ReleaseNative has nothing to free.
+  /// </summary>
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      this.Destruct();
+    }
+    else
+    {
+      this.ReleaseNative();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize(this);
+  }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using HncBaseModule;
+
+namespace HslAppModule {
+    public class HslPresenterViewProxy : IDisposable {
+	    private unsafe CHslPresentatorMainView* m_ShowView;
+        private unsafe CHslNewPresentatorNoteView* m_NoteView;
+        private int m_ViewStyle;
+        private HslPresenterProxy m_Presenter;
+        private unsafe HslViewScrollSiteProxy* m_NativeViewScrollSite;
+        private void CleanUp() {
+            m_Presenter = null;
+            FreeViewScrollSite();
+        }
+
+        private unsafe void FreeViewScrollSite(){
+            if(m_NativeViewScrollSite!=null){
+                HslViewScrollSiteProxy* nativeSite = m_NativeViewScrollSite;
+                nativeSite->Close();
+                Module1.delete((void*)nativeSite);
+                m_NativeViewScrollSite = null;
+            }
+        }
+        public unsafe bool IsSupportScroll(int bar)
+	    {
+            return (m_NoteView!=null && m_NoteView->ShowScrollBar(bar)!=0);
+        }
+        public unsafe void OnScroll(int bar, int commandType, int pos) {
+            if(m_NoteView!=null){
+                uint wParam = (bar == 0 ? (uint)((byte)commandType | 0xFF00) : (uint)(((byte)commandType << 8) | 0x00FF));
+			    m_NoteView->OnScroll(wParam, (uint)pos, 1);
+            }
+        }
+
+        public unsafe bool IsTransitionDelay()
+	    {
+            return (m_ShowView!=null && m_ShowView->IsTransitionDelay()!=0);
+        }
+        public unsafe int GetZoomValue(){
+            return m_NoteView!=null ? (int)m_NoteView->GetZoomValue() :100;
+        }
+        public unsafe CHslFramePresentator* GetNativePresenter(){
+            return m_Presenter!=null ? m_Presenter.GetNativePresenter() : null;
+        }
+        public unsafe IHslMarker* GetNativeMarker(){
+            HslPresenterProxy presenterProxy = m_Presenter;
+            if(presenterProxy!=null){
+                CHslFramePresentator* pNative = presenterProxy.GetNativePresenter();
+                if(pNative!=null)
+                    return pNative->GetMarker();
+            }
+            return null;
+        }
+        public unsafe IHslFrameShowManager* GetNativeFrameShowManager(){
+            HslPresenterProxy presenterProxy = m_Presenter;
+            if(presenterProxy!=null){
+                CHslFramePresentator* pNative = presenterProxy.GetNativePresenter();
+                if(pNative!=null)
+                    return pNative->GetFrameShowManager();
+            }
+            return null;
+        }
+        #region standard dispose
+        #region Dispose.cs
+        
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose(bool disposing){
+            if(disposing == true){
+                m_Presenter = null;
+                FreeViewScrollSite();
+            }
+            else{
+                FreeViewScrollSite();
+            }
+        }
+        public void Dispose(){
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+        #endregion
+    }
+}

@@ -1,0 +1,775 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+
+internal partial class Module1
+{
+  [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [MethodImpl(MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  internal static extern unsafe void delete(void* p0);
+
+  [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+  [MethodImpl(MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  internal static extern unsafe void OrphanAllIterators(std._Container_base0* p0);
+
+  [DllImport("user32.dll", EntryPoint = "InvalidateRect", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+  [MethodImpl(MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  internal static extern unsafe int InvalidateRect(HWND__* p0, tagRECT* p1, int p2);
+  
+  [return : MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool ForwardMoveRehearsalToolbar(HslAppModule.HslFrameSiteProxy* n, int left, int top, [MarshalAs(UnmanagedType.U1)] bool isRehearsal)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (GetFrameSiteClient(site) != null)
+      return ResolveFrameSiteClient(site).MoveRehearsalToolbar(left, top, isRehearsal);
+    return false;
+  }
+  
+  internal static unsafe void ForwardNotifyAttachDocTemplate(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (GetFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).NotifyAttachDocTemplate();
+  }
+  
+  [return : MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool ForwardProcessShortCut(HslAppModule.HslFrameSiteProxy* n, int mode, int nChar)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) != null)
+      return ResolveFrameSiteClient(site).ProcessShortCut(mode, nChar);
+    return false;
+  }
+  
+  [return : MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool ForwardStartTimer(HslAppModule.HslFrameSiteProxy* n, int timerKey, int period)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) != null)
+      return ResolveFrameSiteClient(site).StartTimer(timerKey, period);
+    return false;
+  }
+  
+  internal static unsafe void ForwardStopTimer(HslAppModule.HslFrameSiteProxy* n, int timerKey)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).StopTimer(timerKey);
+  }
+  
+  internal static unsafe void ForwardCreateShowPreview(HslAppModule.HslFrameSiteProxy* n, [MarshalAs(UnmanagedType.U1)] bool bRTL, [MarshalAs(UnmanagedType.U1)] bool bFixed)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).CreateShowPreview(bRTL, bFixed);
+  }
+  
+  internal static unsafe void ForwardDestroyShowPreview(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).DestroyShowPreview();
+  }
+  
+  internal static unsafe void ForwardCreatePresentator(HslAppModule.HslFrameSiteProxy* n, [MarshalAs(UnmanagedType.U1)] bool isRTLView)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).CreatePresentator(isRTLView);
+  }
+  
+  internal static unsafe void ForwardDestroyPresentator(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).DestroyPresentator();
+  }
+  
+  internal static unsafe HWND__* ForwardShowPresenterFrame(HslAppModule.HslFrameSiteProxy* n, int left, int top, int right, int bottom)
+  {
+    if (ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)) != null)
+    {
+      IntPtr frame = ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)).ShowPresenterFrame(left, top, right, bottom);
+      return (HWND__*) frame.ToPointer();
+    }
+    return (HWND__*) null;
+  }
+  
+  internal static unsafe void ForwardCreateWebShowFrame(
+    HslAppModule.HslFrameSiteProxy* n,
+    int showMode,
+    int left,
+    int top,
+    int right,
+    int bottom)
+  {
+    if (ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)) == null)
+      return;
+    ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)).CreateWebShowFrame(showMode, left, top, right, bottom);
+  }
+  
+  internal static unsafe void ForwardDestroyWebShowFrame(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).DestroyWebShowFrame();
+  }
+  
+  internal static unsafe void ForwardExecuteShowFinishByDispatcher(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).ExecuteShowFinishByDispatcher();
+  }
+  
+  internal static unsafe void ForwardUpdateToolboxObjectTab(
+    HslAppModule.HslFrameSiteProxy* n,
+    int type,
+    int showTabs,
+    [MarshalAs(UnmanagedType.U1)] bool isSelect)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).UpdateToolboxObjectTab(type, showTabs, isSelect);
+  }
+  
+  internal static unsafe void ForwardSetCaption(HslAppModule.HslFrameSiteProxy* n, ushort* caption)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).SetCaption(TalretecBaseModule.MarshalUtil.ToNetString(caption));
+  }
+  
+  internal static unsafe void ForwardSetAppCaption(HslAppModule.HslFrameSiteProxy* n, ushort* caption)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).SetAppCaption(TalretecBaseModule.MarshalUtil.ToNetString(caption));
+  }
+  
+  internal static unsafe TalretecFrameAutomation.IFrameAutomationSite* GetFrameAutomationSite(
+    HslAppModule.HslFrameSiteProxy* n)
+  {
+    return *(TalretecFrameAutomation.IFrameAutomationSite**) ((byte*) n + 8);
+  }
+  
+  internal static unsafe void ForwardSetFocusNextView(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).SetFocusNextView();
+  }
+  
+  internal static unsafe void ForwardSetFocusPrevView(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    ResolveFrameSiteClient(site).SetFocusPrevView();
+  }
+  
+  [return : MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool ForwardIsShowContextMenu(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) != null)
+      return ResolveFrameSiteClient(site).IsShowContextMenu();
+    return false;
+  }
+  
+  [return : MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool ForwardIsOpenAnimationDialog(HslAppModule.HslFrameSiteProxy* n)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) != null)
+      return ResolveFrameSiteClient(site).IsOpenAnimationDialog();
+    return false;
+  }
+  
+  internal static unsafe void ForwardProgressStatus(HslAppModule.HslFrameSiteProxy* n, int value, ushort* text)
+  {
+    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    if (ResolveFrameSiteClient(site) == null)
+      return;
+    if (text != null && *text != 0)
+    {
+      ResolveFrameSiteClient(site).ProgressStatus(value, TalretecBaseModule.MarshalUtil.ToNetString(text));
+    }
+    else
+    {
+      ResolveFrameSiteClient(site).ProgressStatus(value, string.Empty);
+    }
+  }
+  
+  [SecurityCritical]
+  [DebuggerStepThrough]
+  internal static unsafe NativeAssignableHandle* BindFrameSiteClient(NativeAssignableHandle* n, HslAppModule.IHslFrameSiteCli t)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Target = (object) t;
+    return n;
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslFrameSiteCli GetFrameSiteClient(NativeAssignableHandle* n)
+  {
+    return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslFrameSiteCli ResolveFrameSiteClient(NativeAssignableHandle* n)
+  {
+    return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+
+  [SecuritySafeCritical]
+  internal static unsafe TalretecOfficeModule.IFrameAutomationSiteCli GetFrameAutomationSiteClient(NativeAssignableRecord* n)
+  {
+    return (TalretecOfficeModule.IFrameAutomationSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  [SpecialName]
+  internal static unsafe NativeAssignableItem* CopyPageChangeHandle(NativeAssignableItem* n, NativeAssignableItem* r)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
+    *(int*) n = intPtr.ToInt32();
+    return n;
+  }
+  
+  [SecurityCritical]
+  [DebuggerStepThrough]
+  internal static unsafe void FreePageChangeHandle(NativeAssignableItem* n)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Free();
+    *(int*) n = 0;
+  }
+  
+  [DebuggerStepThrough]
+  [SecurityCritical]
+  internal static unsafe NativeAssignableItem* BindPageChangeClient(
+    NativeAssignableItem* n,
+    HslAppModule.IHslNotifyChangePageCli t)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Target = (object) t;
+    return n;
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslNotifyChangePageCli GetPageChangeClient(
+    NativeAssignableItem* n)
+  {
+    return (HslAppModule.IHslNotifyChangePageCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  [SpecialName]
+  internal static unsafe NativeAssignableList* CopyPresenterSiteHandle(NativeAssignableList* n, NativeAssignableList* r)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
+    *(int*) n = intPtr.ToInt32();
+    return n;
+  }
+  
+  [DebuggerStepThrough]
+  [SecurityCritical]
+  internal static unsafe void FreePresenterSiteHandle(NativeAssignableList* n)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Free();
+    *(int*) n = 0;
+  }
+  
+  internal static unsafe void ForwardChangePage(HslAppModule.HslPresenterSiteProxy* n, int pageIndex)
+  {
+    var site = (NativeAssignableList*) ((byte*) n + 4);
+    if (GetPresenterSiteClient(site) == null)
+      return;
+    GetPresenterSiteClient(site).ChangePage(pageIndex);
+  }
+  
+  internal static unsafe void ForwardUpdateTime(HslAppModule.HslPresenterSiteProxy* n)
+  {
+    var site = (NativeAssignableList*) ((byte*) n + 4);
+    if (GetPresenterSiteClient(site) == null)
+      return;
+    GetPresenterSiteClient(site).UpdateTime();
+  }
+  
+  internal static unsafe void ForwardUpdateControl(HslAppModule.HslPresenterSiteProxy* n, int width)
+  {
+    var site = (NativeAssignableList*) ((byte*) n + 4);
+    if (GetPresenterSiteClient(site) == null)
+      return;
+    GetPresenterSiteClient(site).UpdateControl(width);
+  }
+  
+  internal static unsafe void ForwardUpdateZoomControl(HslAppModule.HslPresenterSiteProxy* n)
+  {
+    var site = (NativeAssignableList*) ((byte*) n + 4);
+    if (GetPresenterSiteClient(site) == null)
+      return;
+    GetPresenterSiteClient(site).UpdateZoomControl();
+  }
+  
+  internal static unsafe void ForwardSetFocusMainView(HslAppModule.HslPresenterSiteProxy* n)
+  {
+    var site = (NativeAssignableList*) ((byte*) n + 4);
+    if (GetPresenterSiteClient(site) == null)
+      return;
+    GetPresenterSiteClient(site).SetFocusMainView();
+  }
+  
+  [DebuggerStepThrough]
+  [SecurityCritical]
+  internal static unsafe NativeAssignableList* BindPresenterSiteClient(
+    NativeAssignableList* n,
+    HslAppModule.IHslPresenterSiteCli t)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Target = (object) t;
+    return n;
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslPresenterSiteCli GetPresenterSiteClient(NativeAssignableList* n)
+  {
+    return (HslAppModule.IHslPresenterSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  internal static unsafe void ClearOpaqueHandle(Talretec.Type.OpaqueHandle* n)
+  {
+  }
+  
+  internal static unsafe void ForwardUpdateRuler(
+    CHslRulerUpdate* n,
+    int style,
+    int zoom,
+    int start,
+    int end,
+    int zeroPoint,
+    int dimen,
+    double pageSize,
+    int valueposi)
+  {
+    if (GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)) == null)
+      return;
+    GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)).UpdateRuler(style, zoom, start, end, zeroPoint, dimen, pageSize, valueposi);
+  }
+  
+  internal static unsafe void ForwardUpdateRulerCursor(CHslRulerUpdate* n, int style, int pos, [MarshalAs(UnmanagedType.U1)] bool isShow)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).UpdateRulerCursor(style, pos, isShow);
+  }
+  
+  internal static unsafe void ForwardUpdateRulerPos(CHslRulerUpdate* n, int style, int pos)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).UpdateRulerPos(style, pos);
+  }
+  
+  internal static unsafe void ForwardUpdateRulerPos(CHslRulerUpdate* n, int style, int pos, int pageStart)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).UpdateRulerPos(style, pos, pageStart);
+  }
+  
+  internal static unsafe void ForwardInvalidateRulerRect(CHslRulerUpdate* n, int style, tagRECT* rect)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    if (rect == null)
+    {
+      GetRulerUpdateClient(ruler).InvalidateRect(style, -1, -1, -1, -1);
+    }
+    else
+    {
+      GetRulerUpdateClient(ruler).InvalidateRect(style, *(int*) rect, *(int*) ((byte*) rect + 4), *(int*) ((byte*) rect + 8), *(int*) ((byte*) rect + 12));
+    }
+  }
+  
+  internal static unsafe void ForwardUpdateRulerWindow(CHslRulerUpdate* n, int style)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).UpdateWindow(style);
+  }
+  
+  internal static unsafe void ForwardStartTabSpaceEdit(
+    CHslRulerUpdate* n,
+    int style,
+    tagRECT* objectRect,
+    int nTabCount,
+    int nIndentCount,
+    float nNormalTabSize)
+  {
+    if (GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)) == null)
+      return;
+    GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)).StartTabSpaceEdit(style, *(int*) objectRect, *(int*) ((byte*) objectRect + 4), *(int*) ((byte*) objectRect + 8), *(int*) ((byte*) objectRect + 12), nTabCount, nIndentCount, nNormalTabSize);
+  }
+  
+  internal static unsafe void ForwardEndTabSpaceEdit(CHslRulerUpdate* n, int style)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).EndTabSpaceEdit(style);
+  }
+  
+  internal static unsafe void ForwardSetIndentSpaceStep(CHslRulerUpdate* n, int style, int nUsedDepth)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).SetIndentSpaceStep(style, nUsedDepth);
+  }
+  
+  internal static unsafe void ForwardSetDefaultTabSize(CHslRulerUpdate* n, int style, float size)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).SetDefaultTabSize(style, size);
+  }
+  
+  internal static unsafe void ForwardUpdateUserTabStop(CHslRulerUpdate* n, int style, int nTabCount)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).UpdateUserTabStop(style, nTabCount);
+  }
+  
+  internal static unsafe void ForwardUpdateTabEditSpace(CHslRulerUpdate* n, int style, tagRECT* objectRect)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).UpdateTabEditSpace(style, *(int*) objectRect, *(int*) ((byte*) objectRect + 4), *(int*) ((byte*) objectRect + 8), *(int*) ((byte*) objectRect + 12));
+  }
+  
+  internal static unsafe void ForwardCancelRulerEditing(CHslRulerUpdate* n, int style)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).CancelEditing(style);
+  }
+  
+  internal static unsafe void ForwardUpdateRevertState(CHslRulerUpdate* n, int style, [MarshalAs(UnmanagedType.U1)] bool isRevert)
+  {
+    var ruler = (DialogHandle*) ((byte*) n + 4);
+    if (GetRulerUpdateClient(ruler) == null)
+      return;
+    GetRulerUpdateClient(ruler).UpdateRevertState(style, isRevert);
+  }
+  
+  [SecurityCritical]
+  [DebuggerStepThrough]
+  internal static unsafe DialogHandle* BindRulerUpdateClient(DialogHandle* n, HslAppModule.IHslRulerUpdateCli t)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Target = (object) t;
+    return n;
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslRulerUpdateCli GetRulerUpdateClient(DialogHandle* n)
+  {
+    return (HslAppModule.IHslRulerUpdateCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  [SpecialName]
+  internal static unsafe NativeAssignableNode* CopyRulerUpdateHandle(NativeAssignableNode* n, NativeAssignableNode* r)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
+    *(int*) n = intPtr.ToInt32();
+    return n;
+  }
+  
+  [DebuggerStepThrough]
+  [SecurityCritical]
+  internal static unsafe void FreeRulerUpdateHandle(NativeAssignableNode* n)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Free();
+    *(int*) n = 0;
+  }
+  
+  internal static unsafe void ForwardRulerNotification(
+    HslAppModule.HslShowControlManagerSiteProxy* n,
+    int state)
+  {
+    var site = (NativeAssignableNode*) ((byte*) n + 4);
+    if (GetShowControlManagerClient(site) == null)
+      return;
+    GetShowControlManagerClient(site).Notification(state);
+  }
+  
+  internal static unsafe void ForwardStatusChangeNotification(
+    HslAppModule.HslShowControlManagerSiteProxy* n,
+    int state,
+    int data)
+  {
+    var site = (NativeAssignableNode*) ((byte*) n + 4);
+    if (GetShowControlManagerClient(site) == null)
+      return;
+    GetShowControlManagerClient(site).StatusChangeNotification(state, data);
+  }
+  
+  [return : MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool ForwardIsConnectRemoteService(HslAppModule.HslShowControlManagerSiteProxy* n)
+  {
+    var site = (NativeAssignableNode*) ((byte*) n + 4);
+    if (GetShowControlManagerClient(site) != null)
+      return GetShowControlManagerClient(site).IsConnectRemoteService();
+    return false;
+  }
+  
+  [SecurityCritical]
+  [DebuggerStepThrough]
+  internal static unsafe NativeAssignableNode* BindShowControlManagerClient(
+    NativeAssignableNode* n,
+    HslAppModule.IHslShowControlManagerSiteCli t)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Target = (object) t;
+    return n;
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslShowControlManagerSiteCli GetShowControlManagerClient(
+    NativeAssignableNode* n)
+  {
+    return (HslAppModule.IHslShowControlManagerSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  [SpecialName]
+  internal static unsafe NativeAssignableRange* CopyShowPreviewHandle(NativeAssignableRange* n, NativeAssignableRange* r)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
+    *(int*) n = intPtr.ToInt32();
+    return n;
+  }
+  
+  [DebuggerStepThrough]
+  [SecurityCritical]
+  internal static unsafe void FreeShowPreviewHandle(NativeAssignableRange* n)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Free();
+    *(int*) n = 0;
+  }
+  
+  internal static unsafe void ForwardShowView(
+    HslAppModule.HslShowPreviewSiteProxy* n,
+    [MarshalAs(UnmanagedType.U1)] bool isShow)
+  {
+    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    if (GetShowPreviewClient(site) == null)
+      return;
+    GetShowPreviewClient(site).ShowView(isShow);
+  }
+  
+  internal static unsafe void ForwardSetFixed(HslAppModule.HslShowPreviewSiteProxy* n, [MarshalAs(UnmanagedType.U1)] bool isFixed)
+  {
+    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    if (GetShowPreviewClient(site) == null)
+      return;
+    GetShowPreviewClient(site).SetFixed(isFixed);
+  }
+  
+  internal static unsafe void ForwardSyncPage(HslAppModule.HslShowPreviewSiteProxy* n, int pageIndex)
+  {
+    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    if (GetShowPreviewClient(site) == null)
+      return;
+    GetShowPreviewClient(site).SyncPage(pageIndex);
+  }
+  
+  [return : MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool ForwardIsShowFrame(HslAppModule.HslShowPreviewSiteProxy* n)
+  {
+    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    if (GetShowPreviewClient(site) != null)
+      return GetShowPreviewClient(site).IsShowFrame();
+    return false;
+  }
+  
+  internal static unsafe void ForwardSetWindowPos(
+    HslAppModule.HslShowPreviewSiteProxy* n,
+    int left,
+    int top,
+    int width,
+    int height)
+  {
+    if (GetShowPreviewClient((NativeAssignableRange*) ((byte*) n + 4)) == null)
+      return;
+    GetShowPreviewClient((NativeAssignableRange*) ((byte*) n + 4)).SetWindowPos(left, top, width, height);
+  }
+  
+  [DebuggerStepThrough]
+  [SecurityCritical]
+  internal static unsafe NativeAssignableRange* BindShowPreviewClient(
+    NativeAssignableRange* n,
+    HslAppModule.IHslShowPreviewSiteCli t)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Target = (object) t;
+    return n;
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslShowPreviewSiteCli GetShowPreviewClient(
+    NativeAssignableRange* n)
+  {
+    return (HslAppModule.IHslShowPreviewSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  internal static unsafe HWND__* ForwardCreateSmartTag(
+    HslAppModule.CHslSmartTagCtrl* n,
+    HWND__* hWndParent,
+    tagRECT* rect,
+    ushort* szWindowName,
+    uint dwStyle,
+    uint dwExStyle)
+  {
+    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    if (GetSmartTagControlClient(ctrl) != null)
+      GetSmartTagControlClient(ctrl).Create();
+    return (HWND__*) null;
+  }
+  
+  internal static unsafe void ForwardDestroySmartTag(HslAppModule.CHslSmartTagCtrl* n)
+  {
+    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    if (GetSmartTagControlClient(ctrl) == null)
+      return;
+    GetSmartTagControlClient(ctrl).Destroy();
+  }
+  
+  internal static unsafe void ReleaseSmartTagPlaceholder(HslAppModule.CHslSmartTagCtrl* n)
+  {
+  }
+  
+  internal static unsafe void ForwardSetSmartTagData(
+    HslAppModule.CHslSmartTagCtrl* n,
+    uint pasteOption,
+    int isContainText)
+  {
+    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    if (GetSmartTagControlClient(ctrl) == null)
+      return;
+    bool containsText = isContainText != 0;
+    GetSmartTagControlClient(ctrl).SetData((int) pasteOption, containsText);
+  }
+
+  internal static unsafe void ClearSmartTagToolTip(
+    HslAppModule.CHslSmartTagCtrl* n,
+    HWND__* hWnd,
+    Talretec.Type.LayoutRect* rect,
+    IHslToolTipCtrl* pToolTipCtrl,
+    int isRTLView)
+  {
+  }
+  
+  internal static unsafe void ForwardShowSmartTag(
+    HslAppModule.CHslSmartTagCtrl* n,
+    int viewStyle,
+    int pageIndex,
+    int isRTLView)
+  {
+    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    if (GetSmartTagControlClient(ctrl) == null)
+      return;
+    bool isRTLView1 = isRTLView != 0;
+    GetSmartTagControlClient(ctrl).Show(viewStyle, pageIndex, isRTLView1);
+  }
+
+  internal static unsafe void ClearSmartTagRect(HslAppModule.CHslSmartTagCtrl* n, Talretec.Type.LayoutRect* rect)
+  {
+  }
+  
+  internal static unsafe void ForwardUpdateSmartTag(HslAppModule.CHslSmartTagCtrl* n, int viewStyle, int pageIndex)
+  {
+    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    if (GetSmartTagControlClient(ctrl) == null)
+      return;
+    GetSmartTagControlClient(ctrl).Update(viewStyle, pageIndex);
+  }
+  
+  internal static unsafe void ForwardHideSmartTag(HslAppModule.CHslSmartTagCtrl* n)
+  {
+    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    if (GetSmartTagControlClient(ctrl) == null)
+      return;
+    GetSmartTagControlClient(ctrl).Hide();
+  }
+  
+  internal static unsafe void ResetSmartTagPlaceholder(HslAppModule.CHslSmartTagCtrl* n)
+  {
+  }
+  
+  [SecuritySafeCritical]
+  internal static unsafe HslAppModule.IHslSmartTagCtrlCli GetSmartTagControlClient(FrameHandle* n)
+  {
+    return (HslAppModule.IHslSmartTagCtrlCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+  }
+  
+  internal static unsafe void ClearElementVector(std.ElementVector2* n) => ReleaseElementStorage(n);
+  
+  internal static unsafe void DestroyElementRange(std.ElementVector2* n, std.ListHolder* _First, std.ListHolder* _Last)
+  {
+    std.ListHolder* ckPtr = _First;
+    if (_First == _Last)
+      return;
+    do
+    {
+      bqf(ckPtr, true, 0U);
+      ckPtr = (std.ListHolder*) ((byte*) ckPtr + 24);
+    }
+    while (ckPtr != _Last);
+  }
+  
+  internal static unsafe void ReleaseElementStorage(std.ElementVector2* n)
+  {
+    if (*(int*) n == 0)
+      return;
+    OrphanAllIterators((std._Container_base0*) n);
+    DestroyElementRange(n, (std.ListHolder*) *(int*) n, (std.ListHolder*) *(int*) ((byte*) n + 4));
+    delete((void*) *(int*) n);
+    *(int*) n = 0;
+    *(int*) ((byte*) n + 4) = 0;
+    *(int*) ((byte*) n + 8) = 0;
+  }
+}

@@ -1,0 +1,45 @@
+/*
+ * Declares two four-byte native handle types, each with a static copy helper and a destroy helper
+ * that forward straight to Module1 routines.
+ */
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+[NativeCppClass]
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct SiteHandle
+{
+    
+    [SpecialName]
+    unsafe public static void CopyBufferValue(SiteHandle* destination, SiteHandle* source)
+    {
+        // The first pointer receives the copy and the second is only read, so swapping them
+        // overwrites the source.
+        Module1.CopySiteHandle(destination, source);
+    }
+    
+    [SpecialName]
+    unsafe public static void DestroyBufferValue(SiteHandle* value)
+    {
+        Module1.FreeSiteHandle(value);
+    }
+}
+
+[NativeCppClass]
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct FrameHandle
+{
+    
+    [SpecialName]
+    unsafe public static void CopyListValue(FrameHandle* destination, FrameHandle* source)
+    {
+        Module1.CopyPropertyHandle(destination, source);
+    }
+    
+    [SpecialName]
+    unsafe public static void DestroyListValue(FrameHandle* value)
+    {
+        // Each destroy helper takes only the value to release.
+        Module1.FreePropertyHandle(value);
+    }
+}
