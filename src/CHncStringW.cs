@@ -19,6 +19,6 @@ internal struct CHncStringW
     [SpecialName]
     unsafe public static void DestroyStringValue(CHncStringW* value)
     {
-        Module1.cqt(value);
+        Module1.DestroyString(value);
     }
 }

@@ -614,4 +614,132 @@ unsafe internal partial class Module1
         intPtr = runtimeMethodHandle.GetFunctionPointer();
         return (delegate*<void*>)((void*)intPtr);
     }
+    #region Module start
+    internal static int bnc;
+    internal static int bnm;
+    internal static int bnx;
+    internal static bool bnh;
+    internal static bool bnu;
+    internal static bool bnv;
+    internal static bool bnw;
+    internal static bool boa;
+    internal static Progress.State bnf;
+    internal static Progress.State bnk;
+    internal static Progress.State bnp;
+    internal static Progress.State bns;
+    internal static unsafe void* boh;
+    internal static uint boi;
+    internal static uint boe;
+    internal static unsafe delegate*<void>* bof;
+    internal static unsafe delegate*<void>* bog;
+    internal static uint __exit_list_size_app_domain;
+    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    internal static __enative_startup_state __native_startup_state;
+    /// <summary>uint.MaxValue: the module was not loaded through a native DllMain.</summary>
+    internal static uint __native_dllmain_reason = uint.MaxValue;
+
+    /// <summary>Loads the module the first time Module1 is touched.</summary>
+    [SecuritySafeCritical]
+    static unsafe Module1()
+    {
+        LanguageSupport languageSupport;
+        LanguageSupport* n = CreateNativeHandle(&languageSupport);
+        try {
+            LoadNativeModule(n);
+        } finally {
+            FreeNativeHandle(n);
+        }
+    }
+
+    /// <summary>True in the process's default application domain.</summary>
+    internal static bool cnq() => AppDomain.CurrentDomain.IsDefaultAppDomain();
+
+    internal static bool cnr() => !cnq();
+
+    /// <summary>Sets up this application domain's exit list.</summary>
+    internal static void cnu() => _initatexit_app_domain();
+
+    [SecurityCritical]
+    internal static unsafe void coi(LanguageSupport* n)
+    {
+        bnk = Progress.State.Started;
+        InitializeAppDomain(n);
+        bnk = Progress.State.Finished;
+        if (ShouldRunStartup()) {
+            bnp = Progress.State.Started;
+            SetHandleMessage((lx*)n, "The C++ module failed to load during native initialization.\n");
+            __native_startup_state = __enative_startup_state.__initializing;
+            _initatexit_m();
+            InitializeClipboardFormats();
+            RegisterStaticExitHandler();
+            __native_startup_state = __enative_startup_state.__initialized;
+            if (cnq()) {
+                bnu = true;
+            } else {
+                bnw = true;
+            }
+            boa = true;
+            bnp = Progress.State.Finished;
+        }
+        bns = Progress.State.Started;
+        RegisterUnloadEvents(n);
+        bns = Progress.State.Finished;
+        bnh = true;
+        bnm = 1;
+        bnv = true;
+        bnf = Progress.State.Finished;
+    }
+
+    /// <summary>Runs the process exit steps once the last reference to the module is gone.</summary>
+    internal static unsafe void col() => RunExitCallbacks(null);
+
+    [SecurityCritical]
+    internal static unsafe void coy(object value)
+    {
+        boh = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe object coz() => boh != null ? GCHandle.FromIntPtr(new IntPtr(boh)).Target : null;
+
+    /// <summary>Frees the sync object once no scope uses it.</summary>
+    [SecurityCritical]
+    internal static unsafe void cpa()
+    {
+        if (boh != null) {
+            GCHandle.FromIntPtr(new IntPtr(boh)).Free();
+            boh = null;
+        }
+    }
+
+    /// <summary>The native initializer: registers one clipboard format per ClipboardFormatType member.</summary>
+    internal static void InitializeClipboardFormats()
+    {
+        boz = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.Slide));
+        boy = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.Outline));
+        box = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HWPSlidePptSave));
+        bow = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromTextBox));
+        bov = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromHwp));
+        bou = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.EMF));
+        bot = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.TextHtml));
+        bos = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.OpenXmlSlide));
+        bor = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.OpenXmlMultiSlides));
+        boq = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HwpxSlide));
+        bop = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HwpxMultiSlides));
+        boo = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.MasterPage));
+        bon = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromInkPen));
+        bom = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromOleAx));
+        bol = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromMoviePlayer));
+        bok = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.MultiClip));
+    }
+
+    internal static uint boz, boy, box, bow, bov, bou, bot, bos, bor, boq, bop, boo, bon, bom, bol, bok;
+
+    /// <summary>Undoes the native initializer: the clipboard formats are gone with the module.</summary>
+    internal static void OnStaticExit()
+    {
+        boz = boy = box = bow = bov = bou = bot = bos = bor = boq = bop = boo = bon = bom = bol = bok = 0u;
+    }
+    #endregion
 }

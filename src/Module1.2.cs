@@ -6,15 +6,14 @@ using System.Security;
 
 internal partial class Module1
 {
-  [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-  [MethodImpl(MethodImplOptions.Unmanaged)]
+  [DllImport("libc", EntryPoint = "free", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [SuppressUnmanagedCodeSecurity]
   internal static extern unsafe void delete(void* p0);
 
-  [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-  [MethodImpl(MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  internal static extern unsafe void OrphanAllIterators(std._Container_base0* p0);
+  // The release STL's _Container_base0 keeps no iterator list, so there is nothing to orphan.
+  internal static unsafe void OrphanAllIterators(std._Container_base0* p0)
+  {
+  }
 
   [DllImport("user32.dll", EntryPoint = "InvalidateRect", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
@@ -152,7 +151,7 @@ internal partial class Module1
     var site = (NativeAssignableHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
-    ResolveFrameSiteClient(site).SetCaption(TalretecBaseModule.MarshalUtil.ToNetString(caption));
+    ResolveFrameSiteClient(site).SetCaption(HncBaseModule.MarshalUtil.ToNetString(caption));
   }
   
   internal static unsafe void ForwardSetAppCaption(HslAppModule.HslFrameSiteProxy* n, ushort* caption)
@@ -160,13 +159,13 @@ internal partial class Module1
     var site = (NativeAssignableHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
-    ResolveFrameSiteClient(site).SetAppCaption(TalretecBaseModule.MarshalUtil.ToNetString(caption));
+    ResolveFrameSiteClient(site).SetAppCaption(HncBaseModule.MarshalUtil.ToNetString(caption));
   }
   
-  internal static unsafe TalretecFrameAutomation.IFrameAutomationSite* GetFrameAutomationSite(
+  internal static unsafe HncFrameAutomation.IFrameAutomationSite* GetFrameAutomationSite(
     HslAppModule.HslFrameSiteProxy* n)
   {
-    return *(TalretecFrameAutomation.IFrameAutomationSite**) ((byte*) n + 8);
+    return *(HncFrameAutomation.IFrameAutomationSite**) ((byte*) n + 8);
   }
   
   internal static unsafe void ForwardSetFocusNextView(HslAppModule.HslFrameSiteProxy* n)
@@ -210,7 +209,7 @@ internal partial class Module1
       return;
     if (text != null && *text != 0)
     {
-      ResolveFrameSiteClient(site).ProgressStatus(value, TalretecBaseModule.MarshalUtil.ToNetString(text));
+      ResolveFrameSiteClient(site).ProgressStatus(value, HncBaseModule.MarshalUtil.ToNetString(text));
     }
     else
     {
@@ -240,9 +239,9 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe TalretecOfficeModule.IFrameAutomationSiteCli GetFrameAutomationSiteClient(NativeAssignableRecord* n)
+  internal static unsafe HncOfficeModule.IFrameAutomationSiteCli GetFrameAutomationSiteClient(NativeAssignableRecord* n)
   {
-    return (TalretecOfficeModule.IFrameAutomationSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HncOfficeModule.IFrameAutomationSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
   
   [SpecialName]
@@ -356,7 +355,7 @@ internal partial class Module1
     return (HslAppModule.IHslPresenterSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
   
-  internal static unsafe void ClearOpaqueHandle(Talretec.Type.OpaqueHandle* n)
+  internal static unsafe void ClearOpaqueHandle(Hnc.Type.OpaqueHandle* n)
   {
   }
   
@@ -697,7 +696,7 @@ internal partial class Module1
   internal static unsafe void ClearSmartTagToolTip(
     HslAppModule.CHslSmartTagCtrl* n,
     HWND__* hWnd,
-    Talretec.Type.LayoutRect* rect,
+    Hnc.Type.LayoutRect* rect,
     IHslToolTipCtrl* pToolTipCtrl,
     int isRTLView)
   {
@@ -716,7 +715,7 @@ internal partial class Module1
     GetSmartTagControlClient(ctrl).Show(viewStyle, pageIndex, isRTLView1);
   }
 
-  internal static unsafe void ClearSmartTagRect(HslAppModule.CHslSmartTagCtrl* n, Talretec.Type.LayoutRect* rect)
+  internal static unsafe void ClearSmartTagRect(HslAppModule.CHslSmartTagCtrl* n, Hnc.Type.LayoutRect* rect)
   {
   }
   
@@ -740,6 +739,15 @@ internal partial class Module1
   {
   }
   
+  [SecurityCritical]
+  [DebuggerStepThrough]
+  internal static unsafe FrameHandle* BindSmartTagControlClient(FrameHandle* n, HslAppModule.IHslSmartTagCtrlCli t)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    gcHandle.Target = (object) t;
+    return n;
+  }
+
   [SecuritySafeCritical]
   internal static unsafe HslAppModule.IHslSmartTagCtrlCli GetSmartTagControlClient(FrameHandle* n)
   {
@@ -755,7 +763,7 @@ internal partial class Module1
       return;
     do
     {
-      bqf(ckPtr, true, 0U);
+      TidyWideString(ckPtr, true, 0U);
       ckPtr = (std.ListHolder*) ((byte*) ckPtr + 24);
     }
     while (ckPtr != _Last);

@@ -43,7 +43,7 @@ internal partial class Module1
     {
         if (*(int*)buffer != 0)
         {
-            OrphanAll((std._Container_base0*)buffer);
+            OrphanAllIterators((std._Container_base0*)buffer);
             DestroyStringRange(buffer, (std.StringCharSlot*)*(int*)buffer, (std.StringCharSlot*)*(int*)((byte*)buffer + 4));
             delete((void*)*(int*)buffer);
             *(int*)buffer = 0;
@@ -56,11 +56,11 @@ internal partial class Module1
     {
         for (byte* slot = (byte*)first; slot != (byte*)last; slot += 8)
         {
-            DestroyTalretecString((CTalretecStringW*)(slot + 4));
+            DestroyString((CHncStringW*)(slot + 4));
         }
     }
 
-    internal static unsafe void ReleaseMemoryBlock(Talretec.Memory.MemoryBlock2* block)
+    internal static unsafe void ReleaseMemoryBlock(Hnc.Memory.MemoryBlock2* block)
     {
         FreeMemoryBlock(block);
     }
@@ -90,7 +90,7 @@ internal partial class Module1
         return target;
     }
 
-    internal static unsafe void ClearTypeSlot(Talretec.Type.TypeSlot* slot)
+    internal static unsafe void ClearTypeSlot(Hnc.Type.TypeSlot* slot)
     {
     }
 
@@ -631,7 +631,7 @@ internal partial class Module1
     {
         if (*(int*)list != 0)
         {
-            OrphanAll((std._Container_base0*)list);
+            OrphanAllIterators((std._Container_base0*)list);
             delete((void*)*(int*)list);
             *(int*)list = 0;
             *(int*)((byte*)list + 4) = 0;
@@ -727,7 +727,7 @@ internal partial class Module1
     {
         if (*(int*)map != 0)
         {
-            OrphanAll((std._Container_base0*)map);
+            OrphanAllIterators((std._Container_base0*)map);
             DestroyShapeIdRange(map, (ShapeIdData*)*(int*)map, (ShapeIdData*)*(int*)((byte*)map + 4));
             delete((void*)*(int*)map);
             *(int*)map = 0;
@@ -740,7 +740,7 @@ internal partial class Module1
     {
         if (*(int*)map != 0)
         {
-            OrphanAll((std._Container_base0*)map);
+            OrphanAllIterators((std._Container_base0*)map);
             delete((void*)*(int*)map);
             *(int*)map = 0;
             *(int*)((byte*)map + 4) = 0;
@@ -776,7 +776,7 @@ internal partial class Module1
         DestroyException((std.exception*)error);
     }
 
-    internal static unsafe void DestroyIpBlock(Talretec.Memory.IpBlock* block)
+    internal static unsafe void DestroyIpBlock(Hnc.Memory.IpBlock* block)
     {
         ReleaseIpBlock(block);
     }
@@ -785,8 +785,8 @@ internal partial class Module1
     {
         if (*(int*)list != 0)
         {
-            OrphanAll((std._Container_base0*)list);
-            DestroyIvRange(list, (Talretec.Memory.IvEntry*)*(int*)list, (Talretec.Memory.IvEntry*)*(int*)((byte*)list + 4));
+            OrphanAllIterators((std._Container_base0*)list);
+            DestroyIvRange(list, (Hnc.Memory.IvEntry*)*(int*)list, (Hnc.Memory.IvEntry*)*(int*)((byte*)list + 4));
             delete((void*)*(int*)list);
             *(int*)list = 0;
             *(int*)((byte*)list + 4) = 0;
@@ -794,11 +794,11 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ReleaseEffectStyleHolder(Talretec.Memory.IbData.EffectStyleHolder* holder)
+    internal static unsafe void ReleaseEffectStyleHolder(Hnc.Memory.IbData.EffectStyleHolder* holder)
     {
         if (*((byte*)holder + 8) != 0)
         {
-            Talretec.Shape.EffectStyle* style = (Talretec.Shape.EffectStyle*)*(int*)holder;
+            Hnc.Shape.EffectStyle* style = (Hnc.Shape.EffectStyle*)*(int*)holder;
             if (style != null)
             {
                 DestroyEffectStyle(style);
@@ -807,11 +807,11 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DestroyIvRange(std.IuList* list, Talretec.Memory.IvEntry* first, Talretec.Memory.IvEntry* last)
+    internal static unsafe void DestroyIvRange(std.IuList* list, Hnc.Memory.IvEntry* first, Hnc.Memory.IvEntry* last)
     {
         for (byte* entry = (byte*)first; entry != (byte*)last; entry += 4)
         {
-            DestroyIvEntry((Talretec.Memory.IvEntry*)entry);
+            DestroyIvEntry((Hnc.Memory.IvEntry*)entry);
         }
     }
 
@@ -844,7 +844,7 @@ internal partial class Module1
         {
             DestroyJbTree(tree, (std.JdNode*)*(int*)((byte*)node + 8));
             std.JdNode* left = (std.JdNode*)*(int*)node;
-            DestroyHyNodeData((Talretec.Memory.HyNodeData*)((byte*)node + 16));
+            DestroyHyNodeData((Hnc.Memory.HyNodeData*)((byte*)node + 16));
             delete((void*)node);
             node = left;
         }
@@ -857,7 +857,7 @@ internal partial class Module1
         {
             DestroyJeTree(tree, (std.JgNode*)*(int*)((byte*)node + 8));
             std.JgNode* left = (std.JgNode*)*(int*)node;
-            DestroyIbData((Talretec.Memory.IbData*)((byte*)node + 16));
+            DestroyIbData((Hnc.Memory.IbData*)((byte*)node + 16));
             delete((void*)node);
             node = left;
         }

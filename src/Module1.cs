@@ -180,7 +180,7 @@ internal partial class Module1
 
   internal unsafe static void ClearVectorBase(std.SiteVector* _this)
   {
-    OrphanIterators((std._Container_base0*)_this);
+    OrphanAllIterators((std._Container_base0*)_this);
     *(int*)((byte*)_this + 4) = *(int*)_this;
   }
 
@@ -188,7 +188,7 @@ internal partial class Module1
   {
     if (*(int*)_this != 0)
     {
-      OrphanIterators((std._Container_base0*)_this);
+      OrphanAllIterators((std._Container_base0*)_this);
       delete((void*)(*(int*)_this));
       *(int*)_this = 0;
       *(int*)((byte*)_this + 4) = 0;
@@ -260,7 +260,7 @@ internal partial class Module1
 
   internal unsafe static void ReleaseListHolder(std.ListHolder* _this)
   {
-    TidyList(_this, true, 0u);
+    TidyWideString(_this, true, 0u);
   }
   #endregion
 
@@ -627,7 +627,7 @@ internal partial class Module1
     *(int*)_this = 0;
     *(int*)((byte*)_this + 4) = 0;
     *(int*)((byte*)_this + 8) = 0;
-    SwapIterators((std._Container_base0*)_this, (std._Container_base0*)_Right);
+    SwapContainerBase((std._Container_base0*)_this, (std._Container_base0*)_Right);
     *(int*)_this = *(int*)_Right;
     *(int*)((byte*)_this + 4) = *(int*)((byte*)_Right + 4);
     *(int*)((byte*)_this + 8) = *(int*)((byte*)_Right + 8);
@@ -641,7 +641,7 @@ internal partial class Module1
   {
     if (*(int*)_this != 0)
     {
-      OrphanIterators((std._Container_base0*)_this);
+      OrphanAllIterators((std._Container_base0*)_this);
       delete((void*)(*(int*)_this));
       *(int*)_this = 0;
       *(int*)((byte*)_this + 4) = 0;
@@ -682,7 +682,7 @@ internal partial class Module1
   {
     if (*(int*)_this != 0)
     {
-      OrphanIterators((std._Container_base0*)_this);
+      OrphanAllIterators((std._Container_base0*)_this);
       DestroyStringRange(_this, (CHncStringW*)(*(int*)_this), (CHncStringW*)(*(int*)((byte*)_this + 4)));
       delete((void*)(*(int*)_this));
       *(int*)_this = 0;
@@ -738,7 +738,7 @@ internal partial class Module1
   {
     if (*(int*)_this != 0)
     {
-      OrphanIterators((std._Container_base0*)_this);
+      OrphanAllIterators((std._Container_base0*)_this);
       DestroyDesignRange(_this, (CHslDesignData*)(*(int*)_this), (CHslDesignData*)(*(int*)((byte*)_this + 4)));
       delete((void*)(*(int*)_this));
       *(int*)_this = 0;
@@ -751,7 +751,7 @@ internal partial class Module1
   {
     if (*(int*)_this != 0)
     {
-      OrphanIterators((std._Container_base0*)_this);
+      OrphanAllIterators((std._Container_base0*)_this);
       std.ElementItem* current;
       std.ElementItem* last = (std.ElementItem*)(*(int*)((byte*)_this + 4));
       current = (std.ElementItem*)(*(int*)_this);
@@ -830,7 +830,7 @@ internal partial class Module1
   {
     if (*(int*)_this != 0)
     {
-      OrphanIterators((std._Container_base0*)_this);
+      OrphanAllIterators((std._Container_base0*)_this);
       delete((void*)(*(int*)_this));
       *(int*)_this = 0;
       *(int*)((byte*)_this + 4) = 0;

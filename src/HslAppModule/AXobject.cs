@@ -14,6 +14,38 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using HncBaseModule;
 
+public enum HslAxAttrItemType
+{
+    None,
+    Int,
+    Bool,
+    String,
+    Color,
+    Enum,
+    Font,
+    Float,
+    Picture
+}
+
+/// <summary>
+/// A font description, over a native font that it owns.
+/// </summary>
+public class HslFontDesc
+{
+    private unsafe CHncFont* m_Native = (CHncFont*)Module1.@new((uint)sizeof(CHncFont));
+
+    public unsafe void* GetNative()
+    {
+        return m_Native;
+    }
+
+    unsafe ~HslFontDesc()
+    {
+        Module1.DestroyFont(m_Native);
+        Module1.delete(m_Native);
+    }
+}
+
 /// <summary>
 /// Holds a borrowed pointer to one native attribute entry. Every accessor checks both the entry and
 /// its m_pData for null. If either is missing, the accessor does nothing or returns a default.
@@ -248,6 +280,21 @@ public partial class HslAxAttrItems : IDisposable
         if(pData == null)
             return null;
         return new HslAxAttrItem(pData);
+    }
+
+    /// <summary>
+    /// The first item with that name, as a new wrapper; null when no item has it.
+    /// </summary>
+    public HslAxAttrItem GetData(string name)
+    {
+        int count = GetCount();
+        for (int index = 0; index < count; ++index)
+        {
+            HslAxAttrItem item = GetData(index);
+            if (item != null && item.GetName() == name)
+                return item;
+        }
+        return null;
     }
 
     public unsafe CHslAxAttrItems* GetNative()

@@ -22,6 +22,26 @@ public class HslBasePath
 {
 }
 
+public enum ClipboardFormatType
+{
+  Slide,
+  Outline,
+  HWPSlidePptSave,
+  FromTextBox,
+  FromHwp,
+  EMF,
+  TextHtml,
+  OpenXmlSlide,
+  OpenXmlMultiSlides,
+  HwpxSlide,
+  HwpxMultiSlides,
+  MasterPage,
+  FromInkPen,
+  FromOleAx,
+  FromMoviePlayer,
+  MultiClip
+}
+
 /// <summary>
 /// Maps a ClipboardFormatType to the format value held in a Module1 field.
 /// </summary>
@@ -179,6 +199,16 @@ public partial class HslDesignList : IDisposable
     this.m_Impl = null;
   }
 
+  /// <summary>
+  /// The engine app's design list, fetched on first use.
+  /// </summary>
+  private unsafe CHslDesignList* GetNative()
+  {
+    if (this.m_Impl == null)
+      this.m_Impl = Module1.GetDesignList();
+    return this.m_Impl;
+  }
+
   public unsafe int GetCategoryType()
   {
     CHslDesignList* native = this.GetNative();
@@ -292,6 +322,16 @@ public partial class HslDrawTemplateMgr : IDisposable
   }
 
   /// <summary>
+  /// Creates the owned native manager on first use.
+  /// </summary>
+  private unsafe CHslDrawTemplateMgr* GetNative()
+  {
+    if (this.m_Native == null)
+      this.m_Native = Module1.NewDrawTemplateMgr();
+    return this.m_Native;
+  }
+
+  /// <summary>
   /// True only when the native call returns exactly 1; any other result, such as 0 or 2, gives
   /// false.
   /// </summary>
@@ -375,6 +415,19 @@ public class HslPresenterProxy : IDisposable
   public IHslPresenterSiteCli GetPresenterSite() => this.m_Site;
 
   /// <summary>
+  /// Keeps the site, wraps it in a new native site proxy and hands that to the presenter.
+  /// </summary>
+  public unsafe void SetPresenterSite(IHslPresenterSiteCli site)
+  {
+    this.FreeUnManagedResource();
+    this.m_Site = site;
+    this.m_NativeSite = Module1.NewSiteProxy<HslPresenterSiteProxy>();
+    Module1.BindPresenterSiteClient((NativeAssignableList*)((byte*)this.m_NativeSite + 4), site);
+    if (this.m_Native != null)
+      this.m_Native->SetSite(this.m_NativeSite);
+  }
+
+  /// <summary>
   /// Only drops the managed site; native objects are untouched.
   /// </summary>
   public void FreeManagedResource() => this.m_Site = null;
@@ -456,6 +509,16 @@ public class HslShowControlManagerProxy : IDisposable
   public unsafe CHslShowControlManager* GetNativeShowControlManager() => this.m_Native;
   public unsafe void InitNative(CHslShowControlManager* native) => this.m_Native = native;
   public IHslShowControlManagerSiteCli GetShowControlManagerSite() => this.m_Site;
+
+  public unsafe void SetShowControlManagerSite(IHslShowControlManagerSiteCli site)
+  {
+    this.FreeUnManagedResource();
+    this.m_Site = site;
+    this.m_NativeSite = Module1.NewSiteProxy<HslShowControlManagerSiteProxy>();
+    Module1.BindShowControlManagerClient((NativeAssignableNode*)((byte*)this.m_NativeSite + 4), site);
+    if (this.m_Native != null)
+      this.m_Native->SetSite(this.m_NativeSite);
+  }
   public void FreeManagedResource() => this.m_Site = null;
 
   public unsafe void FreeUnManagedResource()
@@ -612,10 +675,30 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
   [return: MarshalAs(UnmanagedType.U1)]
   public virtual bool IsPreserveMaster(int pageIndex) => false;
 
+  public virtual int GetPageIndex(string pageGuid) => -1;
+
+  public virtual string GetThumbnailTooltip(int pageIndex) => "";
+
+  public virtual IntPtr GetThumbnailImage(int pageIndex, ValueType size) => IntPtr.Zero;
+
+  public virtual IntPtr GetThumbnailImage(int pageIndex) => IntPtr.Zero;
+
+  public virtual IntPtr GetCacheThumbnailImage(int pageIndex) => IntPtr.Zero;
+
   public unsafe CHslShowPagePreviewFrame* GetNativeShowPreview() => this.m_Native;
 
   public unsafe void InitNative(CHslShowPagePreviewFrame* native) => this.m_Native = native;
   public IHslShowPreviewSiteCli GetShowPreviewSite() => this.m_Site;
+
+  public unsafe void SetShowPreviewSite(IHslShowPreviewSiteCli site)
+  {
+    this.FreeUnManagedResource();
+    this.m_Site = site;
+    this.m_NativeSite = Module1.NewSiteProxy<HslShowPreviewSiteProxy>();
+    Module1.BindShowPreviewClient((NativeAssignableRange*)((byte*)this.m_NativeSite + 4), site);
+    if (this.m_Native != null)
+      this.m_Native->SetSite(this.m_NativeSite);
+  }
   public void FreeManagedResource() => this.m_Site = null;
 
   public unsafe void FreeUnManagedResource()
@@ -680,6 +763,17 @@ public partial class HslTextFontHelper : IDisposable
   /// </summary>
   private unsafe CHslTextFontHelper* m_NativeTextFontHelper;
   private HslMarker m_Marker;
+
+  /// <summary>
+  /// Releases the native helper; later calls find it null.
+  /// </summary>
+  private unsafe void dtg()
+  {
+    if (this.m_NativeTextFontHelper == null)
+      return;
+    Module1.delete(this.m_NativeTextFontHelper);
+    this.m_NativeTextFontHelper = null;
+  }
 
   private void Destruct()
   {
@@ -753,6 +847,24 @@ public class HslWorkspaceManager : IDisposable
     this.m_NativeSite = null;
   }
 
+  /// <summary>
+  /// Keeps the site, wraps it in a new native UI site and hands that to the workspace manager.
+  /// </summary>
+  public unsafe void SetWorkspaceSite(IHslWorkspaceSite site)
+  {
+    CHslWorkspaceUISite* previous = this.m_NativeSite;
+    if (previous != null)
+    {
+      Module1.cco(previous);
+      Module1.delete((void*)previous);
+    }
+    this.m_Site = site;
+    this.m_NativeSite = Module1.NewSiteProxy<CHslWorkspaceUISite>();
+    Module1.SetWorkspaceSiteHandle((WorkspaceSiteHandle*)((byte*)this.m_NativeSite + 4), site);
+    if (this.m_Native != null)
+      this.m_Native->SetSite(this.m_NativeSite);
+  }
+
   public unsafe HslWSItem GetTransitionBase()
   {
     CHslWorkspaceManager* native = this.m_Native;
@@ -797,6 +909,16 @@ public class HslWorkspaceManager : IDisposable
     this.Dispose(true);
     GC.SuppressFinalize(this);
   }
+}
+
+/// <summary>
+/// One item of the workspace manager, over its native object.
+/// </summary>
+public class HslWSItem
+{
+  internal unsafe void* m_Native;
+
+  internal unsafe HslWSItem(void* native) => this.m_Native = native;
 }
 
 /// <summary>

@@ -97,6 +97,40 @@ namespace HslAppModule
         {
             return m_Site;
         }
+
+        /// <summary>
+        /// Keeps the site, wraps it in a new native frame site proxy and hands that to the frame.
+        /// </summary>
+        public unsafe void SetFrameSite(IHslFrameSiteCli site)
+        {
+            FreeUnManagedResource();
+            m_Site = site;
+            m_NativeSite = Module1.NewSiteProxy<HslFrameSiteProxy>();
+            Module1.BindFrameSiteClient((NativeAssignableHandle*)((byte*)m_NativeSite + 4), site);
+            if (m_Native != null)
+            {
+                m_Native->SetSite(m_NativeSite);
+            }
+        }
+
+        /// <summary>
+        /// Takes the site proxy back from the frame and frees it; a second call does nothing.
+        /// </summary>
+        private unsafe void FreeUnManagedResource()
+        {
+            HslFrameSiteProxy* nativeSite = m_NativeSite;
+            if (nativeSite == null)
+            {
+                return;
+            }
+            if (m_Native != null)
+            {
+                m_Native->SetSite(null);
+            }
+            Module1.FreeFrameViewHandle((NativeAssignableHandle*)((byte*)nativeSite + 4));
+            Module1.delete((void*)nativeSite);
+            m_NativeSite = null;
+        }
         
         public unsafe CHslFrame* GetNativeFrame()
         {

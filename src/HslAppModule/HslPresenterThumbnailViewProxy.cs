@@ -41,7 +41,32 @@ public partial class HslPresenterThumbnailViewProxy : IHslUpdateThumbnailSiteCli
     public virtual bool IsPreserveMaster(int pageIndex) {
         return false;
     }
+    public virtual int GetPageIndex(string pageGuid) {
+        return -1;
+    }
+    public virtual string GetThumbnailTooltip(int pageIndex){
+        return "";
+    }
+    public virtual IntPtr GetThumbnailImage(int pageIndex, ValueType size){
+        return IntPtr.Zero;
+    }
+    public virtual IntPtr GetThumbnailImage(int pageIndex){
+        return IntPtr.Zero;
+    }
+    public virtual IntPtr GetCacheThumbnailImage(int pageIndex){
+        return IntPtr.Zero;
+    }
     #endregion implements IHslUpdateThumbnailSiteCli
+    /// <summary>
+    ///     발표자의 썸네일 화면을 연결한다.
+    /// </summary>
+    public unsafe void InitNativeView(){
+        CHslFramePresentator* pNative = GetNativePresenter();
+        m_NativeView = pNative!=null ? pNative->GetThumbnailView() : null;
+    }
+    private unsafe void Destroy(){
+        m_NativeView = null;
+    }
     public unsafe void SetFocus() {
         if(m_NativeView!=null)
         {

@@ -10,6 +10,27 @@ namespace HslAppModule {
         private int m_ViewStyle;
         private HslPresenterProxy m_Presenter;
         private unsafe HslViewScrollSiteProxy* m_NativeViewScrollSite;
+        public unsafe HslPresenterViewProxy(HslPresenterProxy presenter, int viewStyle) {
+            m_ShowView = null;
+            m_NoteView = null;
+            m_ViewStyle = viewStyle;
+            m_Presenter = presenter;
+            m_NativeViewScrollSite = null;
+        }
+        /// <summary>
+        ///     발표자의 슬라이드 화면과 노트 화면을 연결하고, 노트 화면의 스크롤 사이트를 만든다.
+        /// </summary>
+        public unsafe void InitNativeView(IHslViewScrollSiteCli scrollSite) {
+            CHslFramePresentator* pNative = GetNativePresenter();
+            if(pNative==null)
+                return;
+            FreeViewScrollSite();
+            m_ShowView = pNative->GetMainView();
+            m_NoteView = pNative->GetNoteView();
+            m_NativeViewScrollSite = Module1.NewSiteProxy<HslViewScrollSiteProxy>();
+            Module1.SetScrollSiteHandle((LayoutHandle*)((byte*)m_NativeViewScrollSite + 4), scrollSite);
+            m_NoteView->SetScrollSite(m_NativeViewScrollSite);
+        }
         private void CleanUp() {
             m_Presenter = null;
             FreeViewScrollSite();
@@ -18,6 +39,8 @@ namespace HslAppModule {
         private unsafe void FreeViewScrollSite(){
             if(m_NativeViewScrollSite!=null){
                 HslViewScrollSiteProxy* nativeSite = m_NativeViewScrollSite;
+                if(m_NoteView!=null)
+                    m_NoteView->SetScrollSite(null);
                 nativeSite->Close();
                 Module1.delete((void*)nativeSite);
                 m_NativeViewScrollSite = null;

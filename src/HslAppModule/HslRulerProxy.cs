@@ -15,6 +15,13 @@ public partial class HslRulerProxy : IDisposable {
         m_Native = null;
         m_Native = InitRuler( appViewProxy, style ); 
     }
+    /// <summary>
+    ///     The engine's ruler of that view for the style; null without a native view.
+    /// </summary>
+    private unsafe IHslRuler* InitRuler(HslAppViewProxy appViewProxy, int style){
+        CHslFrameAppView* view = appViewProxy != null ? appViewProxy.GetNativeView() : null;
+        return view != null ? view->GetRuler(style) : null;
+    }
     private unsafe IHslRuler* GetNative(){
         return m_Native;
     }

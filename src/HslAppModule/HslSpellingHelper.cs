@@ -10,6 +10,12 @@ public partial class HslSpellingHelper : IDisposable{
 
     private bool m_IgnoreInactive;
     private unsafe CSpellCheckSubject* m_Subject;
+    public unsafe HslSpellingHelper(CSpellCheckSubject* subject){
+        m_Subject = subject;
+    }
+    private unsafe void Destroy(){
+        m_Subject = null;
+    }
     private void CleanUp(){
         Destroy();
     }

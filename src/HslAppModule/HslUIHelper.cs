@@ -1707,6 +1707,43 @@ namespace HslAppModule
         }
         #endregion
 
+        private unsafe HncParameterSetModule.HncParameterSet GetBrushSet(bool isPen)
+        {
+            CHslUIHelper* pUIHelper = GetNative();
+            if (pUIHelper == null)
+                return null;
+            if (isPen)
+                return m_CachedPenBrushSet ?? (m_CachedPenBrushSet = new HncParameterSetModule.HncParameterSet(pUIHelper->GetBrushSet(true)));
+            return m_CachedBrushSet ?? (m_CachedBrushSet = new HncParameterSetModule.HncParameterSet(pUIHelper->GetBrushSet(false)));
+        }
+
+        private unsafe HncParameterSetModule.HncParameterSet GetInkBrushSet(bool isPen)
+        {
+            CHslUIHelper* pUIHelper = GetNative();
+            if (pUIHelper == null)
+                return null;
+            return m_CachedInkBrushSet ?? (m_CachedInkBrushSet = new HncParameterSetModule.HncParameterSet(pUIHelper->GetInkBrushSet(isPen)));
+        }
+
+        /// <summary>
+        /// The text brush has no cache field, so each call wraps the engine's current set anew.
+        /// </summary>
+        private unsafe HncParameterSetModule.HncParameterSet GetTextBrushSet(bool isPen)
+        {
+            CHslUIHelper* pUIHelper = GetNative();
+            if (pUIHelper == null)
+                return null;
+            return new HncParameterSetModule.HncParameterSet(pUIHelper->GetTextBrushSet(isPen));
+        }
+
+        private unsafe HncParameterSetModule.HncParameterSet GetImageEffectSet()
+        {
+            CHslUIHelper* pUIHelper = GetNative();
+            if (pUIHelper == null)
+                return null;
+            return m_CachedImageEffectsSet ?? (m_CachedImageEffectsSet = new HncParameterSetModule.HncParameterSet(pUIHelper->GetImageEffectSet()));
+        }
+
         private unsafe CHslUIHelper* GetNative()
         {
             CHslFrame* pFrame = m_Frame.GetNativeFrame();

@@ -1,0 +1,7 @@
+namespace HslAppModule
+{
+    public interface IHslAppSiteCli
+    {
+        HslFrameProxy CreateFrame( bool isShow, bool isNewDoc );
+    }
+}

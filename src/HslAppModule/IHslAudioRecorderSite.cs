@@ -1,0 +1,7 @@
+namespace HslAppModule
+{
+    public interface IHslAudioRecorderSite
+    {
+        void OnNotifyStop();
+    }
+}

@@ -1,0 +1,6 @@
+namespace HslAppModule
+{
+    public interface IHslNotifyChangePageCli
+    {
+    }
+}
