@@ -494,15 +494,16 @@ unsafe internal partial class Module1
     }
     
     /// <summary>
-    /// Appends func to an exit list. The list's begin and end pointers are stored encoded, and
+    /// Appends func to an exit list. The list's begin and end pointers are stored encoded (as
+    /// void*, since Mono cannot compile pointers to function pointers), and
     /// __pexit_list_size holds its capacity in four-byte entries. Returns 0 only when the entry was
     /// written; a null func, a missing sync object or an out-of-memory failure give -1.
     /// </summary>
     [SecurityCritical]
-    internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+    internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, void** __ponexitend_e, void** __ponexitbegin_e)
     {
-        delegate*<void>* onExitEnd;
-        delegate*<void>* onExitBegin;
+        void* onExitEnd;
+        void* onExitBegin;
         int usedBytes;
         delegate*<void> registered;
         registered = null;
@@ -512,8 +513,8 @@ unsafe internal partial class Module1
         if (TryEnterLock()) {
             try {
                 try {
-                    onExitBegin = (delegate*<void>*)DecodePointer(*(int*)__ponexitbegin_e);
-                    onExitEnd = (delegate*<void>*)DecodePointer(*(int*)__ponexitend_e);
+                    onExitBegin = (void*)DecodePointer(*(int*)__ponexitbegin_e);
+                    onExitEnd = (void*)DecodePointer(*(int*)__ponexitend_e);
                     usedBytes = (int)((nint)onExitEnd - (nint)onExitBegin);
                     // Grows only when the list is full: with capacity 32, 32 used entries gives 31
                     // < 32 and grows, while 31 entries gives 31 < 31 and does not.
@@ -525,8 +526,8 @@ unsafe internal partial class Module1
                             uint listBytes = *__pexit_list_size * 4u;
                             uint extraBytes = listBytes < 2048u ? listBytes : 2048u;
                             IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)onExitBegin), new IntPtr((int)(listBytes + extraBytes)));
-                            onExitEnd = (delegate*<void>*)((nint)grown.ToPointer() + usedBytes);
-                            onExitBegin = (delegate*<void>*)grown.ToPointer();
+                            onExitEnd = (void*)((nint)grown.ToPointer() + usedBytes);
+                            onExitBegin = (void*)grown.ToPointer();
                             uint listSize = *__pexit_list_size;
                             uint extraEntries = 512u < listSize ? 512u : listSize;
                             *__pexit_list_size = listSize + extraEntries;
@@ -534,15 +535,15 @@ unsafe internal partial class Module1
                             // If doubling fails, a smaller reallocation is tried; the end pointer
                             // is then moved by the same offset as the block.
                             IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)onExitBegin), new IntPtr(*(int*)__pexit_list_size * 4 + 8));
-                            onExitEnd = (delegate*<void>*)((nint)grown.ToPointer() - (nint)onExitBegin + (nint)onExitEnd);
-                            onExitBegin = (delegate*<void>*)grown.ToPointer();
+                            onExitEnd = (void*)((nint)grown.ToPointer() - (nint)onExitBegin + (nint)onExitEnd);
+                            onExitBegin = (void*)grown.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4u;
                         }
                     }
                     *(int*)onExitEnd = (int)((void*)func);
                     // Advances by one four-byte entry; the begin and end pointers are encoded
                     // again and stored only after the new entry is written.
-                    onExitEnd = (delegate*<void>*)((nint)onExitEnd + 4);
+                    onExitEnd = (void*)((nint)onExitEnd + 4);
                     registered = func;
                     *(int*)__ponexitbegin_e = EncodePointer((void*)onExitBegin);
                     *(int*)__ponexitend_e = EncodePointer((void*)onExitEnd);
@@ -569,7 +570,7 @@ unsafe internal partial class Module1
             // 128 bytes give room for 32 four-byte entries, and begin equals end, so the list
             // starts empty; the result is 1 on success and 0 without a sync object.
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            bof = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            bof = (void*)EncodePointer(intPtr.ToPointer());
             bog = bof;
             boe = 32u;
             num = 1;
@@ -586,7 +587,7 @@ unsafe internal partial class Module1
         if (EnsureSyncObject() == vt_true) {
             // Gives the app-domain list the same 128-byte, 32-entry empty start.
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            __onexitbegin_app_domain = (void*)EncodePointer(intPtr.ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32u;
         }
@@ -630,11 +631,12 @@ unsafe internal partial class Module1
     internal static unsafe void* boh;
     internal static uint boi;
     internal static uint boe;
-    internal static unsafe delegate*<void>* bof;
-    internal static unsafe delegate*<void>* bog;
+    internal static unsafe void* bof;
+    internal static unsafe void* bog;
+    // The exit lists' begin and end pointers are kept as void*, which they are cast to and from.
     internal static uint __exit_list_size_app_domain;
-    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
-    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    internal static unsafe void* __onexitbegin_app_domain;
+    internal static unsafe void* __onexitend_app_domain;
     internal static __enative_startup_state __native_startup_state;
     /// <summary>uint.MaxValue: the module was not loaded through a native DllMain.</summary>
     internal static uint __native_dllmain_reason = uint.MaxValue;
@@ -669,6 +671,9 @@ unsafe internal partial class Module1
         if (ShouldRunStartup()) {
             bnp = Progress.State.Started;
             SetHandleMessage((lx*)n, "The C++ module failed to load during native initialization.\n");
+            if (__native_startup_state != __enative_startup_state.__uninitialized) {
+                throw new InvalidOperationException("The native part of the module is already being initialized.");
+            }
             __native_startup_state = __enative_startup_state.__initializing;
             _initatexit_m();
             InitializeClipboardFormats();

@@ -217,13 +217,13 @@ internal unsafe partial class Module1
     internal static void _atexit_m(delegate*<void> func)
     {
         fixed (uint* size = &boe)
-        fixed (delegate*<void>** end = &bog)
-        fixed (delegate*<void>** begin = &bof)
+        fixed (void** end = &bog)
+        fixed (void** begin = &bof)
             _atexit_helper((delegate*<void>)EncodePointer((void*)func), size, end, begin);
     }
 
     /// <summary>Runs an exit list from its last entry to its first, then leaves it empty.</summary>
-    private static void RunExitList(delegate*<void>** begin, delegate*<void>** end)
+    private static void RunExitList(void** begin, void** end)
     {
         int* first = (int*)DecodePointer(*(int*)begin);
         int* last = (int*)DecodePointer(*(int*)end);
@@ -241,15 +241,15 @@ internal unsafe partial class Module1
 
     internal static void _app_exit_callback()
     {
-        fixed (delegate*<void>** begin = &__onexitbegin_app_domain)
-        fixed (delegate*<void>** end = &__onexitend_app_domain)
+        fixed (void** begin = &__onexitbegin_app_domain)
+        fixed (void** end = &__onexitend_app_domain)
             RunExitList(begin, end);
     }
 
     internal static void _exit_callback()
     {
-        fixed (delegate*<void>** begin = &bof)
-        fixed (delegate*<void>** end = &bog)
+        fixed (void** begin = &bof)
+        fixed (void** end = &bog)
             RunExitList(begin, end);
     }
 
