@@ -206,7 +206,7 @@ internal partial class Module1
         LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
-            return GetScrollSiteCli(site).GetScrollSize(1);
+            return GetScrollSiteCli(site).GetScrollSize(0);
         }
         return 0;
     }
@@ -216,7 +216,7 @@ internal partial class Module1
         LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
-            return GetScrollSiteCli(site).GetScrollSize(0);
+            return GetScrollSiteCli(site).GetScrollSize(1);
         }
         return 0;
     }

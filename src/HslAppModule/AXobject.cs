@@ -192,7 +192,7 @@ public class HslAxAttrItem : IDisposable
         if(pData == null)
             return false;
         Module1.ctg(pData, fontDesc.GetNative());
-        return false;
+        return true;
     }
     
     [return: MarshalAs(UnmanagedType.U1)]
