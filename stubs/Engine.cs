@@ -25,9 +25,7 @@ internal unsafe struct CHncParameterSet
 
     internal static void Destroy(CHncParameterSet* set)
     {
-        for (int i = 0; i < set->m_count; i++)
-            if (set->m_kinds[i] == SetItem)
-                Destroy((CHncParameterSet*)set->m_sets[i]);
+        set->Clear();
         Module1.delete(set);
     }
 
@@ -57,6 +55,14 @@ internal unsafe struct CHncParameterSet
         m_kinds[i] = kind;
         m_values[i] = value;
         m_sets[i] = (long)set;
+    }
+
+    internal void Clear()
+    {
+        for (int i = 0; i < m_count; i++)
+            if (m_kinds[i] == SetItem)
+                Destroy((CHncParameterSet*)m_sets[i]);
+        m_count = 0;
     }
 
     internal void CopyTo(CHncParameterSet* target)

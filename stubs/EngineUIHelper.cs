@@ -37,7 +37,7 @@ internal unsafe struct CHslUIHelper
     internal void SetRecentBrush(CHncParameterSet* set, bool isPen)
     {
         CHncParameterSet* recent = isPen ? m_pRecentPenBrushSet : m_pRecentBrushSet;
-        recent->m_count = 0;
+        recent->Clear();
         set->CopyTo(recent);
     }
 

@@ -79,18 +79,6 @@ namespace HncParameterSetModule
             return set == null ? null : new HncParameterSet(set);
         }
 
-        public void SetInt(int itemId, int value) => m_Native->Set(itemId, CHncParameterSet.IntItem, value, null);
-
-        public void SetFloat(int itemId, double value) => m_Native->Set(itemId, CHncParameterSet.FloatItem, value, null);
-
-        /// <summary>Creates a nested set under itemId and returns it.</summary>
-        public HncParameterSet CreateItemSet(int itemId)
-        {
-            CHncParameterSet* set = CHncParameterSet.Create();
-            m_Native->Set(itemId, CHncParameterSet.SetItem, 0, set);
-            return new HncParameterSet(set);
-        }
-
         public void Dispose()
         {
             if (m_Owned && m_Native != null)

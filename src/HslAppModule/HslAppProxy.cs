@@ -14,7 +14,7 @@ namespace HslAppModule
         private unsafe HslAppSiteProxy* m_NativeSite;
         private unsafe HslAppPropertySiteProxy* m_NativePropertySite;
         private unsafe CHslAudioRecorderSite* m_NativeAudioRecorderSite;
-        private readonly List<IntPtr> m_NativeFrames = new List<IntPtr>();
+        private readonly List<KeyValuePair<HslFrameProxy, IntPtr>> m_Frames = new List<KeyValuePair<HslFrameProxy, IntPtr>>();
 
         public unsafe HslAppProxy(IHslAppSiteCli site, IHslAppPropertySiteCli propertySite, IHslAudioRecorderSite audioRecorderSite)
         {
@@ -28,14 +28,14 @@ namespace HslAppModule
         }
 
         /// <summary>
-        /// A frame proxy over a new native frame; the native frame lives until this proxy is disposed.
+        /// A frame proxy over a new native frame; both live until this proxy is disposed.
         /// </summary>
         public unsafe HslFrameProxy CreateFrame()
         {
             CHslFrame* native = Module1.CreateNativeFrame();
-            m_NativeFrames.Add(new IntPtr(native));
             HslFrameProxy frame = new HslFrameProxy(this);
             frame.InitNative(native);
+            m_Frames.Add(new KeyValuePair<HslFrameProxy, IntPtr>(frame, new IntPtr(native)));
             return frame;
         }
 
@@ -54,9 +54,13 @@ namespace HslAppModule
             Module1.FreeAudioRecorderHandle((AudioRecorderHandle*)((byte*)m_NativeAudioRecorderSite + 4));
             Module1.delete(m_NativeAudioRecorderSite);
             m_NativeAudioRecorderSite = null;
-            foreach (IntPtr frame in m_NativeFrames)
-                Module1.DestroyNativeFrame((CHslFrame*)frame.ToPointer());
-            m_NativeFrames.Clear();
+            foreach (KeyValuePair<HslFrameProxy, IntPtr> frame in m_Frames)
+            {
+                frame.Key.Dispose();
+                frame.Key.InitNative(null);
+                Module1.DestroyNativeFrame((CHslFrame*)frame.Value.ToPointer());
+            }
+            m_Frames.Clear();
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -46,6 +46,16 @@ namespace HslAppModule.Tests
 
         public void Dispose() => m_App.Dispose();
 
+        private static void SetInt(CHncParameterSet* set, int itemId, int value) => set->Set(itemId, CHncParameterSet.IntItem, value, null);
+
+        /// <summary>A new set nested in set under itemId.</summary>
+        private static CHncParameterSet* NewItemSet(CHncParameterSet* set, int itemId)
+        {
+            CHncParameterSet* item = CHncParameterSet.Create();
+            set->Set(itemId, CHncParameterSet.SetItem, 0, item);
+            return item;
+        }
+
         [Fact]
         public void UIHelperReportsTheEngineState()
         {
@@ -83,7 +93,7 @@ namespace HslAppModule.Tests
         [InlineData(1, 1)]
         public void BrushTypeMapsTheEngineType(int engineType, int brushType)
         {
-            new HncParameterSet((CHncParameterSet*)m_NativeHelper->GetBrushSet(false)).SetInt(40962, engineType);
+            SetInt(m_NativeHelper->GetBrushSet(false), 40962, engineType);
             Assert.Equal(brushType, m_Helper.GetBrushType());
         }
 
@@ -93,13 +103,13 @@ namespace HslAppModule.Tests
             Assert.Equal(-1, m_Helper.GetBrushType());
             Assert.Equal(-1, m_Helper.GetPenBrushType());
             Assert.Equal(-1, m_Helper.GetGradientStyle(false));
-            new HncParameterSet(m_NativeHelper->GetBrushSet(true)).SetInt(40962, 2);
-            new HncParameterSet(m_NativeHelper->GetInkBrushSet(true)).SetInt(40962, 8);
-            var brush = new HncParameterSet(m_NativeHelper->GetBrushSet(false));
-            brush.SetInt(40962, 3);
+            SetInt(m_NativeHelper->GetBrushSet(true), 40962, 2);
+            SetInt(m_NativeHelper->GetInkBrushSet(true), 40962, 8);
+            CHncParameterSet* brush = m_NativeHelper->GetBrushSet(false);
+            SetInt(brush, 40962, 3);
             Assert.Equal(-1, m_Helper.GetGradientStyle(false));
-            brush.CreateItemSet(40964).SetInt(40961, 9);
-            new HncParameterSet(m_NativeHelper->GetTextBrushSet(true)).CreateItemSet(40964).SetInt(40961, 11);
+            SetInt(NewItemSet(brush, 40964), 40961, 9);
+            SetInt(NewItemSet(m_NativeHelper->GetTextBrushSet(true), 40964), 40961, 11);
             Assert.Equal(2, m_Helper.GetPenBrushType());
             Assert.Equal(8, m_Helper.GetInkBrushType());
             Assert.Equal(9, m_Helper.GetGradientStyle(false));
@@ -116,7 +126,7 @@ namespace HslAppModule.Tests
             Assert.Equal(4, m_Helper.GetGradientFaceDirectionIndex(new HncParameterSet()));
 
             CHncParameterSet* replaced = CHncParameterSet.Create();
-            new HncParameterSet(replaced).SetInt(40962, 7);
+            SetInt(replaced, 40962, 7);
             CHncParameterSet* original = m_NativeHelper->m_pBrushSet;
             m_NativeHelper->m_pBrushSet = replaced;
             Assert.Equal(4, m_Helper.GetBrushType());

@@ -84,8 +84,11 @@ namespace HslAppModule.Tests
         public void NormalViewPropertyGoesThroughTheLayoutManager()
         {
             var written = new HncParameterSet();
-            written.SetInt(7, 42);
-            written.CreateItemSet(8).SetFloat(9, 0.5);
+            var native = (CHncParameterSet*)written.GetNative();
+            native->Set(7, CHncParameterSet.IntItem, 42, null);
+            CHncParameterSet* nested = CHncParameterSet.Create();
+            nested->Set(9, CHncParameterSet.FloatItem, 0.5, null);
+            native->Set(8, CHncParameterSet.SetItem, 0, nested);
             Assert.True(m_Frame.SetNormalViewProperty(written));
             var read = new HncParameterSet();
             Assert.True(m_Frame.GetNormalViewProperty(read));
