@@ -103,20 +103,52 @@ namespace HslAppModule.Tests
             m_Frame.SetFrameSite(m_Site);
             HslFrameSiteProxy* proxy = m_Frame.GetNativeFrame()->m_pSite;
             ushort* caption = Module1.NewWideString("Deck");
+            ushort* empty = Module1.NewWideString("");
             Module1.ShowFrame(proxy, true);
             Module1.ActivateFrame(proxy);
+            Module1.DestroyFrame(proxy);
+            Assert.True(Module1.InitFrameLayout(proxy, 2, true));
+            Module1.SetActiveFrameLayout(proxy, 1, false);
+            Module1.UpdateFrameLayout(proxy, 1, true);
+            Module1.SetActiveShowView2(proxy);
+            Module1.SetThumbnailWidth(proxy, 1, 120);
+            Module1.SerializeFrameLayout(proxy, true);
+            Assert.True(Module1.IsRestoreLayout2(proxy, 3));
+            Module1.RestoreFrameLayout(proxy, 3);
+            Module1.ResetFrameLayout(proxy, false);
+            Assert.True(Module1.ShowRehearsalToolbar2(proxy, true, false));
+            Assert.True(Module1.ForwardMoveRehearsalToolbar(proxy, 5, 6, false));
+            Module1.ForwardNotifyAttachDocTemplate(proxy);
+            Assert.True(Module1.ForwardProcessShortCut(proxy, 1, 65));
+            Assert.True(Module1.ForwardStartTimer(proxy, 3, 500));
+            Module1.ForwardStopTimer(proxy, 3);
+            Module1.ForwardCreateShowPreview(proxy, true, false);
+            Module1.ForwardDestroyShowPreview(proxy);
+            Module1.ForwardCreatePresentator(proxy, false);
+            Module1.ForwardDestroyPresentator(proxy);
+            Assert.Equal(10L, (long)Module1.ForwardShowPresenterFrame(proxy, 1, 2, 3, 4));
+            Module1.ForwardCreateWebShowFrame(proxy, 1, 2, 3, 4, 5);
+            Module1.ForwardDestroyWebShowFrame(proxy);
+            Module1.ForwardExecuteShowFinishByDispatcher(proxy);
+            Module1.ForwardUpdateToolboxObjectTab(proxy, 2, 7, true);
             Module1.ForwardSetCaption(proxy, caption);
             Module1.ForwardSetAppCaption(proxy, caption);
+            Module1.ForwardSetFocusNextView(proxy);
+            Module1.ForwardSetFocusPrevView(proxy);
+            Assert.True(Module1.ForwardIsShowContextMenu(proxy));
+            Assert.True(Module1.ForwardIsOpenAnimationDialog(proxy));
             Module1.ForwardProgressStatus(proxy, 40, caption);
-            Module1.ForwardProgressStatus(proxy, 50, null);
-            Module1.ForwardStopTimer(proxy, 3);
-            Module1.ForwardCreateWebShowFrame(proxy, 1, 2, 3, 4, 5);
-            Assert.True(Module1.InitFrameLayout(proxy, 2, true));
-            Assert.True(Module1.ForwardMoveRehearsalToolbar(proxy, 5, 6, false));
-            Assert.Equal(10L, (long)Module1.ForwardShowPresenterFrame(proxy, 1, 2, 3, 4));
-            Assert.Equal(new[] { "ShowWindow True", "Activate", "SetCaption Deck", "SetAppCaption Deck", "ProgressStatus 40 [Deck]",
-                "ProgressStatus 50 []", "StopTimer 3", "CreateWebShowFrame 1 2 3 4 5", "InitLayout 2 True", "MoveRehearsalToolbar 5 6 False" }, m_Site.Calls);
+            Module1.ForwardProgressStatus(proxy, 50, empty);
+            Module1.ForwardProgressStatus(proxy, 60, null);
+            Assert.Equal(new[] { "ShowWindow True", "Activate", "Destroy", "InitLayout 2 True", "SetActiveLayout 1 False", "UpdateLayout 1 True",
+                "SetActiveShowView", "SetThumbnailViewWidth 1 120", "SerializeLayout True", "IsRestoreLayout 3", "RestoreLayout 3", "ResetLayout False",
+                "ShowRehearsalToolbar True False", "MoveRehearsalToolbar 5 6 False", "NotifyAttachDocTemplate", "ProcessShortCut 1 65", "StartTimer 3 500",
+                "StopTimer 3", "CreateShowPreview True False", "DestroyShowPreview", "CreatePresentator False", "DestroyPresentator",
+                "CreateWebShowFrame 1 2 3 4 5", "DestroyWebShowFrame", "ExecuteShowFinishByDispatcher", "UpdateToolboxObjectTab 2 7 True",
+                "SetCaption Deck", "SetAppCaption Deck", "SetFocusNextView", "SetFocusPrevView", "IsShowContextMenu", "IsOpenAnimationDialog",
+                "ProgressStatus 40 [Deck]", "ProgressStatus 50 []", "ProgressStatus 60 []" }, m_Site.Calls);
             Module1.delete(caption);
+            Module1.delete(empty);
         }
 
         [Fact]
