@@ -253,11 +253,8 @@ internal unsafe partial class Module1
             RunExitList(begin, end);
     }
 
-    internal static void _cexit()
-    {
-        _exit_callback();
-        Console.Out.Flush();
-    }
+    /// <summary>The native atexit table is the process list that _exit_callback runs; this flushes the streams.</summary>
+    internal static void _cexit() => Console.Out.Flush();
 
     /// <summary>std::_Xbad_alloc.</summary>
     internal static void cqc() => throw new OutOfMemoryException();

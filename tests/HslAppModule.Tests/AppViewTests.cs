@@ -177,16 +177,7 @@ namespace HslAppModule.Tests
             }
         }
 
-        /// <summary>The ruler that the proxy keeps, read from its private field.</summary>
-        private static void* RulerOf(HslRulerProxy proxy)
-        {
-            var read = new System.Reflection.Emit.DynamicMethod("RulerOf", typeof(IntPtr), new[] { typeof(HslRulerProxy) }, typeof(HslRulerProxy), true);
-            var il = read.GetILGenerator();
-            il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
-            il.Emit(System.Reflection.Emit.OpCodes.Ldfld, typeof(HslRulerProxy).GetField("m_Native", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance));
-            il.Emit(System.Reflection.Emit.OpCodes.Ret);
-            return ((IntPtr)read.Invoke(null, new object[] { proxy })).ToPointer();
-        }
+        private static void* RulerOf(HslRulerProxy proxy) => Private.ReadPointer(proxy, "m_Native");
 
         [Fact]
         public void RulerProxyTakesTheViewsRulerOfItsStyle()

@@ -35,12 +35,7 @@ namespace HslAppModule.Tests
         {
             using (var manager = new HslDrawTemplateMgr())
             {
-                var read = new System.Reflection.Emit.DynamicMethod("Native", typeof(IntPtr), new[] { typeof(HslDrawTemplateMgr) }, typeof(HslDrawTemplateMgr), true);
-                var il = read.GetILGenerator();
-                il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
-                il.Emit(System.Reflection.Emit.OpCodes.Call, typeof(HslDrawTemplateMgr).GetMethod("GetNative", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance));
-                il.Emit(System.Reflection.Emit.OpCodes.Ret);
-                var native = (CHslCommonTemplateMgr*)((IntPtr)read.Invoke(null, new object[] { manager })).ToPointer();
+                var native = (CHslCommonTemplateMgr*)Private.ReadPointer(manager, "GetNative");
                 native->m_nDownloadContents = contents;
                 Assert.Equal(loaded, manager.LoadDownloadContents());
                 Assert.Equal(1, native->m_bLoaded);

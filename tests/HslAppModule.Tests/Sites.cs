@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Reflection.Emit;
 
 namespace HslAppModule.Tests
 {
@@ -57,5 +59,25 @@ namespace HslAppModule.Tests
         public void ProgressStatus(int value, string text) => Log($"ProgressStatus {value} [{text}]");
         public void UpdateAnimationDlg() => Log("UpdateAnimationDlg");
         public void CloseLastWorkingPopup() => Log("CloseLastWorkingPopup");
+    }
+
+    /// <summary>Reads a private pointer field, or calls a private pointer getter, of an object.</summary>
+    internal static unsafe class Private
+    {
+        public static void* ReadPointer(object target, string member)
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            Type type = target.GetType();
+            var read = new DynamicMethod(member, typeof(IntPtr), new[] { type }, type, true);
+            ILGenerator il = read.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            FieldInfo field = type.GetField(member, flags);
+            if (field != null)
+                il.Emit(OpCodes.Ldfld, field);
+            else
+                il.Emit(OpCodes.Call, type.GetMethod(member, flags));
+            il.Emit(OpCodes.Ret);
+            return ((IntPtr)read.Invoke(null, new[] { target })).ToPointer();
+        }
     }
 }
