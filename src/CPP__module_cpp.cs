@@ -532,9 +532,9 @@ unsafe internal partial class Module1
                             uint extraEntries = 512u < listSize ? 512u : listSize;
                             *__pexit_list_size = listSize + extraEntries;
                         } catch (OutOfMemoryException) {
-                            // If doubling fails, a smaller reallocation is tried; the end pointer
-                            // is then moved by the same offset as the block.
-                            IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)onExitBegin), new IntPtr(*(int*)__pexit_list_size * 4 + 8));
+                            // If doubling fails, a smaller reallocation of four more entries is
+                            // tried; the end pointer is then moved by the same offset as the block.
+                            IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)onExitBegin), new IntPtr(*(int*)__pexit_list_size * 4 + 16));
                             onExitEnd = (void*)((nint)grown.ToPointer() - (nint)onExitBegin + (nint)onExitEnd);
                             onExitBegin = (void*)grown.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4u;

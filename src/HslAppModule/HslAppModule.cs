@@ -121,7 +121,8 @@ public class HslDesignListData : IDisposable
 
   /// <summary>
   /// Compares the user flag first, then image path, file path and file name with ordinal string
-  /// equality, then the keywords pairwise. It stops at the first difference.
+  /// equality, then the keywords pairwise; a missing keyword array equals only another missing
+  /// one. It stops at the first difference.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
   public bool Equals(HslDesignListData other)
@@ -150,6 +151,8 @@ public class HslDesignListData : IDisposable
       return false;
     
     string[] mKeywords1 = this.m_Keywords;
+    if (mKeywords1 == null || other.m_Keywords == null)
+      return mKeywords1 == other.m_Keywords;
     // Keyword arrays must have equal length and matching entries at each position. For example,
     // {"a","b"} and {"b","a"} make the objects unequal.
     int length = mKeywords1.Length;

@@ -20,6 +20,8 @@ namespace HslAppModule.Tests
         {
             Assert.True(Entry("blue", "wide").Equals(Entry("blue", "wide")));
             Assert.False(Entry("blue", "wide").Equals(Entry("wide", "blue")));
+            Assert.True(Entry(null).Equals(Entry(null)));
+            Assert.False(Entry("blue").Equals(Entry(null)));
         }
     }
 }
