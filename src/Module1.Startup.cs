@@ -1,11 +1,11 @@
 /*
  * Loads and unloads the native module inside the managed runtime, and adds a few native array
- * helpers. LoadNativeModule raises the load count bnx, stores an error message in a GCHandle slot
- * and runs coi. On failure it unwinds through HandleUnloadFailure and throws ModuleLoadException
- * with that message. OnProcessUnload, registered through RegisterUninitializer, runs the app exit
- * callback once and calls col when the count reaches zero. Exit functions from _atexit_helper go
- * into a growable array of encoded pointers, guarded by a monitor on a lazily stored sync object
- * whose open scopes boi counts.
+ * helpers. LoadNativeModule raises LoadCount, stores an error message in a GCHandle
+ * slot and runs InitializeModule. On failure it unwinds through HandleUnloadFailure and throws
+ * ModuleLoadException with that message. OnProcessUnload, registered through RegisterUninitializer,
+ * runs the app exit callback once and calls RunProcessExitCallbacks when the count reaches zero.
+ * Exit functions from _atexit_helper go into a growable array of encoded pointers, guarded by a
+ * monitor on a lazily stored sync object whose open scopes SyncScopeCount counts.
  */
 using System;
 using System.Diagnostics;
@@ -14,27 +14,27 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
-using b;
+using CrtImplementationDetails;
 
 /// <summary>
 /// Four-byte value that the GCHandle helpers below treat as a slot holding a GCHandle as an int.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size= 4)]
 [NativeCppClass]
-unsafe internal struct lx
+unsafe internal struct HandleSlot
 {
 }
 
 unsafe internal partial class Module1
 {
-    internal static void FreeNativeObject(std.jr* n)
+    internal static void FreeNativeObject(std.SupplementalFontHolder* n)
     {
         Hnc.Shape.SupplementalFont* _theHncShapeSupplementalFont;
         // The first four bytes of n are read as the object pointer; a null pointer leaves nothing
         // to free, and the slot itself is not cleared.
         _theHncShapeSupplementalFont = (Hnc.Shape.SupplementalFont*)*(int*)n;
         if (_theHncShapeSupplementalFont != null) {
-            dqb(_theHncShapeSupplementalFont);
+            DestroySupplementalFont(_theHncShapeSupplementalFont);
             delete((void*)_theHncShapeSupplementalFont);
         }
     }
@@ -55,15 +55,15 @@ unsafe internal partial class Module1
             return (std.JdNode*)0;
         }
         // The bound keeps _Count * 20 inside uint: 214748364 * 20 = 4294967280, while 214748365 *
-        // 20 would pass 4294967295 and wrap. Larger counts, or a null from new, go on to cqc and a
-        // null result.
+        // 20 would pass 4294967295 and wrap. Larger counts, or a null from new, go on to
+        // _Xbad_alloc and a null result.
         if (214748364u >= _Count) {
             memory = @new(_Count * 20u);
             if (memory != null) {
                 return (std.JdNode*)memory;
             }
         }
-        cqc();
+        _Xbad_alloc();
         return (std.JdNode*)0;
     }
     
@@ -81,7 +81,7 @@ unsafe internal partial class Module1
                 return (std.JgNode*)memory;
             }
         }
-        cqc();
+        _Xbad_alloc();
         return (std.JgNode*)0;
     }
     
@@ -139,10 +139,11 @@ unsafe internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ShouldRunStartup()
     {
-        // Because && binds tighter than ||, the uninitialized-state test applies only to the
-        // second clause. The result is true when cnq holds and bnu is false, or when cnr holds,
-        // bnw is false and startup is still uninitialized.
-        if (cnq() && !bnu || cnr() && !bnw && __native_startup_state == __enative_startup_state.__uninitialized) {
+        // Because && binds tighter than ||, the uninitialized-state test applies only to the second
+        // clause. The result is true when IsDefaultDomain holds and DefaultDomainNativeInitialized
+        // is false, or when IsNotDefaultDomain holds, OtherDomainNativeInitialized is false and
+        // startup is still uninitialized.
+        if (IsDefaultDomain() && !DefaultDomainNativeInitialized || IsNotDefaultDomain() && !OtherDomainNativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized) {
             return true;
         }
         return false;
@@ -151,51 +152,51 @@ unsafe internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInitialized()
     {
-        return bnv;
+        return ModuleInitialized;
     }
     
-    internal static void ResetPendingCount()
+    internal static void ResetDomainInitialized()
     {
-        bnm = 0;
+        DomainInitialized = 0;
     }
     
-    internal static void ResetRefCount()
+    internal static void ResetDomainUninitialized()
     {
-        bnc = 0;
+        DomainUninitialized = 0;
     }
     
-    internal static void ClearHandlerFlag()
+    internal static void ClearUnloadHandlerRegistered()
     {
-        bnh = false;
+        UnloadHandlerRegistered = false;
     }
     
-    internal static void ResetPresentProgress()
+    internal static void ResetNativeProgress()
     {
-        bnp = default(Progress.State);
+        NativeProgress = default(Progress.State);
     }
     
-    internal static void ResetKeyProgress()
+    internal static void ResetAppDomainProgress()
     {
-        bnk = default(Progress.State);
+        AppDomainProgress = default(Progress.State);
     }
     
-    internal static void ResetSecondaryProgress()
+    internal static void ResetUnloadEventsProgress()
     {
-        bns = default(Progress.State);
+        UnloadEventsProgress = default(Progress.State);
     }
     
-    internal static void ResetFinalProgress()
+    internal static void ResetModuleProgress()
     {
-        bnf = default(Progress.State);
+        ModuleProgress = default(Progress.State);
     }
     
     [SecurityCritical]
     internal static unsafe void InitializeAppDomain(LanguageSupport* n)
     {
-        // The message goes into the slot before cnu runs, so any report that reads the slot after
-        // a failure in cnu gets this step's text.
-        SetHandleMessage((lx*)n, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        cnu();
+        // The message goes into the slot before InitializeAppDomainExitList runs, so any report
+        // that reads the slot after a failure in InitializeAppDomainExitList gets this step's text.
+        SetHandleMessage((HandleSlot*)n, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        InitializeAppDomainExitList();
     }
     
     [SecurityCritical]
@@ -204,7 +205,7 @@ unsafe internal partial class Module1
     {
         // Sets this step's message first, then registers OnProcessUnload for the unload
         // notification.
-        SetHandleMessage((lx*)n, "The C++ module failed to load during registration for the unload events.\n");
+        SetHandleMessage((HandleSlot*)n, "The C++ module failed to load during registration for the unload events.\n");
         RegisterUninitializer(new EventHandler(OnProcessUnload));
     }
     
@@ -217,16 +218,17 @@ unsafe internal partial class Module1
     [SecurityCritical]
     internal static unsafe int RunExitCallbacks(void* cookie)
     {
-        // Only when boa is set does this call _cexit, reset the startup state and clear boa. Once
-        // bnw is also cleared, the second clause of ShouldRunStartup can hold again.
+        // Only when NativeInitialized is set does this call _cexit, reset the startup state and
+        // clear NativeInitialized. Once OtherDomainNativeInitialized is also cleared, the second
+        // clause of ShouldRunStartup can hold again.
         _exit_callback();
-        bnu = false;
-        if (boa) {
+        DefaultDomainNativeInitialized = false;
+        if (NativeInitialized) {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            boa = false;
+            NativeInitialized = false;
         }
-        bnw = false;
+        OtherDomainNativeInitialized = false;
         return 0;
     }
     
@@ -235,21 +237,22 @@ unsafe internal partial class Module1
     [SecurityCritical]
     internal static void OnProcessUnload(object source, EventArgs arguments)
     {
-        // Runs only when bnm is non-zero, and only for the first caller: Interlocked.Exchange
-        // stores 1 in bnc and returns the old value, so a later event sees 1 and stops.
-        // ResetRefCount re-arms it.
-        if (bnm != 0 && Interlocked.Exchange(ref bnc, 1) == 0) {
+        // Runs only when DomainInitialized is non-zero, and only for the first caller:
+        // Interlocked.Exchange stores 1 in DomainUninitialized and returns the old value, so a
+        // later event sees 1 and stops. ResetDomainUninitialized re-arms it.
+        if (DomainInitialized != 0 && Interlocked.Exchange(ref DomainUninitialized, 1) == 0) {
             int lastReference;
-            // bnx is decremented before the callback runs, and col follows only at zero: going
-            // from 2 to 1 skips col, going from 1 to 0 calls it.
-            if (Interlocked.Decrement(ref bnx) == 0) {
+            // LoadCount is decremented before the callback runs, and RunProcessExitCallbacks
+            // follows only at zero: going from 2 to 1 skips RunProcessExitCallbacks, going from 1
+            // to 0 calls it.
+            if (Interlocked.Decrement(ref LoadCount) == 0) {
                 lastReference = 1;
             } else {
                 lastReference = 0;
             }
             RunAppExitCallback();
             if (lastReference == 1) {
-                col();
+                RunProcessExitCallbacks();
             }
         }
     }
@@ -263,14 +266,14 @@ unsafe internal partial class Module1
         // OnProcessUnload.
         try {
             int lastReference;
-            if (Interlocked.Decrement(ref bnx) == 0) {
+            if (Interlocked.Decrement(ref LoadCount) == 0) {
                 lastReference = 1;
             } else {
                 lastReference = 0;
             }
             RunAppExitCallback();
             if (lastReference == 1) {
-                col();
+                RunProcessExitCallbacks();
             }
         } catch (Exception ex) {
             // A failure while unwinding becomes a nested load failure that still carries the
@@ -286,14 +289,14 @@ unsafe internal partial class Module1
     {
         // Fills n with a fresh GCHandle slot for SetHandleMessage; FreeNativeHandle must release
         // it later.
-        AllocateGcHandle((lx*)n);
+        AllocateGcHandle((HandleSlot*)n);
         return n;
     }
     
     [SecurityCritical]
     internal static unsafe void FreeNativeHandle(LanguageSupport* n)
     {
-        FreeGcHandle((lx*)n);
+        FreeGcHandle((HandleSlot*)n);
     }
     
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -307,35 +310,35 @@ unsafe internal partial class Module1
         try {
             // n must already hold a live handle from CreateNativeHandle, since SetHandleMessage
             // converts the slot to a GCHandle.
-            SetHandleMessage((lx*)n, "The C++ module failed to load.\n");
+            SetHandleMessage((HandleSlot*)n, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try {
             } finally {
                 // The increment sits in the finally of an empty try, which a thread abort cannot
                 // interrupt. flag records that the count was taken, so the catch blocks undo it
                 // only in that case.
-                Interlocked.Increment(ref bnx);
+                Interlocked.Increment(ref LoadCount);
                 flag = true;
             }
-            coi(n);
+            InitializeModule(n);
         } catch (Exception ex) {
             if (flag) {
                 HandleUnloadFailure(n, ex);
             }
             // Every failure ends in ModuleLoadException with whatever message the slot holds at
             // that moment.
-            throw new ModuleLoadException(GetHandleMessage((lx*)n), ex);
+            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)n), ex);
         } catch {
             if (flag) {
                 HandleUnloadFailure(n, (Exception)null);
             }
-            throw new ModuleLoadException(GetHandleMessage((lx*)n), (Exception)null);
+            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)n), (Exception)null);
         }
     }
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static unsafe lx* AllocateGcHandle(lx* n)
+    internal static unsafe HandleSlot* AllocateGcHandle(HandleSlot* n)
     {
         // Allocates an empty normal GCHandle and keeps its IntPtr cast to int, which matches the
         // four-byte slot.
@@ -346,7 +349,7 @@ unsafe internal partial class Module1
     
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeGcHandle(lx* n)
+    internal static unsafe void FreeGcHandle(HandleSlot* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         GCHandle gCHandle = (GCHandle)intPtr;
@@ -357,7 +360,7 @@ unsafe internal partial class Module1
     
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe lx* SetHandleMessage(lx* n, string t)
+    internal static unsafe HandleSlot* SetHandleMessage(HandleSlot* n, string t)
     {
         // A zero slot cannot be converted to a GCHandle and throws, so this needs a handle from
         // AllocateGcHandle.
@@ -368,7 +371,7 @@ unsafe internal partial class Module1
     }
     
     [SecuritySafeCritical]
-    internal static unsafe string GetHandleMessage(lx* n)
+    internal static unsafe string GetHandleMessage(HandleSlot* n)
     {
         IntPtr intPtr = new IntPtr(*(int*)n);
         GCHandle gCHandle = (GCHandle)intPtr;
@@ -379,9 +382,10 @@ unsafe internal partial class Module1
     [SecurityCritical]
     internal static unsafe ValueType GetStoredValue()
     {
-        // Null while boh is null; otherwise a GCHandle is rebuilt from boh and returned boxed.
-        if (boh != null) {
-            IntPtr intPtr = new IntPtr(boh);
+        // Null while SyncObjectHandle is null; otherwise a GCHandle is rebuilt from
+        // SyncObjectHandle and returned boxed.
+        if (SyncObjectHandle != null) {
+            IntPtr intPtr = new IntPtr(SyncObjectHandle);
             return (ValueType)GCHandle.FromIntPtr(intPtr);
         }
         return (ValueType)null;
@@ -391,8 +395,8 @@ unsafe internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe void StoreValue(object value)
     {
-        boh = (void*)0;
-        coy(value);
+        SyncObjectHandle = (void*)0;
+        SetSyncObject(value);
     }
     
     [DebuggerStepThrough]
@@ -400,7 +404,7 @@ unsafe internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool HasSyncObject()
     {
-        if (coz() == null) {
+        if (GetSyncObject() == null) {
             return false;
         }
         return true;
@@ -410,24 +414,24 @@ unsafe internal partial class Module1
     [SecurityCritical]
     internal static void EnterSyncScope()
     {
-        // The first entry with no sync object stores a new object and restarts boi at 0, so the
-        // increment below leaves it at 1.
+        // The first entry with no sync object stores a new object and restarts SyncScopeCount at 0,
+        // so the increment below leaves it at 1.
         if (!HasSyncObject()) {
             StoreValue(new object());
-            boi = 0;
+            SyncScopeCount = 0;
         }
-        boi++;
+        SyncScopeCount++;
     }
     
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void ExitSyncScope()
     {
-        // cpa runs when the count returns to 0, so every EnterSyncScope needs exactly one matching
-        // exit.
-        boi--;
-        if (boi == 0u) {
-            cpa();
+        // FreeSyncObject runs when the count returns to 0, so every EnterSyncScope needs exactly
+        // one matching exit.
+        SyncScopeCount--;
+        if (SyncScopeCount == 0u) {
+            FreeSyncObject();
         }
     }
     
@@ -435,14 +439,14 @@ unsafe internal partial class Module1
     [SecurityCritical]
     internal static void EnterLock()
     {
-        Monitor.Enter(coz());
+        Monitor.Enter(GetSyncObject());
     }
     
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(coz());
+        Monitor.Exit(GetSyncObject());
     }
     
     [DebuggerStepThrough]
@@ -480,8 +484,8 @@ unsafe internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool EnsureSyncObject()
     {
-        // Every call opens a scope and raises boi, so each one needs a matching EndSyncScope, even
-        // when it returns false.
+        // Every call opens a scope and raises SyncScopeCount, so each one needs a matching
+        // EndSyncScope, even when it returns false.
         EnterSyncScope();
         return HasSyncObject();
     }
@@ -570,9 +574,9 @@ unsafe internal partial class Module1
             // 128 bytes give room for 32 four-byte entries, and begin equals end, so the list
             // starts empty; the result is 1 on success and 0 without a sync object.
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            bof = (void*)EncodePointer(intPtr.ToPointer());
-            bog = bof;
-            boe = 32u;
+            __onexitbegin_m = (void*)EncodePointer(intPtr.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             num = 1;
         }
         return num;
@@ -616,23 +620,23 @@ unsafe internal partial class Module1
         return (delegate*<void*>)((void*)intPtr);
     }
     #region Module start
-    internal static int bnc;
-    internal static int bnm;
-    internal static int bnx;
-    internal static bool bnh;
-    internal static bool bnu;
-    internal static bool bnv;
-    internal static bool bnw;
-    internal static bool boa;
-    internal static Progress.State bnf;
-    internal static Progress.State bnk;
-    internal static Progress.State bnp;
-    internal static Progress.State bns;
-    internal static unsafe void* boh;
-    internal static uint boi;
-    internal static uint boe;
-    internal static unsafe void* bof;
-    internal static unsafe void* bog;
+    internal static int DomainUninitialized;
+    internal static int DomainInitialized;
+    internal static int LoadCount;
+    internal static bool UnloadHandlerRegistered;
+    internal static bool DefaultDomainNativeInitialized;
+    internal static bool ModuleInitialized;
+    internal static bool OtherDomainNativeInitialized;
+    internal static bool NativeInitialized;
+    internal static Progress.State ModuleProgress;
+    internal static Progress.State AppDomainProgress;
+    internal static Progress.State NativeProgress;
+    internal static Progress.State UnloadEventsProgress;
+    internal static unsafe void* SyncObjectHandle;
+    internal static uint SyncScopeCount;
+    internal static uint __exit_list_size;
+    internal static unsafe void* __onexitbegin_m;
+    internal static unsafe void* __onexitend_m;
     // The exit lists' begin and end pointers are kept as void*, which they are cast to and from.
     internal static uint __exit_list_size_app_domain;
     internal static unsafe void* __onexitbegin_app_domain;
@@ -655,22 +659,22 @@ unsafe internal partial class Module1
     }
 
     /// <summary>True in the process's default application domain.</summary>
-    internal static bool cnq() => AppDomain.CurrentDomain.IsDefaultAppDomain();
+    internal static bool IsDefaultDomain() => AppDomain.CurrentDomain.IsDefaultAppDomain();
 
-    internal static bool cnr() => !cnq();
+    internal static bool IsNotDefaultDomain() => !IsDefaultDomain();
 
     /// <summary>Sets up this application domain's exit list.</summary>
-    internal static void cnu() => _initatexit_app_domain();
+    internal static void InitializeAppDomainExitList() => _initatexit_app_domain();
 
     [SecurityCritical]
-    internal static unsafe void coi(LanguageSupport* n)
+    internal static unsafe void InitializeModule(LanguageSupport* n)
     {
-        bnk = Progress.State.Started;
+        AppDomainProgress = Progress.State.Started;
         InitializeAppDomain(n);
-        bnk = Progress.State.Finished;
+        AppDomainProgress = Progress.State.Finished;
         if (ShouldRunStartup()) {
-            bnp = Progress.State.Started;
-            SetHandleMessage((lx*)n, "The C++ module failed to load during native initialization.\n");
+            NativeProgress = Progress.State.Started;
+            SetHandleMessage((HandleSlot*)n, "The C++ module failed to load during native initialization.\n");
             if (__native_startup_state != __enative_startup_state.__uninitialized) {
                 throw new InvalidOperationException("The native part of the module is already being initialized.");
             }
@@ -679,42 +683,42 @@ unsafe internal partial class Module1
             InitializeClipboardFormats();
             RegisterStaticExitHandler();
             __native_startup_state = __enative_startup_state.__initialized;
-            if (cnq()) {
-                bnu = true;
+            if (IsDefaultDomain()) {
+                DefaultDomainNativeInitialized = true;
             } else {
-                bnw = true;
+                OtherDomainNativeInitialized = true;
             }
-            boa = true;
-            bnp = Progress.State.Finished;
+            NativeInitialized = true;
+            NativeProgress = Progress.State.Finished;
         }
-        bns = Progress.State.Started;
+        UnloadEventsProgress = Progress.State.Started;
         RegisterUnloadEvents(n);
-        bns = Progress.State.Finished;
-        bnh = true;
-        bnm = 1;
-        bnv = true;
-        bnf = Progress.State.Finished;
+        UnloadEventsProgress = Progress.State.Finished;
+        UnloadHandlerRegistered = true;
+        DomainInitialized = 1;
+        ModuleInitialized = true;
+        ModuleProgress = Progress.State.Finished;
     }
 
     /// <summary>Runs the process exit steps once the last reference to the module is gone.</summary>
-    internal static unsafe void col() => RunExitCallbacks(null);
+    internal static unsafe void RunProcessExitCallbacks() => RunExitCallbacks(null);
 
     [SecurityCritical]
-    internal static unsafe void coy(object value)
+    internal static unsafe void SetSyncObject(object value)
     {
-        boh = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+        SyncObjectHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
     [SecuritySafeCritical]
-    internal static unsafe object coz() => boh != null ? GCHandle.FromIntPtr(new IntPtr(boh)).Target : null;
+    internal static unsafe object GetSyncObject() => SyncObjectHandle != null ? GCHandle.FromIntPtr(new IntPtr(SyncObjectHandle)).Target : null;
 
     /// <summary>Frees the sync object once no scope uses it.</summary>
     [SecurityCritical]
-    internal static unsafe void cpa()
+    internal static unsafe void FreeSyncObject()
     {
-        if (boh != null) {
-            GCHandle.FromIntPtr(new IntPtr(boh)).Free();
-            boh = null;
+        if (SyncObjectHandle != null) {
+            GCHandle.FromIntPtr(new IntPtr(SyncObjectHandle)).Free();
+            SyncObjectHandle = null;
         }
     }
 

@@ -143,7 +143,7 @@ internal unsafe partial class Module1
     internal static T* NewSiteProxy<T>() where T : unmanaged
     {
         T* proxy = (T*)@new((uint)sizeof(T));
-        AllocateGcHandle((lx*)((byte*)proxy + 4));
+        AllocateGcHandle((HandleSlot*)((byte*)proxy + 4));
         return proxy;
     }
 

@@ -429,13 +429,13 @@ internal unsafe partial class Module1
 
     // The 32-bit vectors below keep their element pointers in 4-byte slots, which no allocation on
     // this 64-bit host fits: growing one fails as std::bad_alloc.
-    internal static void ReserveSiteVector(std.SiteVector* vector, uint count) => cqc();
-    internal static void GrowIntBuffer(std.ArrayBuffer* buffer, uint count) => cqc();
-    internal static void GrowPairMap(std.PairMap* map, uint count) => cqc();
+    internal static void ReserveSiteVector(std.SiteVector* vector, uint count) => _Xbad_alloc();
+    internal static void GrowIntBuffer(std.ArrayBuffer* buffer, uint count) => _Xbad_alloc();
+    internal static void GrowPairMap(std.PairMap* map, uint count) => _Xbad_alloc();
 
     // Destructors of engine data that owns nothing in this stand-in.
     internal static void DestroyException(std.exception* e) { }
-    internal static void dqb(Hnc.Shape.SupplementalFont* p) { }
+    internal static void DestroySupplementalFont(Hnc.Shape.SupplementalFont* p) { }
     internal static void DestroyColorEffect(Hnc.Shape.ColorEffect* p) { }
     internal static void DestroyDesignData(CHslDesignData* p) { }
     internal static void DestroyEffectStyle(Hnc.Shape.EffectStyle* p) { }

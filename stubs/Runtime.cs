@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-namespace b
+namespace CrtImplementationDetails
 {
     /// <summary>Startup state of the native part of the module.</summary>
     internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
@@ -99,7 +99,7 @@ namespace std
     internal struct JmBlock { }
     internal struct jo { }
     internal struct jq { }
-    internal struct jr { }
+    internal struct SupplementalFontHolder { }
     internal struct ListHolder { }
     internal struct logic_error { }
     internal struct ObjectList { }
@@ -216,9 +216,9 @@ internal unsafe partial class Module1
     /// <summary>Registers a process exit function; the list keeps it encoded.</summary>
     internal static void _atexit_m(delegate*<void> func)
     {
-        fixed (uint* size = &boe)
-        fixed (void** end = &bog)
-        fixed (void** begin = &bof)
+        fixed (uint* size = &__exit_list_size)
+        fixed (void** end = &__onexitend_m)
+        fixed (void** begin = &__onexitbegin_m)
             _atexit_helper((delegate*<void>)EncodePointer((void*)func), size, end, begin);
     }
 
@@ -248,16 +248,16 @@ internal unsafe partial class Module1
 
     internal static void _exit_callback()
     {
-        fixed (void** begin = &bof)
-        fixed (void** end = &bog)
+        fixed (void** begin = &__onexitbegin_m)
+        fixed (void** end = &__onexitend_m)
             RunExitList(begin, end);
     }
 
     /// <summary>The native atexit table is the process list that _exit_callback runs; this flushes the streams.</summary>
     internal static void _cexit() => Console.Out.Flush();
 
-    /// <summary>std::_Xbad_alloc.</summary>
-    internal static void cqc() => throw new OutOfMemoryException();
+    /// <summary>Reports a failed allocation, as bad_alloc does.</summary>
+    internal static void _Xbad_alloc() => throw new OutOfMemoryException();
 
     internal static void SwapContainerBase(std._Container_base0* left, std._Container_base0* right)
     {

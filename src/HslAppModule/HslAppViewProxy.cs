@@ -29,7 +29,7 @@ namespace HslAppModule
             m_Frame = frame;
             m_NativeViewSite = Module1.NewSiteProxy<HslAppViewSite>();
             Module1.SetViewProxyHandle((ViewHandle*)((byte*)m_NativeViewSite + 4), this);
-            Module1.AllocateGcHandle((lx*)((byte*)m_NativeViewSite + 8));
+            Module1.AllocateGcHandle((HandleSlot*)((byte*)m_NativeViewSite + 8));
             Module1.SetViewSiteHandle((ToolbarHandle*)((byte*)m_NativeViewSite + 8), viewSite);
             m_NativeViewScroll = Module1.NewSiteProxy<HslViewScrollSiteProxy>();
             Module1.SetScrollSiteHandle((LayoutHandle*)((byte*)m_NativeViewScroll + 4), viewScrollSite);

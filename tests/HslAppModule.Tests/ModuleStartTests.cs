@@ -54,36 +54,36 @@ namespace HslAppModule.Tests
         {
             s_Calls.Clear();
             RegisterAppDomainExit(&A);
-            Interlocked.Increment(ref Module1.bnx);
+            Interlocked.Increment(ref Module1.LoadCount);
             Module1.OnProcessUnload(null, EventArgs.Empty);
             Module1.OnProcessUnload(null, EventArgs.Empty);
-            Module1.ResetRefCount();
+            Module1.ResetDomainUninitialized();
             Assert.Equal(new[] { 'a' }, s_Calls);
         }
 
         [Fact]
         public void FailingStartStepGivesModuleLoadExceptionWithItsMessage()
         {
-            int loads = Module1.bnx;
-            bool defaultDomainDone = Module1.bnu, otherDomainDone = Module1.bnw;
+            int loads = Module1.LoadCount;
+            bool defaultDomainDone = Module1.DefaultDomainNativeInitialized, otherDomainDone = Module1.OtherDomainNativeInitialized;
             var state = Module1.__native_startup_state;
-            b.LanguageSupport support;
-            b.LanguageSupport* n = Module1.CreateNativeHandle(&support);
-            Module1.bnu = Module1.bnw = false;
-            Module1.__native_startup_state = b.__enative_startup_state.__initializing;
+            CrtImplementationDetails.LanguageSupport support;
+            CrtImplementationDetails.LanguageSupport* n = Module1.CreateNativeHandle(&support);
+            Module1.DefaultDomainNativeInitialized = Module1.OtherDomainNativeInitialized = false;
+            Module1.__native_startup_state = CrtImplementationDetails.__enative_startup_state.__initializing;
             try
             {
-                var error = Assert.Throws<b.ModuleLoadException>(() => Module1.LoadNativeModule(n));
+                var error = Assert.Throws<CrtImplementationDetails.ModuleLoadException>(() => Module1.LoadNativeModule(n));
                 Assert.Equal("The C++ module failed to load during native initialization.\n", error.Message);
             }
             finally
             {
-                Module1.bnu = defaultDomainDone;
-                Module1.bnw = otherDomainDone;
+                Module1.DefaultDomainNativeInitialized = defaultDomainDone;
+                Module1.OtherDomainNativeInitialized = otherDomainDone;
                 Module1.__native_startup_state = state;
                 Module1.FreeNativeHandle(n);
             }
-            Assert.Equal(loads, Module1.bnx);
+            Assert.Equal(loads, Module1.LoadCount);
         }
     }
 }
