@@ -725,30 +725,34 @@ unsafe internal partial class Module1
     /// <summary>The native initializer: registers one clipboard format per ClipboardFormatType member.</summary>
     internal static void InitializeClipboardFormats()
     {
-        boz = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.Slide));
-        boy = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.Outline));
-        box = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HWPSlidePptSave));
-        bow = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromTextBox));
-        bov = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromHwp));
-        bou = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.EMF));
-        bot = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.TextHtml));
-        bos = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.OpenXmlSlide));
-        bor = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.OpenXmlMultiSlides));
-        boq = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HwpxSlide));
-        bop = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HwpxMultiSlides));
-        boo = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.MasterPage));
-        bon = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromInkPen));
-        bom = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromOleAx));
-        bol = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromMoviePlayer));
-        bok = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.MultiClip));
+        SlideFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.Slide));
+        OutlineFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.Outline));
+        HWPSlidePptSaveFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HWPSlidePptSave));
+        FromTextBoxFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromTextBox));
+        FromHwpFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromHwp));
+        EMFFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.EMF));
+        TextHtmlFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.TextHtml));
+        OpenXmlSlideFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.OpenXmlSlide));
+        OpenXmlMultiSlidesFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.OpenXmlMultiSlides));
+        HwpxSlideFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HwpxSlide));
+        HwpxMultiSlidesFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.HwpxMultiSlides));
+        MasterPageFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.MasterPage));
+        FromInkPenFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromInkPen));
+        FromOleAxFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromOleAx));
+        FromMoviePlayerFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.FromMoviePlayer));
+        MultiClipFormat = RegisterClipboardFormat(nameof(HslAppModule.ClipboardFormatType.MultiClip));
     }
 
-    internal static uint boz, boy, box, bow, bov, bou, bot, bos, bor, boq, bop, boo, bon, bom, bol, bok;
+    internal static uint SlideFormat, OutlineFormat, HWPSlidePptSaveFormat, FromTextBoxFormat, FromHwpFormat,
+        EMFFormat, TextHtmlFormat, OpenXmlSlideFormat, OpenXmlMultiSlidesFormat, HwpxSlideFormat,
+        HwpxMultiSlidesFormat, MasterPageFormat, FromInkPenFormat, FromOleAxFormat, FromMoviePlayerFormat, MultiClipFormat;
 
     /// <summary>Undoes the native initializer: the clipboard formats are gone with the module.</summary>
     internal static void OnStaticExit()
     {
-        boz = boy = box = bow = bov = bou = bot = bos = bor = boq = bop = boo = bon = bom = bol = bok = 0u;
+        SlideFormat = OutlineFormat = HWPSlidePptSaveFormat = FromTextBoxFormat = FromHwpFormat =
+            EMFFormat = TextHtmlFormat = OpenXmlSlideFormat = OpenXmlMultiSlidesFormat = HwpxSlideFormat =
+            HwpxMultiSlidesFormat = MasterPageFormat = FromInkPenFormat = FromOleAxFormat = FromMoviePlayerFormat = MultiClipFormat = 0u;
     }
     #endregion
 }

@@ -52,37 +52,37 @@ public class HslClipboardFormat
     switch (type)
     {
       case ClipboardFormatType.Slide:
-        return Module1.boz;
+        return Module1.SlideFormat;
       case ClipboardFormatType.Outline:
-        return Module1.boy;
+        return Module1.OutlineFormat;
       case ClipboardFormatType.HWPSlidePptSave:
-        return Module1.box;
+        return Module1.HWPSlidePptSaveFormat;
       case ClipboardFormatType.FromTextBox:
-        return Module1.bow;
+        return Module1.FromTextBoxFormat;
       case ClipboardFormatType.FromHwp:
-        return Module1.bov;
+        return Module1.FromHwpFormat;
       case ClipboardFormatType.EMF:
-        return Module1.bou;
+        return Module1.EMFFormat;
       case ClipboardFormatType.TextHtml:
-        return Module1.bot;
+        return Module1.TextHtmlFormat;
       case ClipboardFormatType.OpenXmlSlide:
-        return Module1.bos;
+        return Module1.OpenXmlSlideFormat;
       case ClipboardFormatType.OpenXmlMultiSlides:
-        return Module1.bor;
+        return Module1.OpenXmlMultiSlidesFormat;
       case ClipboardFormatType.HwpxSlide:
-        return Module1.boq;
+        return Module1.HwpxSlideFormat;
       case ClipboardFormatType.HwpxMultiSlides:
-        return Module1.bop;
+        return Module1.HwpxMultiSlidesFormat;
       case ClipboardFormatType.MasterPage:
-        return Module1.boo;
+        return Module1.MasterPageFormat;
       case ClipboardFormatType.FromInkPen:
-        return Module1.bon;
+        return Module1.FromInkPenFormat;
       case ClipboardFormatType.FromOleAx:
-        return Module1.bom;
+        return Module1.FromOleAxFormat;
       case ClipboardFormatType.FromMoviePlayer:
-        return Module1.bol;
+        return Module1.FromMoviePlayerFormat;
       case ClipboardFormatType.MultiClip:
-        return Module1.bok;
+        return Module1.MultiClipFormat;
       // Any other enum value yields 0.
       default:
         return 0;
