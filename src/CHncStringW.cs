@@ -13,7 +13,7 @@ internal struct CHncStringW
     [SpecialName]
     unsafe public static void CopyStringValue(CHncStringW* destination, CHncStringW* source)
     {
-        Module1.cqh(destination, source);
+        Module1.CopyHncString(destination, source);
     }
     
     [SpecialName]

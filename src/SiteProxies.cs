@@ -147,11 +147,11 @@ internal unsafe partial class Module1
         return proxy;
     }
 
-    internal static void bwr(HslPresenterSiteProxy* p) => FreePresenterSiteHandle((NativeAssignableList*)((byte*)p + 4));
+    internal static void Destruct(HslPresenterSiteProxy* p) => FreePresenterSiteHandle((NativeAssignableList*)((byte*)p + 4));
 
-    internal static void bxu(HslShowControlManagerSiteProxy* p) => FreeRulerUpdateHandle((NativeAssignableNode*)((byte*)p + 4));
+    internal static void Destruct(HslShowControlManagerSiteProxy* p) => FreeRulerUpdateHandle((NativeAssignableNode*)((byte*)p + 4));
 
-    internal static void byf(HslShowPreviewSiteProxy* p) => FreeShowPreviewHandle((NativeAssignableRange*)((byte*)p + 4));
+    internal static void Destruct(HslShowPreviewSiteProxy* p) => FreeShowPreviewHandle((NativeAssignableRange*)((byte*)p + 4));
 
-    internal static void cco(CHslWorkspaceUISite* p) => FreeGCHandle((WorkspaceSiteHandle*)((byte*)p + 4));
+    internal static void Destruct(CHslWorkspaceUISite* p) => FreeGCHandle((WorkspaceSiteHandle*)((byte*)p + 4));
 }

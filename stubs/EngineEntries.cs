@@ -19,9 +19,9 @@ internal unsafe partial class Module1
 
     internal static CHslDesignList* GetDesignList() => &GetApp()->m_designList;
 
-    internal static void* bts() => &GetApp()->m_fontNames;
+    internal static void* GetTextFontNames() => &GetApp()->m_fontNames;
 
-    internal static void cwq(CHslTextFontNames* p) => p->m_nFontLists++;
+    internal static void CreateFontList(CHslTextFontNames* p) => p->m_nFontLists++;
 
     #region Frame
     internal static CHslFrame* ConstructFrame(CHslFrame* p)
@@ -37,9 +37,9 @@ internal unsafe partial class Module1
 
     internal static void DestroyNativeFrame(CHslFrame* p)
     {
-        cyc(p);
-        cya(p);
-        cxy(p);
+        DestroyShowPreview(p);
+        DestroyPresentator(p);
+        DestroyShowControlManager(p);
         CHslUIHelper.Destroy(p->m_pUIHelper);
         delete(p->m_pTranslateManager);
         CHncParameterSet.Destroy(p->m_pLayoutManager->m_pNormalViewProperty);
@@ -49,8 +49,8 @@ internal unsafe partial class Module1
         delete(p);
     }
 
-    internal static int cxu(CHslFrame* p) => NewDocument(p, 1);
-    internal static int cxt(CHslFrame* p) => NewDocument(p, 2);
+    internal static int NewDocument(CHslFrame* p) => NewDocument(p, 1);
+    internal static int NewDocumentDramezaTheme(CHslFrame* p) => NewDocument(p, 2);
 
     private static int NewDocument(CHslFrame* p, int kind)
     {
@@ -58,22 +58,22 @@ internal unsafe partial class Module1
         return ++p->m_nDocuments;
     }
 
-    internal static void cxq(CHslFrame* p) => p->m_nDocumentKind = 0;
-    internal static void cxp(CHslFrame* p, HWND__* hWnd) => p->m_hWnd = hWnd;
-    internal static void cxo(CHslFrame* p, bool isLoaded) => p->m_bLoaded = isLoaded ? 1 : 0;
-    internal static void cxn(CHslFrame* p) => p->m_nPresenterLayoutUpdates++;
-    internal static void cxm(CHslFrame* p) => p->m_nIdleCount++;
-    internal static void cxd(CHslFrame* p) => p->m_nThemeChanges++;
-    internal static void cwf(CHslFrame* p) => p->m_nSizeChanges++;
-    internal static void cwe(CHslFrame* p) => p->m_nPositionChanges++;
-    internal static void cwb(CHslFrame* p) => p->m_nMenuTabChanges++;
-    internal static void cwa(CHslFrame* p) => p->m_nAnimationWorkspaceChanges++;
-    internal static bool cxx(CHslFrame* p, int pageIndex) => ((p->m_nHiddenSlides >> pageIndex) & 1) != 0;
-    internal static int cxv(CHslFrame* p) => p->m_bFocusCommentView;
-    internal static int cxe(CHslFrame* p) => p->m_nShortCutMode;
-    internal static bool cwz(CHslFrame* p) => p->m_nDocumentKind != 0;
-    internal static bool cwd(CHslFrame* p) => RegisterPlugin(p, 1);
-    internal static bool cwc(CHslFrame* p) => RegisterPlugin(p, 2);
+    internal static void CloseDocument(CHslFrame* p) => p->m_nDocumentKind = 0;
+    internal static void SetWindowHandle(CHslFrame* p, HWND__* hWnd) => p->m_hWnd = hWnd;
+    internal static void SetLoaded(CHslFrame* p, bool isLoaded) => p->m_bLoaded = isLoaded ? 1 : 0;
+    internal static void UpdatePresenterLayout(CHslFrame* p) => p->m_nPresenterLayoutUpdates++;
+    internal static void OnIdle(CHslFrame* p) => p->m_nIdleCount++;
+    internal static void ChangedTheme(CHslFrame* p) => p->m_nThemeChanges++;
+    internal static void UpdateChangedSize(CHslFrame* p) => p->m_nSizeChanges++;
+    internal static void UpdateChangedPosition(CHslFrame* p) => p->m_nPositionChanges++;
+    internal static void OnMenuTabChanged(CHslFrame* p) => p->m_nMenuTabChanges++;
+    internal static void OnAnimationWorkspaceVisibleChanged(CHslFrame* p) => p->m_nAnimationWorkspaceChanges++;
+    internal static bool IsSlideHide(CHslFrame* p, int pageIndex) => ((p->m_nHiddenSlides >> pageIndex) & 1) != 0;
+    internal static int IsFocusCommentView(CHslFrame* p) => p->m_bFocusCommentView;
+    internal static int GetShortCutMode(CHslFrame* p) => p->m_nShortCutMode;
+    internal static bool IsAvailableInsertObject(CHslFrame* p) => p->m_nDocumentKind != 0;
+    internal static bool RegisterStartPluginActionModule(CHslFrame* p) => RegisterPlugin(p, 1);
+    internal static bool RegisterStartPluginWorkspaceModule(CHslFrame* p) => RegisterPlugin(p, 2);
 
     /// <summary>Registers a plug-in module once; false when it already is.</summary>
     private static bool RegisterPlugin(CHslFrame* p, int module)
@@ -84,9 +84,9 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static CHslLayoutManager* cxi(CHslFrame* p) => p->m_pLayoutManager;
-    internal static bool cxh(CHslLayoutManager* p, CHncParameterSet* param) => CopyParameterSet(p->m_pNormalViewProperty, param);
-    internal static bool cxg(CHslLayoutManager* p, CHncParameterSet* param) => CopyParameterSet(param, p->m_pNormalViewProperty);
+    internal static CHslLayoutManager* GetLayoutManager(CHslFrame* p) => p->m_pLayoutManager;
+    internal static bool GetNormalViewProperty(CHslLayoutManager* p, CHncParameterSet* param) => CopyParameterSet(p->m_pNormalViewProperty, param);
+    internal static bool SetNormalViewProperty(CHslLayoutManager* p, CHncParameterSet* param) => CopyParameterSet(param, p->m_pNormalViewProperty);
 
     private static bool CopyParameterSet(CHncParameterSet* source, CHncParameterSet* target)
     {
@@ -96,15 +96,15 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static CHslWorkspaceManager* cxj(CHslFrame* p) => p->m_pWorkspaceManager;
-    internal static CHslUIImageManager* dci(CHslFrame* p) => p->m_pImageManager;
+    internal static CHslWorkspaceManager* GetWorkspaceManager(CHslFrame* p) => p->m_pWorkspaceManager;
+    internal static CHslUIImageManager* GetImageManager(CHslFrame* p) => p->m_pImageManager;
 
     /// <summary>Runs the slide show of the open document in a new show window; null with no document.</summary>
-    internal static HWND__* cxl(CHslFrame* p, HWND__* hParent, int showMode, int nTitleBarSize)
+    internal static HWND__* RunShow(CHslFrame* p, HWND__* hParent, int showMode, int nTitleBarSize)
     {
         if (p->m_nDocumentKind == 0)
             return null;
-        CHslShowControlManager* manager = cxz(p);
+        CHslShowControlManager* manager = CreateShowControlManager(p);
         if (manager->m_hShowWnd == null)
             manager->m_hShowWnd = New<HWND__>();
         manager->m_bRunning = 1;
@@ -114,9 +114,9 @@ internal unsafe partial class Module1
         return manager->m_hShowWnd;
     }
 
-    internal static CHslShowControlManager* cxz(CHslFrame* p) => p->m_pShowControlManager != null ? p->m_pShowControlManager : p->m_pShowControlManager = New<CHslShowControlManager>();
+    internal static CHslShowControlManager* CreateShowControlManager(CHslFrame* p) => p->m_pShowControlManager != null ? p->m_pShowControlManager : p->m_pShowControlManager = New<CHslShowControlManager>();
 
-    internal static void cxy(CHslFrame* p)
+    internal static void DestroyShowControlManager(CHslFrame* p)
     {
         if (p->m_pShowControlManager == null)
             return;
@@ -125,15 +125,15 @@ internal unsafe partial class Module1
         p->m_pShowControlManager = null;
     }
 
-    internal static CHslFramePresentator* cyb(CHslFrame* p) => p->m_pPresenter != null ? p->m_pPresenter : p->m_pPresenter = New<CHslFramePresentator>();
+    internal static CHslFramePresentator* CreatePresentator(CHslFrame* p) => p->m_pPresenter != null ? p->m_pPresenter : p->m_pPresenter = New<CHslFramePresentator>();
 
-    internal static void cya(CHslFrame* p)
+    internal static void DestroyPresentator(CHslFrame* p)
     {
         delete(p->m_pPresenter);
         p->m_pPresenter = null;
     }
 
-    internal static CHslShowPagePreviewFrame* cyd(CHslFrame* p, bool isRTL)
+    internal static CHslShowPagePreviewFrame* CreateShowPreview(CHslFrame* p, bool isRTL)
     {
         if (p->m_pShowPreview == null)
             p->m_pShowPreview = New<CHslShowPagePreviewFrame>();
@@ -141,7 +141,7 @@ internal unsafe partial class Module1
         return p->m_pShowPreview;
     }
 
-    internal static void cyc(CHslFrame* p)
+    internal static void DestroyShowPreview(CHslFrame* p)
     {
         delete(p->m_pShowPreview);
         p->m_pShowPreview = null;
@@ -150,41 +150,41 @@ internal unsafe partial class Module1
 
     #region Presenter, show control manager, show preview
     // The release calls below detach the managed side; the frame keeps and later frees the object.
-    internal static void cyf(CHslFramePresentator* p, int flags) => p->m_pSite = null;
-    internal static void dal(CHslShowControlManager* p, int flags) => p->m_pSite = null;
-    internal static void dbd(CHslShowPagePreviewFrame* p, int flags) => p->m_pSite = null;
-    internal static void dlt(CHslWorkspaceManager* p, int flags) => p->m_pSite = null;
+    internal static void Destruct(CHslFramePresentator* p, int flags) => p->m_pSite = null;
+    internal static void Destruct(CHslShowControlManager* p, int flags) => p->m_pSite = null;
+    internal static void Destruct(CHslShowPagePreviewFrame* p, int flags) => p->m_pSite = null;
+    internal static void Destruct(CHslWorkspaceManager* p, int flags) => p->m_pSite = null;
 
-    internal static bool dak(CHslShowControlManager* p) => p->m_bRunning != 0;
-    internal static int daj(CHslShowControlManager* p) => p->m_nPageCount;
-    internal static int dai(CHslShowControlManager* p, bool isWidth) => isWidth ? p->m_nViewWidth : p->m_nViewHeight;
-    internal static int dah(CHslShowControlManager* p) => p->m_nWorkingPage;
-    internal static int daf(CHslShowControlManager* p) => p->m_nBeginPage;
+    internal static bool IsShowRunning(CHslShowControlManager* p) => p->m_bRunning != 0;
+    internal static int GetPageCount(CHslShowControlManager* p) => p->m_nPageCount;
+    internal static int GetViewSize(CHslShowControlManager* p, bool isWidth) => isWidth ? p->m_nViewWidth : p->m_nViewHeight;
+    internal static int GetWorkingPageIndex(CHslShowControlManager* p) => p->m_nWorkingPage;
+    internal static int GetShowBeginIndex(CHslShowControlManager* p) => p->m_nBeginPage;
 
-    internal static void dae(CHslShowControlManager* p, int eventType, int x, int y)
+    internal static void DispatchEvent(CHslShowControlManager* p, int eventType, int x, int y)
     {
         p->m_nLastEvent = eventType;
         p->m_nLastX = x;
         p->m_nLastY = y;
     }
 
-    internal static int dat(CHslShowPagePreviewFrame* p) => p->m_nPageCount;
-    internal static int das(CHslShowPagePreviewFrame* p) => p->m_nCurrentPage;
-    internal static bool dbb(CHslShowPagePreviewFrame* p, int pageIndex) => ((p->m_nDelayLoad >> pageIndex) & 1) != 0;
-    internal static bool dba(CHslShowPagePreviewFrame* p, int pageIndex) => ((p->m_nHidden >> pageIndex) & 1) != 0;
-    internal static bool daz(CHslShowPagePreviewFrame* p, int pageIndex) => ((p->m_nAnimationTransition >> pageIndex) & 1) != 0;
-    internal static void dar(CHslShowPagePreviewFrame* p, bool bFixed) => p->m_bFixedClick = bFixed ? 1 : 0;
+    internal static int GetPageCount(CHslShowPagePreviewFrame* p) => p->m_nPageCount;
+    internal static int GetCurrentPageIndex(CHslShowPagePreviewFrame* p) => p->m_nCurrentPage;
+    internal static bool IsDelayLoad(CHslShowPagePreviewFrame* p, int pageIndex) => ((p->m_nDelayLoad >> pageIndex) & 1) != 0;
+    internal static bool IsHideSlide(CHslShowPagePreviewFrame* p, int pageIndex) => ((p->m_nHidden >> pageIndex) & 1) != 0;
+    internal static bool IsAnimationTransition(CHslShowPagePreviewFrame* p, int pageIndex) => ((p->m_nAnimationTransition >> pageIndex) & 1) != 0;
+    internal static void SetUIFixedClick(CHslShowPagePreviewFrame* p, bool bFixed) => p->m_bFixedClick = bFixed ? 1 : 0;
     #endregion
 
     #region Workspace and image managers
-    internal static void* dls(CHslWorkspaceManager* p) => &p->m_transitionBase;
-    internal static void* dlr(CHslWorkspaceManager* p) => &p->m_animationBase;
-    internal static void* dlq(CHslWorkspaceManager* p) => &p->m_userCatalog;
-    internal static void* dlp(CHslWorkspaceManager* p) => &p->m_selectObjectBase;
+    internal static void* GetTransitionBase(CHslWorkspaceManager* p) => &p->m_transitionBase;
+    internal static void* GetAnimationBase(CHslWorkspaceManager* p) => &p->m_animationBase;
+    internal static void* GetUserCatalog(CHslWorkspaceManager* p) => &p->m_userCatalog;
+    internal static void* GetSelectObjectBase(CHslWorkspaceManager* p) => &p->m_selectObjectBase;
 
-    internal static HBITMAP__* dcm(CHslUIImageManager* p, int pageIndex, int width, int height, bool isFrame) => NewBitmap(p, CHslUIImageManager.PageThumbnail, pageIndex, width, height);
-    internal static HBITMAP__* dcl(CHslUIImageManager* p, int activeIndex, int width, int height, bool isHeader, bool isFooter, bool isSlideNum, bool dateTime) => NewBitmap(p, CHslUIImageManager.HeaderFooterThumbnail, activeIndex, width, height);
-    internal static HBITMAP__* dcj(CHslUIImageManager* p, int width, int height) => NewBitmap(p, CHslUIImageManager.BulletImage, 0, width, height);
+    internal static HBITMAP__* GetPageThumbnail(CHslUIImageManager* p, int pageIndex, int width, int height, bool isFrame) => NewBitmap(p, CHslUIImageManager.PageThumbnail, pageIndex, width, height);
+    internal static HBITMAP__* GetHeaderFooterThumbnail(CHslUIImageManager* p, int activeIndex, int width, int height, bool isHeader, bool isFooter, bool isSlideNum, bool dateTime) => NewBitmap(p, CHslUIImageManager.HeaderFooterThumbnail, activeIndex, width, height);
+    internal static HBITMAP__* GetBulletImage(CHslUIImageManager* p, int width, int height) => NewBitmap(p, CHslUIImageManager.BulletImage, 0, width, height);
 
     /// <summary>A bitmap of the given size; none for an empty size.</summary>
     private static HBITMAP__* NewBitmap(CHslUIImageManager* p, int kind, int index, int width, int height)
@@ -247,9 +247,9 @@ internal unsafe partial class Module1
         return item->m_pData;
     }
 
-    internal static CHslAxAttrItems* cuc(CHslAxPropertyContainer* p) => p->m_pItems;
+    internal static CHslAxAttrItems* GetAttrItems(CHslAxPropertyContainer* p) => p->m_pItems;
 
-    internal static void cue(CHslAxPropertyContainer* p)
+    internal static void Destruct(CHslAxPropertyContainer* p)
     {
         CHslAxAttrItems* items = p->m_pItems;
         for (int i = 0; i < items->m_nCount; i++)
@@ -262,46 +262,46 @@ internal unsafe partial class Module1
         p->m_pItems = null;
     }
 
-    internal static int ctc(CHslAxAttrItems* p) => p->m_nCount;
-    internal static tagAX_ATTR_ITEM* ctb(CHslAxAttrItems* p, int index) => index >= 0 && index < p->m_nCount ? &p->m_pItems[index] : null;
-    internal static int ctz(CHslAxAttrItem* p) => p->m_nType;
-    internal static void ctx(CHslAxAttrItem* p, int value) => p->m_nValue = value;
-    internal static void ctt(CHslAxAttrItem* p, int value) => p->m_nValue = value;
-    internal static void ctm(CHslAxAttrItem* p, int value) => p->m_nValue = value;
-    internal static void ctv(CHslAxAttrItem* p, double value) => p->m_dValue = value;
-    internal static void ctg(CHslAxAttrItem* p, void* fontDesc) => p->m_pFont = fontDesc;
+    internal static int GetCount(CHslAxAttrItems* p) => p->m_nCount;
+    internal static tagAX_ATTR_ITEM* GetAttrItem(CHslAxAttrItems* p, int index) => index >= 0 && index < p->m_nCount ? &p->m_pItems[index] : null;
+    internal static int GetItemType(CHslAxAttrItem* p) => p->m_nType;
+    internal static void SetNumber(CHslAxAttrItem* p, int value) => p->m_nValue = value;
+    internal static void SetBool(CHslAxAttrItem* p, int value) => p->m_nValue = value;
+    internal static void SetEnum(CHslAxAttrItem* p, int value) => p->m_nValue = value;
+    internal static void SetFloat(CHslAxAttrItem* p, double value) => p->m_dValue = value;
+    internal static void SetFont(CHslAxAttrItem* p, void* fontDesc) => p->m_pFont = fontDesc;
 
     /// <summary>The font chooser applies only to a font item; it reports whether a font is set.</summary>
-    internal static bool cte(CHslAxAttrItem* p, HWND__* hWnd) => p->m_nType == 6 && p->m_pFont != null;
+    internal static bool ApplyChooseFont(CHslAxAttrItem* p, HWND__* hWnd) => p->m_nType == 6 && p->m_pFont != null;
     #endregion
 
     #region Design list and template manager
-    internal static int cuv(CHslDesignList* p) => p->m_nCategoryType;
+    internal static int GetCategoryType(CHslDesignList* p) => p->m_nCategoryType;
 
-    internal static void cuu(CHslDesignList* p, int type)
+    internal static void SetCategoryType(CHslDesignList* p, int type)
     {
         if (p->m_nCategoryType != type)
             p->m_bCategoryChanged = 1;
         p->m_nCategoryType = type;
     }
 
-    internal static int cut(CHslDesignList* p) => p->m_nSelectedIndex;
-    internal static void cus(CHslDesignList* p, int index) => p->m_nSelectedIndex = index;
-    internal static bool cup(CHslDesignList* p) => p->m_bCategoryChanged != 0;
-    internal static void cuo(CHslDesignList* p, bool changed) => p->m_bCategoryChanged = changed ? 1 : 0;
-    internal static bool cun(CHslDesignList* p) => p->m_bUpdateUserCategory != 0;
-    internal static void cum(CHslDesignList* p) => p->m_bUpdateUserCategory = 0;
+    internal static int GetSelectedIndex(CHslDesignList* p) => p->m_nSelectedIndex;
+    internal static void SetSelectedIndex(CHslDesignList* p, int index) => p->m_nSelectedIndex = index;
+    internal static bool IsCategoryChanged(CHslDesignList* p) => p->m_bCategoryChanged != 0;
+    internal static void SetCategoryChanged(CHslDesignList* p, bool changed) => p->m_bCategoryChanged = changed ? 1 : 0;
+    internal static bool IsUpdateUserCategory(CHslDesignList* p) => p->m_bUpdateUserCategory != 0;
+    internal static void ResetUpdateUserCategory(CHslDesignList* p) => p->m_bUpdateUserCategory = 0;
 
     internal static CHslDrawTemplateMgr* NewDrawTemplateMgr() => New<CHslDrawTemplateMgr>();
 
     /// <summary>Loads the downloaded contents and returns how many there are.</summary>
-    internal static int cvc(CHslCommonTemplateMgr* p)
+    internal static int LoadDownloadContents(CHslCommonTemplateMgr* p)
     {
         p->m_bLoaded = 1;
         return p->m_nDownloadContents;
     }
 
-    internal static void cvl(CHslCommonTemplateMgr* p) => p->m_bLoaded = 0;
+    internal static void Destruct(CHslCommonTemplateMgr* p) => p->m_bLoaded = 0;
     #endregion
 
     #region Frame app view
@@ -372,7 +372,7 @@ internal unsafe partial class Module1
 
     #region STL strings and destructors
     // A CHncStringW is 4 bytes: it holds the EncodePointer cookie of its zero-terminated buffer.
-    internal static void cqh(CHncStringW* destination, CHncStringW* source)
+    internal static void CopyHncString(CHncStringW* destination, CHncStringW* source)
     {
         ushort* text = (ushort*)DecodePointer(*(int*)source);
         *(int*)destination = text == null ? 0 : EncodePointer(NewWideString(new string((char*)text)));

@@ -104,7 +104,7 @@ public class HslAxAttrItem : IDisposable
         // The native type code starts at one, so subtracting one gives the case index. For
         // example, a code of 3 becomes 2 and yields String, and codes 4 and 9 both yield Color.
         // Any code outside 1 to 9, including 0, falls to None.
-        switch ((int)Module1.ctz(pData) - 1)
+        switch ((int)Module1.GetItemType(pData) - 1)
         {
             case 0:
                 return HslAxAttrItemType.Int;
@@ -147,7 +147,7 @@ public class HslAxAttrItem : IDisposable
         {
             CHslAxAttrItem* pData = m_Native->m_pData;
             if(pData != null)
-                Module1.ctx(pData, value);
+                Module1.SetNumber(pData, value);
         }
     }
     
@@ -157,7 +157,7 @@ public class HslAxAttrItem : IDisposable
         {
             CHslAxAttrItem* pData = m_Native->m_pData;
             if(pData != null)
-                Module1.ctv(pData, value);
+                Module1.SetFloat(pData, value);
         }
     }
     
@@ -168,7 +168,7 @@ public class HslAxAttrItem : IDisposable
             CHslAxAttrItem* pData = m_Native->m_pData;
             // The bool reaches native code as 1 or 0.
             if(pData != null)
-                Module1.ctt(pData, value == true ? 1 : 0);
+                Module1.SetBool(pData, value == true ? 1 : 0);
         }
     }
     
@@ -178,7 +178,7 @@ public class HslAxAttrItem : IDisposable
         {
             CHslAxAttrItem* pData = m_Native->m_pData;
             if(pData != null)
-                Module1.ctm(pData, value);
+                Module1.SetEnum(pData, value);
         }
     }
     
@@ -191,7 +191,7 @@ public class HslAxAttrItem : IDisposable
         CHslAxAttrItem* pData = m_Native->m_pData;
         if(pData == null)
             return false;
-        Module1.ctg(pData, fontDesc.GetNative());
+        Module1.SetFont(pData, fontDesc.GetNative());
         return true;
     }
     
@@ -205,7 +205,7 @@ public class HslAxAttrItem : IDisposable
             return false;
         // The window handle is converted to a native HWND pointer, and the native result is
         // returned as is.
-        return Module1.cte(pData, (HWND__*)handle.ToPointer());
+        return Module1.ApplyChooseFont(pData, (HWND__*)handle.ToPointer());
     }
     
     /// <summary>
@@ -264,7 +264,7 @@ public partial class HslAxAttrItems : IDisposable
         // With no native list the count is 0.
         if(m_Native == null)
             return 0;
-        return Module1.ctc(m_Native);
+        return Module1.GetCount(m_Native);
     }
 
     /// <summary>
@@ -276,7 +276,7 @@ public partial class HslAxAttrItems : IDisposable
     {
         if(m_Native == null)
             return null;
-        tagAX_ATTR_ITEM* pData = Module1.ctb(m_Native, index);
+        tagAX_ATTR_ITEM* pData = Module1.GetAttrItem(m_Native, index);
         if(pData == null)
             return null;
         return new HslAxAttrItem(pData);
@@ -378,7 +378,7 @@ public class HslAxObjectManagerProxy : IDisposable
 }
 
 /// <summary>
-/// The one wrapper in this file that owns its native object. ReleaseNative runs Module1.cue on it
+/// The one wrapper in this file that owns its native object. ReleaseNative runs Module1.Destruct on it
 /// and then deletes it.
 /// </summary>
 public class HslAxObjectPropertyContainer : IDisposable
@@ -411,7 +411,7 @@ public class HslAxObjectPropertyContainer : IDisposable
             // The field is cleared after the object is freed, so a second call finds null and does
             // nothing. This makes repeated disposal harmless.
             CHslAxPropertyContainer* pNative = m_Native;
-            Module1.cue(pNative);
+            Module1.Destruct(pNative);
             Module1.delete(pNative);
             m_Native = null;
         }
@@ -459,7 +459,7 @@ public class HslAxObjectPropertyContainer : IDisposable
         // Every caller checks m_Native before calling here, so a list always exists when they go
         // on to use m_AttrItems.
         if(m_Native != null)
-            m_AttrItems = new HslAxAttrItems(Module1.cuc(m_Native));
+            m_AttrItems = new HslAxAttrItems(Module1.GetAttrItems(m_Native));
     }
 
     private unsafe CHslAxPropertyContainer* GetNative()

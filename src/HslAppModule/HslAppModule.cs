@@ -216,7 +216,7 @@ public partial class HslDesignList : IDisposable
   {
     CHslDesignList* native = this.GetNative();
     // Returns -1 when no native list is available; GetSelectedIndex does the same.
-    return native != null ? Module1.cuv(native) : -1;
+    return native != null ? Module1.GetCategoryType(native) : -1;
   }
 
   public unsafe void SetCategoryType(int type)
@@ -224,13 +224,13 @@ public partial class HslDesignList : IDisposable
     CHslDesignList* native = this.GetNative();
     if (native == null)
       return;
-    Module1.cuu(native, type);
+    Module1.SetCategoryType(native, type);
   }
 
   public unsafe int GetSelectedIndex()
   {
     CHslDesignList* native = this.GetNative();
-    return native != null ? Module1.cut(native) : -1;
+    return native != null ? Module1.GetSelectedIndex(native) : -1;
   }
 
   public unsafe void SetSelectedIndex(int index)
@@ -238,7 +238,7 @@ public partial class HslDesignList : IDisposable
     CHslDesignList* native = this.GetNative();
     if (native == null)
       return;
-    Module1.cus(native, index);
+    Module1.SetSelectedIndex(native, index);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
@@ -246,7 +246,7 @@ public partial class HslDesignList : IDisposable
   {
     CHslDesignList* native = this.GetNative();
     // False when no native list is available.
-    return native != null && Module1.cup(native);
+    return native != null && Module1.IsCategoryChanged(native);
   }
 
   public unsafe void SetCategoryChanged([MarshalAs(UnmanagedType.U1)] bool isChanged)
@@ -254,14 +254,14 @@ public partial class HslDesignList : IDisposable
     CHslDesignList* native = this.GetNative();
     if (native == null)
       return;
-    Module1.cuo(native, isChanged);
+    Module1.SetCategoryChanged(native, isChanged);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   public unsafe bool IsUpdateUserCategory()
   {
     CHslDesignList* native = this.GetNative();
-    return native != null && Module1.cun(native);
+    return native != null && Module1.IsUpdateUserCategory(native);
   }
 
   public unsafe void ResetUpdateUserCategory()
@@ -270,7 +270,7 @@ public partial class HslDesignList : IDisposable
     if (native == null)
       return;
     // Does nothing without a native list.
-    Module1.cum(native);
+    Module1.ResetUpdateUserCategory(native);
   }
 
   /// <summary>
@@ -314,7 +314,7 @@ public partial class HslDrawTemplateMgr : IDisposable
     CHslDrawTemplateMgr* native = pNative;
     // Cast to CHslCommonTemplateMgr for the cleanup call. The object is then deleted and the field
     // cleared, so later calls return early.
-    Module1.cvl((CHslCommonTemplateMgr*)native);
+    Module1.Destruct((CHslCommonTemplateMgr*)native);
     Module1.delete((void*)native);
     this.m_Native = null;
   }
@@ -339,7 +339,7 @@ public partial class HslDrawTemplateMgr : IDisposable
   /// false.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
-  public unsafe bool LoadDownloadContents() => Module1.cvc((CHslCommonTemplateMgr*)this.GetNative()) == 1;
+  public unsafe bool LoadDownloadContents() => Module1.LoadDownloadContents((CHslCommonTemplateMgr*)this.GetNative()) == 1;
 
   /// <summary>
   /// Both paths call ReleaseNative because there is no managed state to drop.
@@ -402,7 +402,7 @@ public class HslPresenterProxy : IDisposable
     CHslFramePresentator* native = this.m_Native;
     if (native == null)
       return;
-    Module1.cyf(native, 0);
+    Module1.Destruct(native, 0);
     // Cleared after the Module1 call, so repeated calls do nothing.
     this.m_Native = null;
   }
@@ -411,7 +411,7 @@ public class HslPresenterProxy : IDisposable
 
   /// <summary>
   /// Attaches an engine object without releasing any earlier one. ReleaseNative later passes
-  /// whichever pointer is current to Module1.cyf.
+  /// whichever pointer is current to Module1.Destruct.
   /// </summary>
   public unsafe void InitNative(CHslFramePresentator* native) => this.m_Native = native;
 
@@ -436,7 +436,7 @@ public class HslPresenterProxy : IDisposable
   public void FreeManagedResource() => this.m_Site = null;
 
   /// <summary>
-  /// Runs Module1.bwr on the site proxy, deletes it and clears the field. A null field returns at
+  /// Runs Module1.Destruct on the site proxy, deletes it and clears the field. A null field returns at
   /// once, so the method can be called more than once.
   /// </summary>
   public unsafe void FreeUnManagedResource()
@@ -445,7 +445,7 @@ public class HslPresenterProxy : IDisposable
     if (pNativeSite == null)
       return;
     HslPresenterSiteProxy* native = pNativeSite;
-    Module1.bwr(native);
+    Module1.Destruct(native);
     Module1.delete((void*)native);
     this.m_NativeSite = null;
   }
@@ -500,12 +500,13 @@ public class HslShowControlManagerProxy : IDisposable
 
   private unsafe void ReleaseNative()
   {
-    // Frees the site proxy first, then passes the manager to Module1.dal; both fields end null.
+    // Frees the site proxy first, then passes the manager to Module1.Destruct; both fields end
+    // null.
     this.FreeUnManagedResource();
     CHslShowControlManager* native = this.m_Native;
     if (native == null)
       return;
-    Module1.dal(native, 0);
+    Module1.Destruct(native, 0);
     this.m_Native = null;
   }
 
@@ -530,7 +531,7 @@ public class HslShowControlManagerProxy : IDisposable
     if (pNativeSite == null)
       return;
     HslShowControlManagerSiteProxy* native = pNativeSite;
-    Module1.bxu(native);
+    Module1.Destruct(native);
     Module1.delete((void*)native);
     this.m_NativeSite = null;
   }
@@ -540,7 +541,7 @@ public class HslShowControlManagerProxy : IDisposable
   {
     CHslShowControlManager* native = this.m_Native;
     // False with no native manager, so a detached proxy reports that no show is running.
-    return native != null && Module1.dak(native);
+    return native != null && Module1.IsShowRunning(native);
   }
 
   /// <summary>
@@ -550,26 +551,26 @@ public class HslShowControlManagerProxy : IDisposable
   public unsafe int GetPageCount()
   {
     CHslShowControlManager* native = this.m_Native;
-    return native != null ? Module1.daj(native) : 0;
+    return native != null ? Module1.GetPageCount(native) : 0;
   }
 
   public unsafe int GetViewSize([MarshalAs(UnmanagedType.U1)] bool isWidth)
   {
     CHslShowControlManager* native = this.m_Native;
-    // The flag is passed unchanged to Module1.dai.
-    return native != null ? Module1.dai(native, isWidth) : 0;
+    // The flag is passed unchanged to Module1.GetViewSize.
+    return native != null ? Module1.GetViewSize(native, isWidth) : 0;
   }
 
   public unsafe int GetWorkingPageIndex()
   {
     CHslShowControlManager* native = this.m_Native;
-    return native != null ? Module1.dah(native) : 0;
+    return native != null ? Module1.GetWorkingPageIndex(native) : 0;
   }
 
   public unsafe int GetShowBeginIndex()
   {
     CHslShowControlManager* native = this.m_Native;
-    return native != null ? Module1.daf(native) : 0;
+    return native != null ? Module1.GetShowBeginIndex(native) : 0;
   }
 
   /// <summary>
@@ -581,7 +582,7 @@ public class HslShowControlManagerProxy : IDisposable
     CHslShowControlManager* native = this.m_Native;
     if (native == null)
       return;
-    Module1.dae(native, eventType, x, y);
+    Module1.DispatchEvent(native, eventType, x, y);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -630,13 +631,12 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
 
   private unsafe void ReleaseNative()
   {
-    // Frees the site proxy with Module1.byf first, then passes the frame to Module1.dbd and clears
-    // it.
+    // Destructs the site proxy first, then the preview frame, and clears it.
     this.FreeUnManagedResource();
     CHslShowPagePreviewFrame* native = this.m_Native;
     if (native == null)
       return;
-    Module1.dbd(native, 0);
+    Module1.Destruct(native, 0);
     this.m_Native = null;
   }
 
@@ -654,21 +654,21 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
   public virtual unsafe bool IsDelayLoad(int pageIndex)
   {
     CHslShowPagePreviewFrame* native = this.m_Native;
-    return native != null && Module1.dbb(native, pageIndex);
+    return native != null && Module1.IsDelayLoad(native, pageIndex);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   public virtual unsafe bool IsHideSlide(int pageIndex)
   {
     CHslShowPagePreviewFrame* native = this.m_Native;
-    return native != null && Module1.dba(native, pageIndex);
+    return native != null && Module1.IsHideSlide(native, pageIndex);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   public virtual unsafe bool IsAnimationTransition(int pageIndex)
   {
     CHslShowPagePreviewFrame* native = this.m_Native;
-    return native != null && Module1.daz(native, pageIndex);
+    return native != null && Module1.IsAnimationTransition(native, pageIndex);
   }
 
   public virtual string GetAutoTransitionTime(int pageIndex) => "";
@@ -710,7 +710,7 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
     if (pNativeSite == null)
       return;
     HslShowPreviewSiteProxy* native = pNativeSite;
-    Module1.byf(native);
+    Module1.Destruct(native);
     Module1.delete((void*)native);
     this.m_NativeSite = null;
   }
@@ -719,7 +719,7 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
   {
     CHslShowPagePreviewFrame* native = this.m_Native;
     // Zero pages when no frame is attached.
-    return native != null ? Module1.dat(native) : 0;
+    return native != null ? Module1.GetPageCount(native) : 0;
   }
 
   public unsafe int GetCurrentPageIndex()
@@ -727,7 +727,7 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
     CHslShowPagePreviewFrame* native = this.m_Native;
     // Unlike GetPageCount, this returns -1 rather than 0 when no frame is attached, so 0 remains a
     // real page index.
-    return native != null ? Module1.das(native) : -1;
+    return native != null ? Module1.GetCurrentPageIndex(native) : -1;
   }
 
   public unsafe void SetUIFixedClick([MarshalAs(UnmanagedType.U1)] bool bFixed)
@@ -735,8 +735,8 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
     CHslShowPagePreviewFrame* native = this.m_Native;
     if (native == null)
       return;
-    // The flag is forwarded to Module1.dar; it is ignored when no frame is attached.
-    Module1.dar(native, bFixed);
+    // The flag is forwarded to Module1.SetUIFixedClick; it is ignored when no frame is attached.
+    Module1.SetUIFixedClick(native, bFixed);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -762,7 +762,7 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
 public partial class HslTextFontHelper : IDisposable
 {
   /// <summary>
-  /// Native helper pointer and a managed marker; dtg handles the native side.
+  /// Native helper pointer and a managed marker; ReleaseNative handles the native side.
   /// </summary>
   private unsafe CHslTextFontHelper* m_NativeTextFontHelper;
   private HslMarker m_Marker;
@@ -770,7 +770,7 @@ public partial class HslTextFontHelper : IDisposable
   /// <summary>
   /// Releases the native helper; later calls find it null.
   /// </summary>
-  private unsafe void dtg()
+  private unsafe void ReleaseNative()
   {
     if (this.m_NativeTextFontHelper == null)
       return;
@@ -780,13 +780,13 @@ public partial class HslTextFontHelper : IDisposable
 
   private void Destruct()
   {
-    // Drops the marker reference before calling dtg.
+    // Drops the marker reference before calling ReleaseNative.
     this.m_Marker = null;
-    this.dtg();
+    this.ReleaseNative();
   }
 
   /// <summary>
-  /// Explicit disposal drops the marker and calls dtg, while finalization calls dtg only.
+  /// Explicit disposal drops the marker and calls ReleaseNative, while finalization calls it only.
   /// </summary>
   [HandleProcessCorruptedStateExceptions]
   protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -797,7 +797,7 @@ public partial class HslTextFontHelper : IDisposable
     }
     else
     {
-      this.dtg();
+      this.ReleaseNative();
     }
   }
 
@@ -833,19 +833,19 @@ public class HslWorkspaceManager : IDisposable
 
   private unsafe void ReleaseNative()
   {
-    // Releases the manager with Module1.dlt, then the UI site with Module1.cco and delete. Each is
+    // Destructs the manager, then destructs and deletes the UI site. Each is
     // checked for null separately, so a missing manager does not stop the site from being freed.
     CHslWorkspaceManager* native1 = this.m_Native;
     if (native1 != null)
     {
-      Module1.dlt(native1, 0);
+      Module1.Destruct(native1, 0);
       this.m_Native = null;
     }
     CHslWorkspaceUISite* native2 = this.m_NativeSite;
     if (native2 == null)
       return;
     CHslWorkspaceUISite* native3 = native2;
-    Module1.cco(native3);
+    Module1.Destruct(native3);
     Module1.delete((void*)native3);
     this.m_NativeSite = null;
   }
@@ -858,7 +858,7 @@ public class HslWorkspaceManager : IDisposable
     CHslWorkspaceUISite* previous = this.m_NativeSite;
     if (previous != null)
     {
-      Module1.cco(previous);
+      Module1.Destruct(previous);
       Module1.delete((void*)previous);
     }
     this.m_Site = site;
@@ -873,25 +873,25 @@ public class HslWorkspaceManager : IDisposable
     CHslWorkspaceManager* native = this.m_Native;
     // A new HslWSItem is created on every call. Null is returned only when no manager is attached;
     // a null result from the native call is still wrapped.
-    return native != null ? new HslWSItem(Module1.dls(native)) : (HslWSItem) null;
+    return native != null ? new HslWSItem(Module1.GetTransitionBase(native)) : (HslWSItem) null;
   }
 
   public unsafe HslWSItem GetAnimationBase()
   {
     CHslWorkspaceManager* native = this.m_Native;
-    return native != null ? new HslWSItem(Module1.dlr(native)) : (HslWSItem) null;
+    return native != null ? new HslWSItem(Module1.GetAnimationBase(native)) : (HslWSItem) null;
   }
 
   public unsafe HslWSItem GetUserCatalog()
   {
     CHslWorkspaceManager* native = this.m_Native;
-    return native != null ? new HslWSItem(Module1.dlq(native)) : (HslWSItem) null;
+    return native != null ? new HslWSItem(Module1.GetUserCatalog(native)) : (HslWSItem) null;
   }
 
   public unsafe HslWSItem GetSelectObjectBase()
   {
     CHslWorkspaceManager* native = this.m_Native;
-    return native != null ? new HslWSItem(Module1.dlp(native)) : (HslWSItem) null;
+    return native != null ? new HslWSItem(Module1.GetSelectObjectBase(native)) : (HslWSItem) null;
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -956,7 +956,7 @@ public class HslUIImageManager : IDisposable
     CHslUIImageManager* native = this.GetNative();
     if (native == null)
       return IntPtr.Zero;
-    HBITMAP__* pageThumbnail = Module1.dcm(native, pageIndex, width, height, isFrame);
+    HBITMAP__* pageThumbnail = Module1.GetPageThumbnail(native, pageIndex, width, height, isFrame);
     return pageThumbnail == null ? IntPtr.Zero : new IntPtr((void*)pageThumbnail);
   }
 
@@ -972,8 +972,8 @@ public class HslUIImageManager : IDisposable
     CHslUIImageManager* native = this.GetNative();
     if (native == null)
       return IntPtr.Zero;
-    // The four flags are passed to Module1.dcl unchanged and in order.
-    HBITMAP__* hbitmap = Module1.dcl(native, activeIndex, width, height, isHeader, isFooter, isSlideNum, dateTime);
+    // The four flags are passed to Module1.GetHeaderFooterThumbnail unchanged and in order.
+    HBITMAP__* hbitmap = Module1.GetHeaderFooterThumbnail(native, activeIndex, width, height, isHeader, isFooter, isSlideNum, dateTime);
     return hbitmap == null ? IntPtr.Zero : new IntPtr((void*)hbitmap);
   }
 
@@ -982,20 +982,20 @@ public class HslUIImageManager : IDisposable
     CHslUIImageManager* native = this.GetNative();
     if (native == null)
       return IntPtr.Zero;
-    HBITMAP__* bulletImagePtr = Module1.dcj(native, width, height);
+    HBITMAP__* bulletImagePtr = Module1.GetBulletImage(native, width, height);
     return bulletImagePtr == null ? IntPtr.Zero : new IntPtr((void*)bulletImagePtr);
   }
 
   /// <summary>
-  /// Null when the frame proxy is missing or has no native frame; otherwise Module1.dci supplies
-  /// the manager from that frame.
+  /// Null when the frame proxy is missing or has no native frame; otherwise Module1.GetImageManager
+  /// supplies the manager from that frame.
   /// </summary>
   private unsafe CHslUIImageManager* GetNative()
   {
     CHslFrame* nativeFrame;
     if (this.m_Frame == null || (nativeFrame = this.m_Frame.GetNativeFrame()) == null)
       return null;
-    return Module1.dci(nativeFrame);
+    return Module1.GetImageManager(nativeFrame);
   }
 
   /// <summary>

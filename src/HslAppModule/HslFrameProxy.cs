@@ -152,11 +152,11 @@ namespace HslAppModule
         
         /// <summary>
         /// Passes m_Native without a null check, so it must follow InitNative; the new proxy is
-        /// initialised with whatever pointer cyd returns.
+        /// initialised with whatever pointer CreateShowPreview returns.
         /// </summary>
         public unsafe HslShowPreviewProxy CreateNativeShowPreview([MarshalAs(UnmanagedType.U1)] bool isRTL)
         {
-            CHslShowPagePreviewFrame* nativePreview = Module1.cyd(m_Native, isRTL);
+            CHslShowPagePreviewFrame* nativePreview = Module1.CreateShowPreview(m_Native, isRTL);
             HslShowPreviewProxy preview = new HslShowPreviewProxy();
             preview.InitNative(nativePreview);
             return preview;
@@ -170,17 +170,17 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cyc(m_Native);
+                Module1.DestroyShowPreview(m_Native);
             }
         }
 
         /// <summary>
         /// Same pattern as CreateNativeShowPreview: no frame check, and the proxy wraps whatever
-        /// cyb returns.
+        /// CreatePresentator returns.
         /// </summary>
         public unsafe HslPresenterProxy CreateNativePresentator()
         {
-            CHslFramePresentator* nativePresentator = Module1.cyb(m_Native);
+            CHslFramePresentator* nativePresentator = Module1.CreatePresentator(m_Native);
             HslPresenterProxy presenter = new HslPresenterProxy();
             presenter.InitNative(nativePresentator);
             return presenter;
@@ -190,17 +190,17 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cya(m_Native);
+                Module1.DestroyPresentator(m_Native);
             }
         }
 
         /// <summary>
-        /// Same pattern again: requires InitNative first and wraps the pointer cxz returns without
-        /// checking it.
+        /// Same pattern again: requires InitNative first and wraps the pointer CreateShowControlManager
+        /// returns without checking it.
         /// </summary>
         public unsafe HslShowControlManagerProxy CreateNativeShowControlManager()
         {
-            CHslShowControlManager* nativeManager = Module1.cxz(m_Native);
+            CHslShowControlManager* nativeManager = Module1.CreateShowControlManager(m_Native);
             HslShowControlManagerProxy manager = new HslShowControlManagerProxy();
             manager.InitNative(nativeManager);
             return manager;
@@ -210,7 +210,7 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cxy(m_Native);
+                Module1.DestroyShowControlManager(m_Native);
             }
         }
         
@@ -219,7 +219,7 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                return Module1.cxx(m_Native, pageIndex);
+                return Module1.IsSlideHide(m_Native, pageIndex);
             }
             return false;
         }
@@ -232,7 +232,7 @@ namespace HslAppModule
             bool isFocused;
             // Turns the native integer into bool: zero gives false and any other value gives true,
             // so a result of 2 also means focused.
-            if (Module1.cxv(m_Native) == 0) isFocused = false;
+            if (Module1.IsFocusCommentView(m_Native) == 0) isFocused = false;
             else isFocused = true;
 
             return isFocused;
@@ -243,7 +243,7 @@ namespace HslAppModule
             // -1 means no frame was set; otherwise the native result is passed through unchanged.
             if (m_Native == null) return -1;
 
-            return Module1.cxu(m_Native);
+            return Module1.NewDocument(m_Native);
         }
 
         public unsafe int NewDocumentDramezaTheme()
@@ -251,14 +251,14 @@ namespace HslAppModule
             // Uses the same -1 result for a missing frame as NewDocument.
             if (m_Native == null) return -1;
 
-            return Module1.cxt(m_Native);
+            return Module1.NewDocumentDramezaTheme(m_Native);
         }
 
         public unsafe void CloseDocument()
         {
             if (m_Native != null)
             {
-                Module1.cxq(m_Native);
+                Module1.CloseDocument(m_Native);
             }
         }
         
@@ -268,7 +268,7 @@ namespace HslAppModule
             {
                 // The IntPtr is passed as a raw HWND pointer, so IntPtr.Zero reaches the native
                 // call as a null window.
-                Module1.cxp(m_Native, (HWND__*)handle.ToPointer());
+                Module1.SetWindowHandle(m_Native, (HWND__*)handle.ToPointer());
             }
         }
         
@@ -276,7 +276,7 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cxo(m_Native, isLoaded);
+                Module1.SetLoaded(m_Native, isLoaded);
             }
         }
 
@@ -284,7 +284,7 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cxn(m_Native);
+                Module1.UpdatePresenterLayout(m_Native);
             }
         }
 
@@ -292,7 +292,7 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cxm(m_Native);
+                Module1.OnIdle(m_Native);
             }
         }
 
@@ -303,10 +303,10 @@ namespace HslAppModule
             IntPtr result = IntPtr.Zero;
             if (m_Native != null)
             {
-                HWND__* hRetunredWnd = Module1.cxl(m_Native, (HWND__*)hParent.ToPointer(), showMode, nTitleBarSize);
-                if (hRetunredWnd != null)
+                HWND__* hReturnedWnd = Module1.RunShow(m_Native, (HWND__*)hParent.ToPointer(), showMode, nTitleBarSize);
+                if (hReturnedWnd != null)
                 {
-                    IntPtr returnedHandle = new IntPtr(hRetunredWnd);
+                    IntPtr returnedHandle = new IntPtr(hReturnedWnd);
                     result = returnedHandle;
                 }
             }
@@ -334,7 +334,7 @@ namespace HslAppModule
             // InitNative; later calls return the cached wrapper.
             if (m_WorkspaceManager == null)
             {
-                CHslWorkspaceManager* nativeWorkspaceManager = Module1.cxj(m_Native);
+                CHslWorkspaceManager* nativeWorkspaceManager = Module1.GetWorkspaceManager(m_Native);
                 m_WorkspaceManager = new HslWorkspaceManager(nativeWorkspaceManager);
             }
             return m_WorkspaceManager;
@@ -358,11 +358,11 @@ namespace HslAppModule
             // The layout manager is looked up again on every call. A missing frame or layout
             // manager gives false before set is touched; past those checks, a null set throws when
             // GetNative is called.
-            CHslLayoutManager* layoutManager = Module1.cxi(m_Native);
+            CHslLayoutManager* layoutManager = Module1.GetLayoutManager(m_Native);
             if (layoutManager == null) return false;
             CHncParameterSet* param = (CHncParameterSet*)set.GetNative();
 
-            return Module1.cxh(layoutManager, param);
+            return Module1.GetNormalViewProperty(layoutManager, param);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -371,12 +371,12 @@ namespace HslAppModule
             if (m_Native == null) return false;
 
             // Same lookup and fallbacks as GetNormalViewProperty, but hands the parameter set to
-            // cxg.
-            CHslLayoutManager* layoutManager = Module1.cxi(m_Native);
+            // SetNormalViewProperty.
+            CHslLayoutManager* layoutManager = Module1.GetLayoutManager(m_Native);
             if (layoutManager == null) return false;
             CHncParameterSet* param = (CHncParameterSet*)set.GetNative();
 
-            return Module1.cxg(layoutManager, param);
+            return Module1.SetNormalViewProperty(layoutManager, param);
         }
 
         public unsafe int GetShortCutMode()
@@ -384,7 +384,7 @@ namespace HslAppModule
             // -1 means no frame was set.
             if (m_Native == null) return -1;
 
-            return Module1.cxe(m_Native);
+            return Module1.GetShortCutMode(m_Native);
         }
 
         public void SetCommCtrlSite(HncOfficeModule.ICommCtrlSiteCli commCtrlSite)
@@ -403,28 +403,28 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cxd(m_Native);
+                Module1.ChangedTheme(m_Native);
             }
         }
 
         public unsafe void CreateFontList()
         {
             // Uses neither the frame nor this instance's fields, so it can run before InitNative.
-            Module1.cwq((CHslTextFontNames*)Module1.bts());
+            Module1.CreateFontList((CHslTextFontNames*)Module1.GetTextFontNames());
         }
         
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsAvailableInsertObject()
         {
             if (m_Native == null) return false;
-            return Module1.cwz(m_Native);
+            return Module1.IsAvailableInsertObject(m_Native);
         }
         
         public unsafe void UpdateChangedSize()
         {
             if (m_Native != null)
             {
-                Module1.cwf(m_Native);
+                Module1.UpdateChangedSize(m_Native);
             }
         }
 
@@ -432,7 +432,7 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cwe(m_Native);
+                Module1.UpdateChangedPosition(m_Native);
             }
         }
 
@@ -442,7 +442,7 @@ namespace HslAppModule
             // False also covers a missing frame, so false does not always mean the native
             // registration refused.
             if (m_Native == null) return false;
-            return Module1.cwd(m_Native);
+            return Module1.RegisterStartPluginActionModule(m_Native);
         }
         
         [return: MarshalAs(UnmanagedType.U1)]
@@ -450,14 +450,14 @@ namespace HslAppModule
         {
             // False also covers a missing frame here.
             if (m_Native == null) return false;
-            return Module1.cwc(m_Native);
+            return Module1.RegisterStartPluginWorkspaceModule(m_Native);
         }
 
         public unsafe void OnMenuTabChanged()
         {
             if (m_Native != null)
             {
-                Module1.cwb(m_Native);
+                Module1.OnMenuTabChanged(m_Native);
             }
         }
 
@@ -465,7 +465,7 @@ namespace HslAppModule
         {
             if (m_Native != null)
             {
-                Module1.cwa(m_Native);
+                Module1.OnAnimationWorkspaceVisibleChanged(m_Native);
             }
         }
 

@@ -58,9 +58,9 @@ namespace HslAppModule.Tests
             Assert.True(m_Frame.RegisterStartPluginWorkspaceModule());
             m_Frame.ResultHImm();
             Assert.Equal(5128u, Module1.s_ImeCommand);
-            int fontLists = ((CHslTextFontNames*)Module1.bts())->m_nFontLists;
+            int fontLists = ((CHslTextFontNames*)Module1.GetTextFontNames())->m_nFontLists;
             m_Frame.CreateFontList();
-            Assert.Equal(fontLists + 1, ((CHslTextFontNames*)Module1.bts())->m_nFontLists);
+            Assert.Equal(fontLists + 1, ((CHslTextFontNames*)Module1.GetTextFontNames())->m_nFontLists);
         }
 
         [Fact]
