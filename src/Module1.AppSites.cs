@@ -104,9 +104,9 @@ internal partial class Module1
     return (IHslAppSiteCli)objHandle.Target;
   }
 
-  internal static unsafe FrameHandle* CopyPropertyHandle(
-    FrameHandle* _this,
-    FrameHandle* __that)
+  internal static unsafe SmartTagHandle* CopySmartTagHandle(
+    SmartTagHandle* _this,
+    SmartTagHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -117,8 +117,8 @@ internal partial class Module1
 
   [System.Diagnostics.DebuggerStepThroughAttribute]
   [System.Security.SecurityCriticalAttribute()]
-  internal static unsafe void FreePropertyHandle(
-    FrameHandle* _this)
+  internal static unsafe void FreeSmartTagHandle(
+    SmartTagHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -396,7 +396,7 @@ internal partial class Module1
     *(int*)_this = 0;
   }
 
-  internal static unsafe ToolbarHandle* CopyToolbarHandle(ToolbarHandle* _this, ToolbarHandle* __that)
+  internal static unsafe ViewSiteHandle* CopyViewSiteHandle(ViewSiteHandle* _this, ViewSiteHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -407,7 +407,7 @@ internal partial class Module1
 
   [System.Diagnostics.DebuggerStepThroughAttribute]
   [System.Security.SecurityCriticalAttribute]
-  internal static unsafe void FreeToolbarHandle(ToolbarHandle* _this)
+  internal static unsafe void FreeViewSiteHandle(ViewSiteHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -415,7 +415,7 @@ internal partial class Module1
     *(int*)_this = 0;
   }
 
-  internal static unsafe LayoutHandle* CopyLayoutHandle(LayoutHandle* _this, LayoutHandle* __that)
+  internal static unsafe ScrollSiteHandle* CopyScrollSiteHandle(ScrollSiteHandle* _this, ScrollSiteHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -426,7 +426,7 @@ internal partial class Module1
 
   [System.Diagnostics.DebuggerStepThroughAttribute]
   [System.Security.SecurityCriticalAttribute]
-  internal static unsafe void FreeLayoutHandle(LayoutHandle* _this)
+  internal static unsafe void FreeScrollSiteHandle(ScrollSiteHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -434,7 +434,7 @@ internal partial class Module1
     *(int*)_this = 0;
   }
 
-  internal static unsafe SheetHandle* CopySheetHandle(SheetHandle* _this, SheetHandle* __that)
+  internal static unsafe ViewUpdateHandle* CopyViewUpdateHandle(ViewUpdateHandle* _this, ViewUpdateHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -445,7 +445,7 @@ internal partial class Module1
 
   [System.Security.SecurityCriticalAttribute]
   [System.Diagnostics.DebuggerStepThroughAttribute]
-  internal static unsafe void FreeSheetHandle(SheetHandle* _this)
+  internal static unsafe void FreeViewUpdateHandle(ViewUpdateHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -453,7 +453,7 @@ internal partial class Module1
     *(int*)_this = 0;
   }
 
-  internal static unsafe GridHandle* CopyGridHandle(GridHandle* _this, GridHandle* __that)
+  internal static unsafe ZoomSiteHandle* CopyZoomSiteHandle(ZoomSiteHandle* _this, ZoomSiteHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -464,7 +464,7 @@ internal partial class Module1
 
   [System.Diagnostics.DebuggerStepThroughAttribute]
   [System.Security.SecurityCriticalAttribute]
-  internal static unsafe void FreeGridHandle(GridHandle* _this)
+  internal static unsafe void FreeZoomSiteHandle(ZoomSiteHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -472,7 +472,7 @@ internal partial class Module1
     *(int*)_this = 0;
   }
 
-  internal static unsafe DialogHandle* CopyDialogHandle(DialogHandle* _this, DialogHandle* __that)
+  internal static unsafe RulerUpdateHandle* CopyRulerUpdateHandle(RulerUpdateHandle* _this, RulerUpdateHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -483,7 +483,7 @@ internal partial class Module1
 
   [System.Security.SecurityCriticalAttribute]
   [System.Diagnostics.DebuggerStepThroughAttribute]
-  internal static unsafe void FreeDialogHandle(DialogHandle* _this)
+  internal static unsafe void FreeRulerUpdateHandle(RulerUpdateHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -788,7 +788,7 @@ internal partial class Module1
   #endregion
 
   #region HslFrameSiteProxy
-  internal static unsafe NativeAssignableHandle* CopyFrameViewHandle(NativeAssignableHandle* _this, NativeAssignableHandle* __that)
+  internal static unsafe FrameSiteHandle* CopyFrameSiteHandle(FrameSiteHandle* _this, FrameSiteHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -799,7 +799,7 @@ internal partial class Module1
 
   [System.Security.SecurityCriticalAttribute]
   [System.Diagnostics.DebuggerStepThroughAttribute]
-  internal static unsafe void FreeFrameViewHandle(NativeAssignableHandle* _this)
+  internal static unsafe void FreeFrameSiteHandle(FrameSiteHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -807,7 +807,7 @@ internal partial class Module1
     *(int*)_this = 0;
   }
 
-  internal static unsafe NativeAssignableRecord* CopyThumbnailHandle(NativeAssignableRecord* _this, NativeAssignableRecord* __that)
+  internal static unsafe FrameAutomationSiteHandle* CopyFrameAutomationSiteHandle(FrameAutomationSiteHandle* _this, FrameAutomationSiteHandle* __that)
   {
     IntPtr viewPtr = new IntPtr(*(int*)__that);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -818,7 +818,7 @@ internal partial class Module1
 
   [System.Diagnostics.DebuggerStepThroughAttribute]
   [System.Security.SecurityCriticalAttribute]
-  internal static unsafe void FreeThumbnailHandle(NativeAssignableRecord* _this)
+  internal static unsafe void FreeFrameAutomationSiteHandle(FrameAutomationSiteHandle* _this)
   {
     IntPtr viewPtr = new IntPtr(*(int*)_this);
     GCHandle objHandle = (GCHandle)viewPtr;
@@ -845,7 +845,7 @@ internal partial class Module1
 
   internal unsafe static void ShowFrame(HslFrameSiteProxy* _this, [MarshalAs(UnmanagedType.U1)] bool isShow)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (ResolveFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).ShowWindow(isShow);
@@ -854,7 +854,7 @@ internal partial class Module1
 
   internal unsafe static void ActivateFrame(HslFrameSiteProxy* _this)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (ResolveFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).Activate();
@@ -863,7 +863,7 @@ internal partial class Module1
 
   internal unsafe static void DestroyFrame(HslFrameSiteProxy* _this)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (ResolveFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).Destroy();
@@ -873,7 +873,7 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal unsafe static bool InitFrameLayout(HslFrameSiteProxy* _this, int layoutType, [MarshalAs(UnmanagedType.U1)] bool isAttach)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       return ResolveFrameSiteClient(site).InitLayout(layoutType, isAttach);
@@ -883,7 +883,7 @@ internal partial class Module1
 
   internal unsafe static void SetActiveFrameLayout(HslFrameSiteProxy* _this, int layoutType, [MarshalAs(UnmanagedType.U1)] bool isRTLView)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).SetActiveLayout(layoutType, isRTLView);
@@ -892,7 +892,7 @@ internal partial class Module1
 
   internal unsafe static void UpdateFrameLayout(HslFrameSiteProxy* _this, int layoutType, [MarshalAs(UnmanagedType.U1)] bool isRTLView)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).UpdateLayout(layoutType, isRTLView);
@@ -901,7 +901,7 @@ internal partial class Module1
 
   internal unsafe static void SetActiveShowView2(HslFrameSiteProxy* _this)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (ResolveFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).SetActiveShowView();
@@ -910,7 +910,7 @@ internal partial class Module1
 
   internal unsafe static void SetThumbnailWidth(HslFrameSiteProxy* _this, int layoutType, int width)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).SetThumbnailViewWidth(layoutType, width);
@@ -919,7 +919,7 @@ internal partial class Module1
 
   internal unsafe static void SerializeFrameLayout(HslFrameSiteProxy* _this, [MarshalAs(UnmanagedType.U1)] bool isSave)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).SerializeLayout(isSave);
@@ -929,7 +929,7 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal unsafe static bool IsRestoreLayout2(HslFrameSiteProxy* _this, int layoutType)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       return ResolveFrameSiteClient(site).IsRestoreLayout(layoutType);
@@ -939,7 +939,7 @@ internal partial class Module1
 
   internal unsafe static void RestoreFrameLayout(HslFrameSiteProxy* _this, int layoutType)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).RestoreLayout(layoutType);
@@ -948,7 +948,7 @@ internal partial class Module1
 
   internal unsafe static void ResetFrameLayout(HslFrameSiteProxy* _this, [MarshalAs(UnmanagedType.U1)] bool isInit)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       ResolveFrameSiteClient(site).ResetLayout(isInit);
@@ -958,7 +958,7 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal unsafe static bool ShowRehearsalToolbar2(HslFrameSiteProxy* _this, [MarshalAs(UnmanagedType.U1)] bool isShow, [MarshalAs(UnmanagedType.U1)] bool isRehearsal)
   {
-    NativeAssignableHandle* site = (NativeAssignableHandle*)((byte*)_this + 4);
+    FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
     {
       return ResolveFrameSiteClient(site).ShowRehearsalToolbar(isShow, isRehearsal);

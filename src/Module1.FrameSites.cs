@@ -23,7 +23,7 @@ internal partial class Module1
   [return : MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool ForwardMoveRehearsalToolbar(HslAppModule.HslFrameSiteProxy* n, int left, int top, [MarshalAs(UnmanagedType.U1)] bool isRehearsal)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (GetFrameSiteClient(site) != null)
       return ResolveFrameSiteClient(site).MoveRehearsalToolbar(left, top, isRehearsal);
     return false;
@@ -31,7 +31,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardNotifyAttachDocTemplate(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (GetFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).NotifyAttachDocTemplate();
@@ -40,7 +40,7 @@ internal partial class Module1
   [return : MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool ForwardProcessShortCut(HslAppModule.HslFrameSiteProxy* n, int mode, int nChar)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) != null)
       return ResolveFrameSiteClient(site).ProcessShortCut(mode, nChar);
     return false;
@@ -49,7 +49,7 @@ internal partial class Module1
   [return : MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool ForwardStartTimer(HslAppModule.HslFrameSiteProxy* n, int timerKey, int period)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) != null)
       return ResolveFrameSiteClient(site).StartTimer(timerKey, period);
     return false;
@@ -57,7 +57,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardStopTimer(HslAppModule.HslFrameSiteProxy* n, int timerKey)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).StopTimer(timerKey);
@@ -65,7 +65,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardCreateShowPreview(HslAppModule.HslFrameSiteProxy* n, [MarshalAs(UnmanagedType.U1)] bool bRTL, [MarshalAs(UnmanagedType.U1)] bool bFixed)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).CreateShowPreview(bRTL, bFixed);
@@ -73,7 +73,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardDestroyShowPreview(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).DestroyShowPreview();
@@ -81,7 +81,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardCreatePresentator(HslAppModule.HslFrameSiteProxy* n, [MarshalAs(UnmanagedType.U1)] bool isRTLView)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).CreatePresentator(isRTLView);
@@ -89,7 +89,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardDestroyPresentator(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).DestroyPresentator();
@@ -97,9 +97,9 @@ internal partial class Module1
   
   internal static unsafe HWND__* ForwardShowPresenterFrame(HslAppModule.HslFrameSiteProxy* n, int left, int top, int right, int bottom)
   {
-    if (ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)) != null)
+    if (ResolveFrameSiteClient((FrameSiteHandle*) ((byte*) n + 4)) != null)
     {
-      IntPtr frame = ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)).ShowPresenterFrame(left, top, right, bottom);
+      IntPtr frame = ResolveFrameSiteClient((FrameSiteHandle*) ((byte*) n + 4)).ShowPresenterFrame(left, top, right, bottom);
       return (HWND__*) frame.ToPointer();
     }
     return (HWND__*) null;
@@ -113,14 +113,14 @@ internal partial class Module1
     int right,
     int bottom)
   {
-    if (ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)) == null)
+    if (ResolveFrameSiteClient((FrameSiteHandle*) ((byte*) n + 4)) == null)
       return;
-    ResolveFrameSiteClient((NativeAssignableHandle*) ((byte*) n + 4)).CreateWebShowFrame(showMode, left, top, right, bottom);
+    ResolveFrameSiteClient((FrameSiteHandle*) ((byte*) n + 4)).CreateWebShowFrame(showMode, left, top, right, bottom);
   }
   
   internal static unsafe void ForwardDestroyWebShowFrame(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).DestroyWebShowFrame();
@@ -128,7 +128,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardExecuteShowFinishByDispatcher(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).ExecuteShowFinishByDispatcher();
@@ -140,7 +140,7 @@ internal partial class Module1
     int showTabs,
     [MarshalAs(UnmanagedType.U1)] bool isSelect)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).UpdateToolboxObjectTab(type, showTabs, isSelect);
@@ -148,7 +148,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetCaption(HslAppModule.HslFrameSiteProxy* n, ushort* caption)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).SetCaption(HncBaseModule.MarshalUtil.ToNetString(caption));
@@ -156,7 +156,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetAppCaption(HslAppModule.HslFrameSiteProxy* n, ushort* caption)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).SetAppCaption(HncBaseModule.MarshalUtil.ToNetString(caption));
@@ -170,7 +170,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetFocusNextView(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).SetFocusNextView();
@@ -178,7 +178,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetFocusPrevView(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     ResolveFrameSiteClient(site).SetFocusPrevView();
@@ -187,7 +187,7 @@ internal partial class Module1
   [return : MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool ForwardIsShowContextMenu(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) != null)
       return ResolveFrameSiteClient(site).IsShowContextMenu();
     return false;
@@ -196,7 +196,7 @@ internal partial class Module1
   [return : MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool ForwardIsOpenAnimationDialog(HslAppModule.HslFrameSiteProxy* n)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) != null)
       return ResolveFrameSiteClient(site).IsOpenAnimationDialog();
     return false;
@@ -204,7 +204,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardProgressStatus(HslAppModule.HslFrameSiteProxy* n, int value, ushort* text)
   {
-    var site = (NativeAssignableHandle*) ((byte*) n + 4);
+    var site = (FrameSiteHandle*) ((byte*) n + 4);
     if (ResolveFrameSiteClient(site) == null)
       return;
     if (text != null && *text != 0)
@@ -219,7 +219,7 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe NativeAssignableHandle* BindFrameSiteClient(NativeAssignableHandle* n, HslAppModule.IHslFrameSiteCli t)
+  internal static unsafe FrameSiteHandle* BindFrameSiteClient(FrameSiteHandle* n, HslAppModule.IHslFrameSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
     gcHandle.Target = (object) t;
@@ -227,25 +227,25 @@ internal partial class Module1
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslFrameSiteCli GetFrameSiteClient(NativeAssignableHandle* n)
+  internal static unsafe HslAppModule.IHslFrameSiteCli GetFrameSiteClient(FrameSiteHandle* n)
   {
     return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslFrameSiteCli ResolveFrameSiteClient(NativeAssignableHandle* n)
+  internal static unsafe HslAppModule.IHslFrameSiteCli ResolveFrameSiteClient(FrameSiteHandle* n)
   {
     return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
 
   [SecuritySafeCritical]
-  internal static unsafe HncOfficeModule.IFrameAutomationSiteCli GetFrameAutomationSiteClient(NativeAssignableRecord* n)
+  internal static unsafe HncOfficeModule.IFrameAutomationSiteCli GetFrameAutomationSiteClient(FrameAutomationSiteHandle* n)
   {
     return (HncOfficeModule.IFrameAutomationSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
   
   [SpecialName]
-  internal static unsafe NativeAssignableItem* CopyPageChangeHandle(NativeAssignableItem* n, NativeAssignableItem* r)
+  internal static unsafe PageChangeHandle* CopyPageChangeHandle(PageChangeHandle* n, PageChangeHandle* r)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
@@ -255,7 +255,7 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void FreePageChangeHandle(NativeAssignableItem* n)
+  internal static unsafe void FreePageChangeHandle(PageChangeHandle* n)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
     gcHandle.Free();
@@ -264,8 +264,8 @@ internal partial class Module1
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe NativeAssignableItem* BindPageChangeClient(
-    NativeAssignableItem* n,
+  internal static unsafe PageChangeHandle* BindPageChangeClient(
+    PageChangeHandle* n,
     HslAppModule.IHslNotifyChangePageCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
@@ -275,13 +275,13 @@ internal partial class Module1
   
   [SecuritySafeCritical]
   internal static unsafe HslAppModule.IHslNotifyChangePageCli GetPageChangeClient(
-    NativeAssignableItem* n)
+    PageChangeHandle* n)
   {
     return (HslAppModule.IHslNotifyChangePageCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
   
   [SpecialName]
-  internal static unsafe NativeAssignableList* CopyPresenterSiteHandle(NativeAssignableList* n, NativeAssignableList* r)
+  internal static unsafe PresenterSiteHandle* CopyPresenterSiteHandle(PresenterSiteHandle* n, PresenterSiteHandle* r)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
@@ -291,7 +291,7 @@ internal partial class Module1
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreePresenterSiteHandle(NativeAssignableList* n)
+  internal static unsafe void FreePresenterSiteHandle(PresenterSiteHandle* n)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
     gcHandle.Free();
@@ -300,7 +300,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardChangePage(HslAppModule.HslPresenterSiteProxy* n, int pageIndex)
   {
-    var site = (NativeAssignableList*) ((byte*) n + 4);
+    var site = (PresenterSiteHandle*) ((byte*) n + 4);
     if (GetPresenterSiteClient(site) == null)
       return;
     GetPresenterSiteClient(site).ChangePage(pageIndex);
@@ -308,7 +308,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateTime(HslAppModule.HslPresenterSiteProxy* n)
   {
-    var site = (NativeAssignableList*) ((byte*) n + 4);
+    var site = (PresenterSiteHandle*) ((byte*) n + 4);
     if (GetPresenterSiteClient(site) == null)
       return;
     GetPresenterSiteClient(site).UpdateTime();
@@ -316,7 +316,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateControl(HslAppModule.HslPresenterSiteProxy* n, int width)
   {
-    var site = (NativeAssignableList*) ((byte*) n + 4);
+    var site = (PresenterSiteHandle*) ((byte*) n + 4);
     if (GetPresenterSiteClient(site) == null)
       return;
     GetPresenterSiteClient(site).UpdateControl(width);
@@ -324,7 +324,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateZoomControl(HslAppModule.HslPresenterSiteProxy* n)
   {
-    var site = (NativeAssignableList*) ((byte*) n + 4);
+    var site = (PresenterSiteHandle*) ((byte*) n + 4);
     if (GetPresenterSiteClient(site) == null)
       return;
     GetPresenterSiteClient(site).UpdateZoomControl();
@@ -332,7 +332,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetFocusMainView(HslAppModule.HslPresenterSiteProxy* n)
   {
-    var site = (NativeAssignableList*) ((byte*) n + 4);
+    var site = (PresenterSiteHandle*) ((byte*) n + 4);
     if (GetPresenterSiteClient(site) == null)
       return;
     GetPresenterSiteClient(site).SetFocusMainView();
@@ -340,8 +340,8 @@ internal partial class Module1
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe NativeAssignableList* BindPresenterSiteClient(
-    NativeAssignableList* n,
+  internal static unsafe PresenterSiteHandle* BindPresenterSiteClient(
+    PresenterSiteHandle* n,
     HslAppModule.IHslPresenterSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
@@ -350,7 +350,7 @@ internal partial class Module1
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslPresenterSiteCli GetPresenterSiteClient(NativeAssignableList* n)
+  internal static unsafe HslAppModule.IHslPresenterSiteCli GetPresenterSiteClient(PresenterSiteHandle* n)
   {
     return (HslAppModule.IHslPresenterSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
@@ -370,14 +370,14 @@ internal partial class Module1
     double pageSize,
     int valueposi)
   {
-    if (GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)) == null)
+    if (GetRulerUpdateClient((RulerUpdateHandle*) ((byte*) n + 4)) == null)
       return;
-    GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)).UpdateRuler(style, zoom, start, end, zeroPoint, dimen, pageSize, valueposi);
+    GetRulerUpdateClient((RulerUpdateHandle*) ((byte*) n + 4)).UpdateRuler(style, zoom, start, end, zeroPoint, dimen, pageSize, valueposi);
   }
   
   internal static unsafe void ForwardUpdateRulerCursor(CHslRulerUpdate* n, int style, int pos, [MarshalAs(UnmanagedType.U1)] bool isShow)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).UpdateRulerCursor(style, pos, isShow);
@@ -385,7 +385,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateRulerPos(CHslRulerUpdate* n, int style, int pos)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).UpdateRulerPos(style, pos);
@@ -393,7 +393,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateRulerPos(CHslRulerUpdate* n, int style, int pos, int pageStart)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).UpdateRulerPos(style, pos, pageStart);
@@ -401,7 +401,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardInvalidateRulerRect(CHslRulerUpdate* n, int style, tagRECT* rect)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     if (rect == null)
@@ -416,7 +416,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateRulerWindow(CHslRulerUpdate* n, int style)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).UpdateWindow(style);
@@ -430,14 +430,14 @@ internal partial class Module1
     int nIndentCount,
     float nNormalTabSize)
   {
-    if (GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)) == null)
+    if (GetRulerUpdateClient((RulerUpdateHandle*) ((byte*) n + 4)) == null)
       return;
-    GetRulerUpdateClient((DialogHandle*) ((byte*) n + 4)).StartTabSpaceEdit(style, *(int*) objectRect, *(int*) ((byte*) objectRect + 4), *(int*) ((byte*) objectRect + 8), *(int*) ((byte*) objectRect + 12), nTabCount, nIndentCount, nNormalTabSize);
+    GetRulerUpdateClient((RulerUpdateHandle*) ((byte*) n + 4)).StartTabSpaceEdit(style, *(int*) objectRect, *(int*) ((byte*) objectRect + 4), *(int*) ((byte*) objectRect + 8), *(int*) ((byte*) objectRect + 12), nTabCount, nIndentCount, nNormalTabSize);
   }
   
   internal static unsafe void ForwardEndTabSpaceEdit(CHslRulerUpdate* n, int style)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).EndTabSpaceEdit(style);
@@ -445,7 +445,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetIndentSpaceStep(CHslRulerUpdate* n, int style, int nUsedDepth)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).SetIndentSpaceStep(style, nUsedDepth);
@@ -453,7 +453,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetDefaultTabSize(CHslRulerUpdate* n, int style, float size)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).SetDefaultTabSize(style, size);
@@ -461,7 +461,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateUserTabStop(CHslRulerUpdate* n, int style, int nTabCount)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).UpdateUserTabStop(style, nTabCount);
@@ -469,7 +469,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateTabEditSpace(CHslRulerUpdate* n, int style, tagRECT* objectRect)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).UpdateTabEditSpace(style, *(int*) objectRect, *(int*) ((byte*) objectRect + 4), *(int*) ((byte*) objectRect + 8), *(int*) ((byte*) objectRect + 12));
@@ -477,7 +477,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardCancelRulerEditing(CHslRulerUpdate* n, int style)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).CancelEditing(style);
@@ -485,7 +485,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateRevertState(CHslRulerUpdate* n, int style, [MarshalAs(UnmanagedType.U1)] bool isRevert)
   {
-    var ruler = (DialogHandle*) ((byte*) n + 4);
+    var ruler = (RulerUpdateHandle*) ((byte*) n + 4);
     if (GetRulerUpdateClient(ruler) == null)
       return;
     GetRulerUpdateClient(ruler).UpdateRevertState(style, isRevert);
@@ -493,7 +493,7 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe DialogHandle* BindRulerUpdateClient(DialogHandle* n, HslAppModule.IHslRulerUpdateCli t)
+  internal static unsafe RulerUpdateHandle* BindRulerUpdateClient(RulerUpdateHandle* n, HslAppModule.IHslRulerUpdateCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
     gcHandle.Target = (object) t;
@@ -501,13 +501,13 @@ internal partial class Module1
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslRulerUpdateCli GetRulerUpdateClient(DialogHandle* n)
+  internal static unsafe HslAppModule.IHslRulerUpdateCli GetRulerUpdateClient(RulerUpdateHandle* n)
   {
     return (HslAppModule.IHslRulerUpdateCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
   
   [SpecialName]
-  internal static unsafe NativeAssignableNode* CopyRulerUpdateHandle(NativeAssignableNode* n, NativeAssignableNode* r)
+  internal static unsafe ShowControlManagerSiteHandle* CopyShowControlManagerHandle(ShowControlManagerSiteHandle* n, ShowControlManagerSiteHandle* r)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
@@ -517,18 +517,18 @@ internal partial class Module1
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreeRulerUpdateHandle(NativeAssignableNode* n)
+  internal static unsafe void FreeShowControlManagerHandle(ShowControlManagerSiteHandle* n)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
     gcHandle.Free();
     *(int*) n = 0;
   }
   
-  internal static unsafe void ForwardRulerNotification(
+  internal static unsafe void ForwardNotification(
     HslAppModule.HslShowControlManagerSiteProxy* n,
     int state)
   {
-    var site = (NativeAssignableNode*) ((byte*) n + 4);
+    var site = (ShowControlManagerSiteHandle*) ((byte*) n + 4);
     if (GetShowControlManagerClient(site) == null)
       return;
     GetShowControlManagerClient(site).Notification(state);
@@ -539,7 +539,7 @@ internal partial class Module1
     int state,
     int data)
   {
-    var site = (NativeAssignableNode*) ((byte*) n + 4);
+    var site = (ShowControlManagerSiteHandle*) ((byte*) n + 4);
     if (GetShowControlManagerClient(site) == null)
       return;
     GetShowControlManagerClient(site).StatusChangeNotification(state, data);
@@ -548,7 +548,7 @@ internal partial class Module1
   [return : MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool ForwardIsConnectRemoteService(HslAppModule.HslShowControlManagerSiteProxy* n)
   {
-    var site = (NativeAssignableNode*) ((byte*) n + 4);
+    var site = (ShowControlManagerSiteHandle*) ((byte*) n + 4);
     if (GetShowControlManagerClient(site) != null)
       return GetShowControlManagerClient(site).IsConnectRemoteService();
     return false;
@@ -556,8 +556,8 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe NativeAssignableNode* BindShowControlManagerClient(
-    NativeAssignableNode* n,
+  internal static unsafe ShowControlManagerSiteHandle* BindShowControlManagerClient(
+    ShowControlManagerSiteHandle* n,
     HslAppModule.IHslShowControlManagerSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
@@ -567,13 +567,13 @@ internal partial class Module1
   
   [SecuritySafeCritical]
   internal static unsafe HslAppModule.IHslShowControlManagerSiteCli GetShowControlManagerClient(
-    NativeAssignableNode* n)
+    ShowControlManagerSiteHandle* n)
   {
     return (HslAppModule.IHslShowControlManagerSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
   
   [SpecialName]
-  internal static unsafe NativeAssignableRange* CopyShowPreviewHandle(NativeAssignableRange* n, NativeAssignableRange* r)
+  internal static unsafe ShowPreviewSiteHandle* CopyShowPreviewHandle(ShowPreviewSiteHandle* n, ShowPreviewSiteHandle* r)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
@@ -583,7 +583,7 @@ internal partial class Module1
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreeShowPreviewHandle(NativeAssignableRange* n)
+  internal static unsafe void FreeShowPreviewHandle(ShowPreviewSiteHandle* n)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
     gcHandle.Free();
@@ -594,7 +594,7 @@ internal partial class Module1
     HslAppModule.HslShowPreviewSiteProxy* n,
     [MarshalAs(UnmanagedType.U1)] bool isShow)
   {
-    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    var site = (ShowPreviewSiteHandle*) ((byte*) n + 4);
     if (GetShowPreviewClient(site) == null)
       return;
     GetShowPreviewClient(site).ShowView(isShow);
@@ -602,7 +602,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSetFixed(HslAppModule.HslShowPreviewSiteProxy* n, [MarshalAs(UnmanagedType.U1)] bool isFixed)
   {
-    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    var site = (ShowPreviewSiteHandle*) ((byte*) n + 4);
     if (GetShowPreviewClient(site) == null)
       return;
     GetShowPreviewClient(site).SetFixed(isFixed);
@@ -610,7 +610,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardSyncPage(HslAppModule.HslShowPreviewSiteProxy* n, int pageIndex)
   {
-    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    var site = (ShowPreviewSiteHandle*) ((byte*) n + 4);
     if (GetShowPreviewClient(site) == null)
       return;
     GetShowPreviewClient(site).SyncPage(pageIndex);
@@ -619,7 +619,7 @@ internal partial class Module1
   [return : MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool ForwardIsShowFrame(HslAppModule.HslShowPreviewSiteProxy* n)
   {
-    var site = (NativeAssignableRange*) ((byte*) n + 4);
+    var site = (ShowPreviewSiteHandle*) ((byte*) n + 4);
     if (GetShowPreviewClient(site) != null)
       return GetShowPreviewClient(site).IsShowFrame();
     return false;
@@ -632,15 +632,15 @@ internal partial class Module1
     int width,
     int height)
   {
-    if (GetShowPreviewClient((NativeAssignableRange*) ((byte*) n + 4)) == null)
+    if (GetShowPreviewClient((ShowPreviewSiteHandle*) ((byte*) n + 4)) == null)
       return;
-    GetShowPreviewClient((NativeAssignableRange*) ((byte*) n + 4)).SetWindowPos(left, top, width, height);
+    GetShowPreviewClient((ShowPreviewSiteHandle*) ((byte*) n + 4)).SetWindowPos(left, top, width, height);
   }
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe NativeAssignableRange* BindShowPreviewClient(
-    NativeAssignableRange* n,
+  internal static unsafe ShowPreviewSiteHandle* BindShowPreviewClient(
+    ShowPreviewSiteHandle* n,
     HslAppModule.IHslShowPreviewSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
@@ -650,7 +650,7 @@ internal partial class Module1
   
   [SecuritySafeCritical]
   internal static unsafe HslAppModule.IHslShowPreviewSiteCli GetShowPreviewClient(
-    NativeAssignableRange* n)
+    ShowPreviewSiteHandle* n)
   {
     return (HslAppModule.IHslShowPreviewSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }
@@ -663,7 +663,7 @@ internal partial class Module1
     uint dwStyle,
     uint dwExStyle)
   {
-    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    var ctrl = (SmartTagHandle*) ((byte*) n + 4);
     if (GetSmartTagControlClient(ctrl) != null)
       GetSmartTagControlClient(ctrl).Create();
     return (HWND__*) null;
@@ -671,7 +671,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardDestroySmartTag(HslAppModule.CHslSmartTagCtrl* n)
   {
-    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    var ctrl = (SmartTagHandle*) ((byte*) n + 4);
     if (GetSmartTagControlClient(ctrl) == null)
       return;
     GetSmartTagControlClient(ctrl).Destroy();
@@ -686,7 +686,7 @@ internal partial class Module1
     uint pasteOption,
     int isContainText)
   {
-    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    var ctrl = (SmartTagHandle*) ((byte*) n + 4);
     if (GetSmartTagControlClient(ctrl) == null)
       return;
     bool containsText = isContainText != 0;
@@ -708,7 +708,7 @@ internal partial class Module1
     int pageIndex,
     int isRTLView)
   {
-    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    var ctrl = (SmartTagHandle*) ((byte*) n + 4);
     if (GetSmartTagControlClient(ctrl) == null)
       return;
     bool isRTLView1 = isRTLView != 0;
@@ -721,7 +721,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardUpdateSmartTag(HslAppModule.CHslSmartTagCtrl* n, int viewStyle, int pageIndex)
   {
-    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    var ctrl = (SmartTagHandle*) ((byte*) n + 4);
     if (GetSmartTagControlClient(ctrl) == null)
       return;
     GetSmartTagControlClient(ctrl).Update(viewStyle, pageIndex);
@@ -729,7 +729,7 @@ internal partial class Module1
   
   internal static unsafe void ForwardHideSmartTag(HslAppModule.CHslSmartTagCtrl* n)
   {
-    var ctrl = (FrameHandle*) ((byte*) n + 4);
+    var ctrl = (SmartTagHandle*) ((byte*) n + 4);
     if (GetSmartTagControlClient(ctrl) == null)
       return;
     GetSmartTagControlClient(ctrl).Hide();
@@ -741,7 +741,7 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe FrameHandle* BindSmartTagControlClient(FrameHandle* n, HslAppModule.IHslSmartTagCtrlCli t)
+  internal static unsafe SmartTagHandle* BindSmartTagControlClient(SmartTagHandle* n, HslAppModule.IHslSmartTagCtrlCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
     gcHandle.Target = (object) t;
@@ -749,7 +749,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslSmartTagCtrlCli GetSmartTagControlClient(FrameHandle* n)
+  internal static unsafe HslAppModule.IHslSmartTagCtrlCli GetSmartTagControlClient(SmartTagHandle* n)
   {
     return (HslAppModule.IHslSmartTagCtrlCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
   }

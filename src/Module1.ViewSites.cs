@@ -105,7 +105,7 @@ internal partial class Module1
 
     internal static unsafe int IsScrollbarEnabled(HslViewScrollSiteProxy* proxy, int bar)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             return GetScrollSiteCli(site).IsEnableScrollbar(bar) ? 1 : 0;
@@ -119,7 +119,7 @@ internal partial class Module1
 
     internal static unsafe int IsScrollbarVisible(HslViewScrollSiteProxy* proxy, int bar)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             return GetScrollSiteCli(site).IsVisibleScrollbar(bar) ? 1 : 0;
@@ -129,7 +129,7 @@ internal partial class Module1
 
     internal static unsafe void SetScrollSize2(HslViewScrollSiteProxy* proxy, tagSIZE* total, tagSIZE* page)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             GetScrollSiteCli(site).SetScrollSize(*(int*)total, *(int*)((byte*)total + 4), *(int*)page, *(int*)((byte*)page + 4));
@@ -138,7 +138,7 @@ internal partial class Module1
 
     internal static unsafe void ResetScrollSize2(HslViewScrollSiteProxy* proxy, tagSIZE* total, tagSIZE* page)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             GetScrollSiteCli(site).ResetScrollSize(*(int*)total, *(int*)((byte*)total + 4), *(int*)page, *(int*)((byte*)page + 4));
@@ -147,7 +147,7 @@ internal partial class Module1
 
     internal static unsafe void ResetScrollPosition(HslViewScrollSiteProxy* proxy)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             GetScrollSiteCli(site).ResetScrollPos();
@@ -156,7 +156,7 @@ internal partial class Module1
 
     internal static unsafe void ResetScrollPositionAt(HslViewScrollSiteProxy* proxy, int index)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             GetScrollSiteCli(site).ResetScrollPos(index);
@@ -165,7 +165,7 @@ internal partial class Module1
 
     internal static unsafe int GetScrollLimit2(HslViewScrollSiteProxy* proxy, int bar)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             return GetScrollSiteCli(site).GetScrollLimit(bar);
@@ -184,7 +184,7 @@ internal partial class Module1
 
     internal static unsafe void SetScrollPosition(HslViewScrollSiteProxy* proxy, int bar, int* pos)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             GetScrollSiteCli(site).SetScrollPos(bar, *pos);
@@ -193,7 +193,7 @@ internal partial class Module1
 
     internal static unsafe int GetScrollPosition(HslViewScrollSiteProxy* proxy, int bar)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             return GetScrollSiteCli(site).GetScrollPos(bar);
@@ -203,7 +203,7 @@ internal partial class Module1
 
     internal static unsafe int GetHorizontalScrollSize(HslViewScrollSiteProxy* proxy)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             return GetScrollSiteCli(site).GetScrollSize(0);
@@ -213,7 +213,7 @@ internal partial class Module1
 
     internal static unsafe int GetVerticalScrollSize(HslViewScrollSiteProxy* proxy)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
         {
             return GetScrollSiteCli(site).GetScrollSize(1);
@@ -237,7 +237,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsAlwaysShowScrollBar2(HslViewScrollSiteProxy* proxy, int bar)
     {
-        LayoutHandle* site = (LayoutHandle*)((byte*)proxy + 4);
+        ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) == null)
         {
             return false;
@@ -247,7 +247,7 @@ internal partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe LayoutHandle* SetScrollSiteHandle(LayoutHandle* handle, IHslViewScrollSiteCli site)
+    internal static unsafe ScrollSiteHandle* SetScrollSiteHandle(ScrollSiteHandle* handle, IHslViewScrollSiteCli site)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         gcHandle.Target = site;
@@ -255,7 +255,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe IHslViewScrollSiteCli GetScrollSiteCli(LayoutHandle* handle)
+    internal static unsafe IHslViewScrollSiteCli GetScrollSiteCli(ScrollSiteHandle* handle)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         return (IHslViewScrollSiteCli)gcHandle.Target;
@@ -310,7 +310,7 @@ internal partial class Module1
 
     internal static unsafe void SetFocusViewSite(HslAppViewSite* viewSite)
     {
-        ToolbarHandle* site = (ToolbarHandle*)((byte*)viewSite + 8);
+        ViewSiteHandle* site = (ViewSiteHandle*)((byte*)viewSite + 8);
         if (GetViewSiteCli(site) != null)
         {
             GetViewSiteCli(site).SetFocusView();
@@ -372,7 +372,7 @@ internal partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe ToolbarHandle* SetViewSiteHandle(ToolbarHandle* handle, IHslViewSiteCli site)
+    internal static unsafe ViewSiteHandle* SetViewSiteHandle(ViewSiteHandle* handle, IHslViewSiteCli site)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         gcHandle.Target = site;
@@ -380,7 +380,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe IHslViewSiteCli GetViewSiteCli(ToolbarHandle* handle)
+    internal static unsafe IHslViewSiteCli GetViewSiteCli(ViewSiteHandle* handle)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         return (IHslViewSiteCli)gcHandle.Target;
@@ -388,7 +388,7 @@ internal partial class Module1
 
     internal static unsafe void UpdateViewState(CHslViewUpdate* update, ViewUpdateState state, int left, int top, int width, int height, [MarshalAs(UnmanagedType.U1)] bool isErase)
     {
-        SheetHandle* site = (SheetHandle*)((byte*)update + 4);
+        ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
         {
             GetViewUpdateCli(site).Update((HslAppModule.ViewUpdateState)state, left, top, width, height, isErase);
@@ -397,7 +397,7 @@ internal partial class Module1
 
     internal static unsafe void UpdateResetPage2(CHslViewUpdate* update, int isAsync, int isNotInvalidate)
     {
-        SheetHandle* site = (SheetHandle*)((byte*)update + 4);
+        ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
         {
             GetViewUpdateCli(site).UpdateResetPage(isAsync != 0, isNotInvalidate != 0);
@@ -406,7 +406,7 @@ internal partial class Module1
 
     internal static unsafe void UpdateChangePage2(CHslViewUpdate* update, int isReDraw)
     {
-        SheetHandle* site = (SheetHandle*)((byte*)update + 4);
+        ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
         {
             GetViewUpdateCli(site).UpdateChangePage(isReDraw != 0);
@@ -415,7 +415,7 @@ internal partial class Module1
 
     internal static unsafe void UpdateLivePreview2(CHslViewUpdate* update)
     {
-        SheetHandle* site = (SheetHandle*)((byte*)update + 4);
+        ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
         {
             GetViewUpdateCli(site).UpdateLivePreview();
@@ -424,7 +424,7 @@ internal partial class Module1
 
     internal static unsafe void UpdateThumbnailPage2(CHslViewUpdate* update, int index)
     {
-        SheetHandle* site = (SheetHandle*)((byte*)update + 4);
+        ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
         {
             GetViewUpdateCli(site).UpdateThumbnailPage(index);
@@ -433,7 +433,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe SheetHandle* SetViewUpdateHandle(SheetHandle* handle, IHslViewUpdateCli site)
+    internal static unsafe ViewUpdateHandle* SetViewUpdateHandle(ViewUpdateHandle* handle, IHslViewUpdateCli site)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         gcHandle.Target = site;
@@ -441,7 +441,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe IHslViewUpdateCli GetViewUpdateCli(SheetHandle* handle)
+    internal static unsafe IHslViewUpdateCli GetViewUpdateCli(ViewUpdateHandle* handle)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         return (IHslViewUpdateCli)gcHandle.Target;
@@ -449,7 +449,7 @@ internal partial class Module1
 
     internal static unsafe float GetZoomRatio(CHslViewZoomSite* zoomSite)
     {
-        GridHandle* site = (GridHandle*)((byte*)zoomSite + 4);
+        ZoomSiteHandle* site = (ZoomSiteHandle*)((byte*)zoomSite + 4);
         if (GetZoomSiteCli(site) != null)
         {
             return GetZoomSiteCli(site).GetZoom();
@@ -459,7 +459,7 @@ internal partial class Module1
 
     internal static unsafe float GetFitZoomRatio(CHslViewZoomSite* zoomSite)
     {
-        GridHandle* site = (GridHandle*)((byte*)zoomSite + 4);
+        ZoomSiteHandle* site = (ZoomSiteHandle*)((byte*)zoomSite + 4);
         if (GetZoomSiteCli(site) != null)
         {
             return GetZoomSiteCli(site).GetFitZoom();
@@ -469,7 +469,7 @@ internal partial class Module1
 
     internal static unsafe void SetRatioZoom2(CHslViewZoomSite* zoomSite, float zoom)
     {
-        GridHandle* site = (GridHandle*)((byte*)zoomSite + 4);
+        ZoomSiteHandle* site = (ZoomSiteHandle*)((byte*)zoomSite + 4);
         if (GetZoomSiteCli(site) != null)
         {
             GetZoomSiteCli(site).SetRatioZoom(zoom);
@@ -478,7 +478,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe GridHandle* SetZoomSiteHandle(GridHandle* handle, IHslViewZoomSiteCli site)
+    internal static unsafe ZoomSiteHandle* SetZoomSiteHandle(ZoomSiteHandle* handle, IHslViewZoomSiteCli site)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         gcHandle.Target = site;
@@ -486,13 +486,13 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe IHslViewZoomSiteCli GetZoomSiteCli(GridHandle* handle)
+    internal static unsafe IHslViewZoomSiteCli GetZoomSiteCli(ZoomSiteHandle* handle)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         return (IHslViewZoomSiteCli)gcHandle.Target;
     }
 
-    internal static unsafe WorkspaceSiteHandle* CloneGCHandle(WorkspaceSiteHandle* target, WorkspaceSiteHandle* source)
+    internal static unsafe WorkspaceSiteHandle* CopyWorkspaceSiteHandle(WorkspaceSiteHandle* target, WorkspaceSiteHandle* source)
     {
         GCHandle sourceHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)source));
         IntPtr copy = GCHandle.ToIntPtr(GCHandle.Alloc(sourceHandle.Target));
@@ -502,7 +502,7 @@ internal partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeGCHandle(WorkspaceSiteHandle* handle)
+    internal static unsafe void FreeWorkspaceSiteHandle(WorkspaceSiteHandle* handle)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)handle));
         gcHandle.Free();

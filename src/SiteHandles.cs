@@ -11,7 +11,7 @@ internal struct SiteHandle
 {
     
     [SpecialName]
-    unsafe public static void CopyBufferValue(SiteHandle* destination, SiteHandle* source)
+    unsafe public static void CopyValue(SiteHandle* destination, SiteHandle* source)
     {
         // The first pointer receives the copy and the second is only read, so swapping them
         // overwrites the source.
@@ -19,7 +19,7 @@ internal struct SiteHandle
     }
     
     [SpecialName]
-    unsafe public static void DestroyBufferValue(SiteHandle* value)
+    unsafe public static void DestroyValue(SiteHandle* value)
     {
         Module1.FreeSiteHandle(value);
     }
@@ -27,19 +27,19 @@ internal struct SiteHandle
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct FrameHandle
+internal struct SmartTagHandle
 {
     
     [SpecialName]
-    unsafe public static void CopyListValue(FrameHandle* destination, FrameHandle* source)
+    unsafe public static void CopyValue(SmartTagHandle* destination, SmartTagHandle* source)
     {
-        Module1.CopyPropertyHandle(destination, source);
+        Module1.CopySmartTagHandle(destination, source);
     }
     
     [SpecialName]
-    unsafe public static void DestroyListValue(FrameHandle* value)
+    unsafe public static void DestroyValue(SmartTagHandle* value)
     {
         // Each destroy helper takes only the value to release.
-        Module1.FreePropertyHandle(value);
+        Module1.FreeSmartTagHandle(value);
     }
 }

@@ -14,39 +14,39 @@ internal struct AudioRecorderHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct DialogHandle { }
+internal struct RulerUpdateHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct GridHandle { }
+internal struct ZoomSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct LayoutHandle { }
+internal struct ScrollSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeAssignableHandle { }
+internal struct FrameSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeAssignableItem { }
+internal struct PageChangeHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeAssignableList { }
+internal struct PresenterSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeAssignableNode { }
+internal struct ShowControlManagerSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeAssignableRange { }
+internal struct ShowPreviewSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeAssignableRecord { }
+internal struct FrameAutomationSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
@@ -54,11 +54,11 @@ internal struct PropertySiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct SheetHandle { }
+internal struct ViewUpdateHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ToolbarHandle { }
+internal struct ViewSiteHandle { }
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
@@ -93,7 +93,7 @@ internal struct HslViewScrollSiteProxy
     internal unsafe void Close()
     {
         fixed (HslViewScrollSiteProxy* self = &this)
-            Module1.FreeLayoutHandle((LayoutHandle*)((byte*)self + 4));
+            Module1.FreeScrollSiteHandle((ScrollSiteHandle*)((byte*)self + 4));
     }
 }
 
@@ -147,11 +147,11 @@ internal unsafe partial class Module1
         return proxy;
     }
 
-    internal static void Destruct(HslPresenterSiteProxy* p) => FreePresenterSiteHandle((NativeAssignableList*)((byte*)p + 4));
+    internal static void Destruct(HslPresenterSiteProxy* p) => FreePresenterSiteHandle((PresenterSiteHandle*)((byte*)p + 4));
 
-    internal static void Destruct(HslShowControlManagerSiteProxy* p) => FreeRulerUpdateHandle((NativeAssignableNode*)((byte*)p + 4));
+    internal static void Destruct(HslShowControlManagerSiteProxy* p) => FreeShowControlManagerHandle((ShowControlManagerSiteHandle*)((byte*)p + 4));
 
-    internal static void Destruct(HslShowPreviewSiteProxy* p) => FreeShowPreviewHandle((NativeAssignableRange*)((byte*)p + 4));
+    internal static void Destruct(HslShowPreviewSiteProxy* p) => FreeShowPreviewHandle((ShowPreviewSiteHandle*)((byte*)p + 4));
 
-    internal static void Destruct(CHslWorkspaceUISite* p) => FreeGCHandle((WorkspaceSiteHandle*)((byte*)p + 4));
+    internal static void Destruct(CHslWorkspaceUISite* p) => FreeWorkspaceSiteHandle((WorkspaceSiteHandle*)((byte*)p + 4));
 }

@@ -425,7 +425,7 @@ public class HslPresenterProxy : IDisposable
     this.FreeUnManagedResource();
     this.m_Site = site;
     this.m_NativeSite = Module1.NewSiteProxy<HslPresenterSiteProxy>();
-    Module1.BindPresenterSiteClient((NativeAssignableList*)((byte*)this.m_NativeSite + 4), site);
+    Module1.BindPresenterSiteClient((PresenterSiteHandle*)((byte*)this.m_NativeSite + 4), site);
     if (this.m_Native != null)
       this.m_Native->SetSite(this.m_NativeSite);
   }
@@ -519,7 +519,7 @@ public class HslShowControlManagerProxy : IDisposable
     this.FreeUnManagedResource();
     this.m_Site = site;
     this.m_NativeSite = Module1.NewSiteProxy<HslShowControlManagerSiteProxy>();
-    Module1.BindShowControlManagerClient((NativeAssignableNode*)((byte*)this.m_NativeSite + 4), site);
+    Module1.BindShowControlManagerClient((ShowControlManagerSiteHandle*)((byte*)this.m_NativeSite + 4), site);
     if (this.m_Native != null)
       this.m_Native->SetSite(this.m_NativeSite);
   }
@@ -698,7 +698,7 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
     this.FreeUnManagedResource();
     this.m_Site = site;
     this.m_NativeSite = Module1.NewSiteProxy<HslShowPreviewSiteProxy>();
-    Module1.BindShowPreviewClient((NativeAssignableRange*)((byte*)this.m_NativeSite + 4), site);
+    Module1.BindShowPreviewClient((ShowPreviewSiteHandle*)((byte*)this.m_NativeSite + 4), site);
     if (this.m_Native != null)
       this.m_Native->SetSite(this.m_NativeSite);
   }

@@ -30,17 +30,17 @@ namespace HslAppModule
             m_NativeViewSite = Module1.NewSiteProxy<HslAppViewSite>();
             Module1.SetViewProxyHandle((ViewHandle*)((byte*)m_NativeViewSite + 4), this);
             Module1.AllocateGcHandle((HandleSlot*)((byte*)m_NativeViewSite + 8));
-            Module1.SetViewSiteHandle((ToolbarHandle*)((byte*)m_NativeViewSite + 8), viewSite);
+            Module1.SetViewSiteHandle((ViewSiteHandle*)((byte*)m_NativeViewSite + 8), viewSite);
             m_NativeViewScroll = Module1.NewSiteProxy<HslViewScrollSiteProxy>();
-            Module1.SetScrollSiteHandle((LayoutHandle*)((byte*)m_NativeViewScroll + 4), viewScrollSite);
+            Module1.SetScrollSiteHandle((ScrollSiteHandle*)((byte*)m_NativeViewScroll + 4), viewScrollSite);
             m_NativeViewUpdate = Module1.NewSiteProxy<CHslViewUpdate>();
-            Module1.SetViewUpdateHandle((SheetHandle*)((byte*)m_NativeViewUpdate + 4), viewUpdate);
+            Module1.SetViewUpdateHandle((ViewUpdateHandle*)((byte*)m_NativeViewUpdate + 4), viewUpdate);
             m_NativeViewZoomSite = Module1.NewSiteProxy<CHslViewZoomSite>();
-            Module1.SetZoomSiteHandle((GridHandle*)((byte*)m_NativeViewZoomSite + 4), viewZoomSite);
+            Module1.SetZoomSiteHandle((ZoomSiteHandle*)((byte*)m_NativeViewZoomSite + 4), viewZoomSite);
             m_NativeRulerUpdate = Module1.NewSiteProxy<CHslRulerUpdate>();
-            Module1.BindRulerUpdateClient((DialogHandle*)((byte*)m_NativeRulerUpdate + 4), rulerUpdate);
+            Module1.BindRulerUpdateClient((RulerUpdateHandle*)((byte*)m_NativeRulerUpdate + 4), rulerUpdate);
             m_NativeSmartTag = Module1.NewSiteProxy<CHslSmartTagCtrl>();
-            Module1.BindSmartTagControlClient((FrameHandle*)((byte*)m_NativeSmartTag + 4), smartTag);
+            Module1.BindSmartTagControlClient((SmartTagHandle*)((byte*)m_NativeSmartTag + 4), smartTag);
             CHslFrame* nativeFrame = frame != null ? frame.GetNativeFrame() : null;
             if (nativeFrame != null)
             {
@@ -70,22 +70,22 @@ namespace HslAppModule
             Module1.delete(m_NativeView);
             m_NativeView = null;
             Module1.FreeViewHandle((ViewHandle*)((byte*)m_NativeViewSite + 4));
-            Module1.FreeToolbarHandle((ToolbarHandle*)((byte*)m_NativeViewSite + 8));
+            Module1.FreeViewSiteHandle((ViewSiteHandle*)((byte*)m_NativeViewSite + 8));
             Module1.delete(m_NativeViewSite);
             m_NativeViewSite = null;
             m_NativeViewScroll->Close();
             Module1.delete(m_NativeViewScroll);
             m_NativeViewScroll = null;
-            Module1.FreeSheetHandle((SheetHandle*)((byte*)m_NativeViewUpdate + 4));
+            Module1.FreeViewUpdateHandle((ViewUpdateHandle*)((byte*)m_NativeViewUpdate + 4));
             Module1.delete(m_NativeViewUpdate);
             m_NativeViewUpdate = null;
-            Module1.FreeGridHandle((GridHandle*)((byte*)m_NativeViewZoomSite + 4));
+            Module1.FreeZoomSiteHandle((ZoomSiteHandle*)((byte*)m_NativeViewZoomSite + 4));
             Module1.delete(m_NativeViewZoomSite);
             m_NativeViewZoomSite = null;
-            Module1.FreeDialogHandle((DialogHandle*)((byte*)m_NativeRulerUpdate + 4));
+            Module1.FreeRulerUpdateHandle((RulerUpdateHandle*)((byte*)m_NativeRulerUpdate + 4));
             Module1.delete(m_NativeRulerUpdate);
             m_NativeRulerUpdate = null;
-            Module1.FreePropertyHandle((FrameHandle*)((byte*)m_NativeSmartTag + 4));
+            Module1.FreeSmartTagHandle((SmartTagHandle*)((byte*)m_NativeSmartTag + 4));
             Module1.delete(m_NativeSmartTag);
             m_NativeSmartTag = null;
         }

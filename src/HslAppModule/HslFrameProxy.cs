@@ -106,7 +106,7 @@ namespace HslAppModule
             FreeUnManagedResource();
             m_Site = site;
             m_NativeSite = Module1.NewSiteProxy<HslFrameSiteProxy>();
-            Module1.BindFrameSiteClient((NativeAssignableHandle*)((byte*)m_NativeSite + 4), site);
+            Module1.BindFrameSiteClient((FrameSiteHandle*)((byte*)m_NativeSite + 4), site);
             if (m_Native != null)
             {
                 m_Native->SetSite(m_NativeSite);
@@ -127,7 +127,7 @@ namespace HslAppModule
             {
                 m_Native->SetSite(null);
             }
-            Module1.FreeFrameViewHandle((NativeAssignableHandle*)((byte*)nativeSite + 4));
+            Module1.FreeFrameSiteHandle((FrameSiteHandle*)((byte*)nativeSite + 4));
             Module1.delete((void*)nativeSite);
             m_NativeSite = null;
         }

@@ -28,7 +28,7 @@ namespace HslAppModule {
             m_ShowView = pNative->GetMainView();
             m_NoteView = pNative->GetNoteView();
             m_NativeViewScrollSite = Module1.NewSiteProxy<HslViewScrollSiteProxy>();
-            Module1.SetScrollSiteHandle((LayoutHandle*)((byte*)m_NativeViewScrollSite + 4), scrollSite);
+            Module1.SetScrollSiteHandle((ScrollSiteHandle*)((byte*)m_NativeViewScrollSite + 4), scrollSite);
             m_NoteView->SetScrollSite(m_NativeViewScrollSite);
         }
         private void CleanUp() {

@@ -74,7 +74,7 @@ namespace HslAppModule.Tests
 
             manager.SetShowControlManagerSite(m_Site);
             HslShowControlManagerSiteProxy* site = native->m_pSite;
-            Module1.ForwardRulerNotification(site, 3);
+            Module1.ForwardNotification(site, 3);
             Module1.ForwardStatusChangeNotification(site, 4, 5);
             Assert.True(Module1.ForwardIsConnectRemoteService(site));
             Assert.Equal(new[] { "Notification 3", "StatusChangeNotification 4 5", "IsConnectRemoteService" }, m_Site.Calls);
