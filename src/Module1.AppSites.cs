@@ -233,7 +233,7 @@ internal partial class Module1
     {
       if (!constructed)
       {
-        delete((void*)frame);
+        delete(frame);
       }
     }
     return result;
@@ -249,7 +249,7 @@ internal partial class Module1
     if (image != null)
     {
       DestroyImage(image);
-      delete((void*)image);
+      delete(image);
     }
   }
 
@@ -294,7 +294,7 @@ internal partial class Module1
     {
       font = (CHncFont*)address;
       DestroyFont(font);
-      delete((void*)font);
+      delete(font);
       *(int*)((byte*)_this + 8) = 0;
     }
   }
@@ -350,7 +350,7 @@ internal partial class Module1
     if (helper != null)
     {
       DestroyFontHelper(helper);
-      delete((void*)helper);
+      delete(helper);
     }
   }
   #endregion
@@ -363,7 +363,7 @@ internal partial class Module1
     if (effect != null)
     {
       DestroyColorEffect(effect);
-      delete((void*)effect);
+      delete(effect);
     }
   }
   #endregion

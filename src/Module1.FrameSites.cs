@@ -222,7 +222,7 @@ internal partial class Module1
   internal static unsafe FrameSiteHandle* BindFrameSiteClient(FrameSiteHandle* n, HslAppModule.IHslFrameSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return n;
   }
   
@@ -269,7 +269,7 @@ internal partial class Module1
     HslAppModule.IHslNotifyChangePageCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return n;
   }
   
@@ -345,7 +345,7 @@ internal partial class Module1
     HslAppModule.IHslPresenterSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return n;
   }
   
@@ -496,7 +496,7 @@ internal partial class Module1
   internal static unsafe RulerUpdateHandle* BindRulerUpdateClient(RulerUpdateHandle* n, HslAppModule.IHslRulerUpdateCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return n;
   }
   
@@ -561,7 +561,7 @@ internal partial class Module1
     HslAppModule.IHslShowControlManagerSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return n;
   }
   
@@ -644,7 +644,7 @@ internal partial class Module1
     HslAppModule.IHslShowPreviewSiteCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return n;
   }
   
@@ -711,8 +711,7 @@ internal partial class Module1
     var ctrl = (SmartTagHandle*) ((byte*) n + 4);
     if (GetSmartTagControlClient(ctrl) == null)
       return;
-    bool isRTLView1 = isRTLView != 0;
-    GetSmartTagControlClient(ctrl).Show(viewStyle, pageIndex, isRTLView1);
+    GetSmartTagControlClient(ctrl).Show(viewStyle, pageIndex, isRTLView != 0);
   }
 
   internal static unsafe void ClearSmartTagRect(HslAppModule.CHslSmartTagCtrl* n, Hnc.Type.LayoutRect* rect)
@@ -744,7 +743,7 @@ internal partial class Module1
   internal static unsafe SmartTagHandle* BindSmartTagControlClient(SmartTagHandle* n, HslAppModule.IHslSmartTagCtrlCli t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return n;
   }
 

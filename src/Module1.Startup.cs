@@ -29,13 +29,13 @@ unsafe internal partial class Module1
 {
     internal static void FreeNativeObject(std.SupplementalFontHolder* n)
     {
-        Hnc.Shape.SupplementalFont* _theHncShapeSupplementalFont;
+        Hnc.Shape.SupplementalFont* font;
         // The first four bytes of n are read as the object pointer; a null pointer leaves nothing
         // to free, and the slot itself is not cleared.
-        _theHncShapeSupplementalFont = (Hnc.Shape.SupplementalFont*)*(int*)n;
-        if (_theHncShapeSupplementalFont != null) {
-            DestroySupplementalFont(_theHncShapeSupplementalFont);
-            delete((void*)_theHncShapeSupplementalFont);
+        font = (Hnc.Shape.SupplementalFont*)*(int*)n;
+        if (font != null) {
+            DestroySupplementalFont(font);
+            delete(font);
         }
     }
     
@@ -52,7 +52,7 @@ unsafe internal partial class Module1
         void* memory;
         // A zero count returns null without allocating.
         if (_Count == 0u) {
-            return (std.JdNode*)0;
+            return null;
         }
         // The bound keeps _Count * 20 inside uint: 214748364 * 20 = 4294967280, while 214748365 *
         // 20 would pass 4294967295 and wrap. Larger counts, or a null from new, go on to
@@ -64,14 +64,14 @@ unsafe internal partial class Module1
             }
         }
         _Xbad_alloc();
-        return (std.JdNode*)0;
+        return null;
     }
     
     internal static unsafe std.JgNode* AllocateJgArray(uint _Count, std.JgNode* unused)
     {
         void* memory;
         if (_Count == 0u) {
-            return (std.JgNode*)0;
+            return null;
         }
         // Uses the same zero, overflow and failure handling as AllocateJdArray, also with 20-byte
         // elements.
@@ -82,7 +82,7 @@ unsafe internal partial class Module1
             }
         }
         _Xbad_alloc();
-        return (std.JgNode*)0;
+        return null;
     }
     
     [return: MarshalAs(UnmanagedType.U1)]
@@ -280,7 +280,7 @@ unsafe internal partial class Module1
             // original innerException.
             ThrowNestedLoadFailure(innerException, ex);
         } catch {
-            ThrowNestedLoadFailure(innerException, (Exception)null);
+            ThrowNestedLoadFailure(innerException, null);
         }
     }
 
@@ -330,9 +330,9 @@ unsafe internal partial class Module1
             throw new ModuleLoadException(GetHandleMessage((HandleSlot*)n), ex);
         } catch {
             if (flag) {
-                HandleUnloadFailure(n, (Exception)null);
+                HandleUnloadFailure(n, null);
             }
-            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)n), (Exception)null);
+            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)n), null);
         }
     }
 
@@ -388,14 +388,14 @@ unsafe internal partial class Module1
             IntPtr intPtr = new IntPtr(SyncObjectHandle);
             return (ValueType)GCHandle.FromIntPtr(intPtr);
         }
-        return (ValueType)null;
+        return null;
     }
     
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static unsafe void StoreValue(object value)
     {
-        SyncObjectHandle = (void*)0;
+        SyncObjectHandle = null;
         SetSyncObject(value);
     }
     
@@ -586,9 +586,7 @@ unsafe internal partial class Module1
     [SecurityCritical]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool vt_true;
-        vt_true = true;
-        if (EnsureSyncObject() == vt_true) {
+        if (EnsureSyncObject()) {
             // Gives the app-domain list the same 128-byte, 32-entry empty start.
             IntPtr intPtr = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (void*)EncodePointer(intPtr.ToPointer());

@@ -802,7 +802,7 @@ internal partial class Module1
             if (style != null)
             {
                 DestroyEffectStyle(style);
-                delete((void*)style);
+                delete(style);
             }
         }
     }
@@ -845,7 +845,7 @@ internal partial class Module1
             DestroyJbTree(tree, (std.JdNode*)*(int*)((byte*)node + 8));
             std.JdNode* left = (std.JdNode*)*(int*)node;
             DestroyHyNodeData((Hnc.Memory.HyNodeData*)((byte*)node + 16));
-            delete((void*)node);
+            delete(node);
             node = left;
         }
     }
@@ -858,7 +858,7 @@ internal partial class Module1
             DestroyJeTree(tree, (std.JgNode*)*(int*)((byte*)node + 8));
             std.JgNode* left = (std.JgNode*)*(int*)node;
             DestroyIbData((Hnc.Memory.IbData*)((byte*)node + 16));
-            delete((void*)node);
+            delete(node);
             node = left;
         }
     }

@@ -104,7 +104,7 @@ public class HslAxAttrItem : IDisposable
         // The native type code starts at one, so subtracting one gives the case index. For
         // example, a code of 3 becomes 2 and yields String, and codes 4 and 9 both yield Color.
         // Any code outside 1 to 9, including 0, falls to None.
-        switch ((int)Module1.GetItemType(pData) - 1)
+        switch (Module1.GetItemType(pData) - 1)
         {
             case 0:
                 return HslAxAttrItemType.Int;
@@ -168,7 +168,7 @@ public class HslAxAttrItem : IDisposable
             CHslAxAttrItem* pData = m_Native->m_pData;
             // The bool reaches native code as 1 or 0.
             if(pData != null)
-                Module1.SetBool(pData, value == true ? 1 : 0);
+                Module1.SetBool(pData, value ? 1 : 0);
         }
     }
     

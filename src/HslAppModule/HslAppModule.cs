@@ -132,40 +132,26 @@ public class HslDesignListData : IDisposable
     if (this.m_IsUser != other.m_IsUser)
       return false;
     
-    string mImagePath1 = this.m_ImagePath;
-    string mImagePath2 = other.m_ImagePath;
-    
-    if (mImagePath1 != mImagePath2)
+    if (this.m_ImagePath != other.m_ImagePath)
+      return false;
+    if (this.m_FilePath != other.m_FilePath)
+      return false;
+    if (this.m_FileName != other.m_FileName)
       return false;
     
-    string mFilePath1 = this.m_FilePath;
-    string mFilePath2 = other.m_FilePath;
-
-    if (mFilePath1 != mFilePath2)
-      return false;
-    
-    string mFileName1 = this.m_FileName;
-    string mFileName2 = other.m_FileName;
-    
-    if (mFileName1 != mFileName2)
-      return false;
-    
-    string[] mKeywords1 = this.m_Keywords;
-    if (mKeywords1 == null || other.m_Keywords == null)
-      return mKeywords1 == other.m_Keywords;
+    string[] keywords = this.m_Keywords;
+    if (keywords == null || other.m_Keywords == null)
+      return keywords == other.m_Keywords;
     // Keyword arrays must have equal length and matching entries at each position. For example,
     // {"a","b"} and {"b","a"} make the objects unequal.
-    int length = mKeywords1.Length;
-    if (length != other.m_Keywords.Length)
+    if (keywords.Length != other.m_Keywords.Length)
       return false;
 
-    for (int index = 0; index < mKeywords1.Length; ++index)
+    for (int index = 0; index < keywords.Length; ++index)
     {
-      string mKeyword1 = mKeywords1[index];
-      string s2 = other.m_Keywords[index];
       // string.Compare here uses the current culture, unlike the != checks above, which compare
       // ordinally.
-      if (string.Compare(mKeyword1, s2) != 0)
+      if (string.Compare(keywords[index], other.m_Keywords[index]) != 0)
         return false;
     }
 
@@ -311,11 +297,10 @@ public partial class HslDrawTemplateMgr : IDisposable
     CHslDrawTemplateMgr* pNative = this.m_Native;
     if (pNative == null)
       return;
-    CHslDrawTemplateMgr* native = pNative;
     // Cast to CHslCommonTemplateMgr for the cleanup call. The object is then deleted and the field
     // cleared, so later calls return early.
-    Module1.Destruct((CHslCommonTemplateMgr*)native);
-    Module1.delete((void*)native);
+    Module1.Destruct((CHslCommonTemplateMgr*)pNative);
+    Module1.delete(pNative);
     this.m_Native = null;
   }
 
@@ -444,9 +429,8 @@ public class HslPresenterProxy : IDisposable
     HslPresenterSiteProxy* pNativeSite = this.m_NativeSite;
     if (pNativeSite == null)
       return;
-    HslPresenterSiteProxy* native = pNativeSite;
-    Module1.Destruct(native);
-    Module1.delete((void*)native);
+    Module1.Destruct(pNativeSite);
+    Module1.delete(pNativeSite);
     this.m_NativeSite = null;
   }
 
@@ -530,9 +514,8 @@ public class HslShowControlManagerProxy : IDisposable
     HslShowControlManagerSiteProxy* pNativeSite = this.m_NativeSite;
     if (pNativeSite == null)
       return;
-    HslShowControlManagerSiteProxy* native = pNativeSite;
-    Module1.Destruct(native);
-    Module1.delete((void*)native);
+    Module1.Destruct(pNativeSite);
+    Module1.delete(pNativeSite);
     this.m_NativeSite = null;
   }
 
@@ -709,9 +692,8 @@ public class HslShowPreviewProxy : IHslUpdateThumbnailSiteCli, IDisposable
     HslShowPreviewSiteProxy* pNativeSite = this.m_NativeSite;
     if (pNativeSite == null)
       return;
-    HslShowPreviewSiteProxy* native = pNativeSite;
-    Module1.Destruct(native);
-    Module1.delete((void*)native);
+    Module1.Destruct(pNativeSite);
+    Module1.delete(pNativeSite);
     this.m_NativeSite = null;
   }
 
@@ -835,18 +817,17 @@ public class HslWorkspaceManager : IDisposable
   {
     // Destructs the manager, then destructs and deletes the UI site. Each is
     // checked for null separately, so a missing manager does not stop the site from being freed.
-    CHslWorkspaceManager* native1 = this.m_Native;
-    if (native1 != null)
+    CHslWorkspaceManager* manager = this.m_Native;
+    if (manager != null)
     {
-      Module1.Destruct(native1, 0);
+      Module1.Destruct(manager, 0);
       this.m_Native = null;
     }
-    CHslWorkspaceUISite* native2 = this.m_NativeSite;
-    if (native2 == null)
+    CHslWorkspaceUISite* site = this.m_NativeSite;
+    if (site == null)
       return;
-    CHslWorkspaceUISite* native3 = native2;
-    Module1.Destruct(native3);
-    Module1.delete((void*)native3);
+    Module1.Destruct(site);
+    Module1.delete(site);
     this.m_NativeSite = null;
   }
 
@@ -859,7 +840,7 @@ public class HslWorkspaceManager : IDisposable
     if (previous != null)
     {
       Module1.Destruct(previous);
-      Module1.delete((void*)previous);
+      Module1.delete(previous);
     }
     this.m_Site = site;
     this.m_NativeSite = Module1.NewSiteProxy<CHslWorkspaceUISite>();

@@ -77,8 +77,8 @@ namespace HslAppModule
 				{
 					// AllTheme adds the default, user and download counts as uint before the cast,
 					// so 3, 2 and 4 give 9.
-					uint num2 = NativeThemeFunctions.GetDefaultThemeCount(NativeThemeFunctions.GetNativeManager()) + NativeThemeFunctions.GetUserThemeCount(NativeThemeFunctions.GetNativeManager());
-					return (int)(NativeThemeFunctions.GetDownloadThemeCount(NativeThemeFunctions.GetNativeManager()) + num2);
+					uint count = NativeThemeFunctions.GetDefaultThemeCount(NativeThemeFunctions.GetNativeManager()) + NativeThemeFunctions.GetUserThemeCount(NativeThemeFunctions.GetNativeManager());
+					return (int)(NativeThemeFunctions.GetDownloadThemeCount(NativeThemeFunctions.GetNativeManager()) + count);
 				}
 				case ThemeType.CurrentTheme:
 					return 0;

@@ -68,9 +68,9 @@ namespace HslAppModule
         /// </summary>
         public unsafe HslFrameProxy(HslAppProxy app)
         {
-            m_Native = (CHslFrame*)0;
+            m_Native = null;
             m_Site = null;
-            m_NativeSite = (HslFrameSiteProxy*)0;
+            m_NativeSite = null;
             m_App = app;
             m_HslTextFontHelper = null;
             m_HslTranslateManager = new HslTranslateManager(this);
@@ -128,7 +128,7 @@ namespace HslAppModule
                 m_Native->SetSite(null);
             }
             Module1.FreeFrameSiteHandle((FrameSiteHandle*)((byte*)nativeSite + 4));
-            Module1.delete((void*)nativeSite);
+            Module1.delete(nativeSite);
             m_NativeSite = null;
         }
         

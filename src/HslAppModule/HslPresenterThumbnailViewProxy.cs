@@ -118,7 +118,7 @@ public partial class HslPresenterThumbnailViewProxy : IHslUpdateThumbnailSiteCli
     #region Dispose.cs
     [HandleProcessCorruptedStateExceptions]
     protected virtual void Dispose(bool disposing){
-        if(disposing == true){
+        if(disposing){
             m_Presenter = null;
             Destroy();
         }else{

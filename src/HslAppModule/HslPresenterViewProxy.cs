@@ -42,7 +42,7 @@ namespace HslAppModule {
                 if(m_NoteView!=null)
                     m_NoteView->SetScrollSite(null);
                 nativeSite->Close();
-                Module1.delete((void*)nativeSite);
+                Module1.delete(nativeSite);
                 m_NativeViewScrollSite = null;
             }
         }
@@ -90,7 +90,7 @@ namespace HslAppModule {
         
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose(bool disposing){
-            if(disposing == true){
+            if(disposing){
                 m_Presenter = null;
                 FreeViewScrollSite();
             }

@@ -122,7 +122,7 @@ public class HslPrinter : IDisposable
     [HandleProcessCorruptedStateExceptions]
     protected virtual unsafe void Dispose(bool disposing)
     {
-        if (disposing == true)
+        if (disposing)
         {
             if(m_Native != null){
                 m_Native = null;

@@ -30,7 +30,7 @@ public partial class HslRulerProxy : IDisposable {
     [HandleProcessCorruptedStateExceptions]
     protected virtual unsafe void Dispose(bool disposing)
     {
-        if (disposing == true)
+        if (disposing)
         {
             if(m_Native != null)
                 m_Native = null;
