@@ -927,7 +927,7 @@ internal partial class Module1
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal unsafe static bool IsRestoreLayout2(HslFrameSiteProxy* _this, int layoutType)
+  internal unsafe static bool IsRestoreLayout(HslFrameSiteProxy* _this, int layoutType)
   {
     FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)
@@ -956,7 +956,7 @@ internal partial class Module1
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal unsafe static bool ShowRehearsalToolbar2(HslFrameSiteProxy* _this, [MarshalAs(UnmanagedType.U1)] bool isShow, [MarshalAs(UnmanagedType.U1)] bool isRehearsal)
+  internal unsafe static bool ShowRehearsalToolbar(HslFrameSiteProxy* _this, [MarshalAs(UnmanagedType.U1)] bool isShow, [MarshalAs(UnmanagedType.U1)] bool isRehearsal)
   {
     FrameSiteHandle* site = (FrameSiteHandle*)((byte*)_this + 4);
     if (GetFrameSiteClient(site) != null)

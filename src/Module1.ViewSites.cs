@@ -127,7 +127,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe void SetScrollSize2(HslViewScrollSiteProxy* proxy, tagSIZE* total, tagSIZE* page)
+    internal static unsafe void SetScrollSize(HslViewScrollSiteProxy* proxy, tagSIZE* total, tagSIZE* page)
     {
         ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
@@ -136,7 +136,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ResetScrollSize2(HslViewScrollSiteProxy* proxy, tagSIZE* total, tagSIZE* page)
+    internal static unsafe void ResetScrollSize(HslViewScrollSiteProxy* proxy, tagSIZE* total, tagSIZE* page)
     {
         ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
@@ -163,7 +163,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int GetScrollLimit2(HslViewScrollSiteProxy* proxy, int bar)
+    internal static unsafe int GetScrollLimit(HslViewScrollSiteProxy* proxy, int bar)
     {
         ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) != null)
@@ -235,7 +235,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsAlwaysShowScrollBar2(HslViewScrollSiteProxy* proxy, int bar)
+    internal static unsafe bool IsAlwaysShowScrollBar(HslViewScrollSiteProxy* proxy, int bar)
     {
         ScrollSiteHandle* site = (ScrollSiteHandle*)((byte*)proxy + 4);
         if (GetScrollSiteCli(site) == null)
@@ -395,7 +395,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void UpdateResetPage2(CHslViewUpdate* update, int isAsync, int isNotInvalidate)
+    internal static unsafe void UpdateResetPage(CHslViewUpdate* update, int isAsync, int isNotInvalidate)
     {
         ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
@@ -404,7 +404,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void UpdateChangePage2(CHslViewUpdate* update, int isReDraw)
+    internal static unsafe void UpdateChangePage(CHslViewUpdate* update, int isReDraw)
     {
         ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
@@ -413,7 +413,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void UpdateLivePreview2(CHslViewUpdate* update)
+    internal static unsafe void UpdateLivePreview(CHslViewUpdate* update)
     {
         ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
@@ -422,7 +422,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void UpdateThumbnailPage2(CHslViewUpdate* update, int index)
+    internal static unsafe void UpdateThumbnailPage(CHslViewUpdate* update, int index)
     {
         ViewUpdateHandle* site = (ViewUpdateHandle*)((byte*)update + 4);
         if (GetViewUpdateCli(site) != null)
@@ -467,7 +467,7 @@ internal partial class Module1
         return 1f;
     }
 
-    internal static unsafe void SetRatioZoom2(CHslViewZoomSite* zoomSite, float zoom)
+    internal static unsafe void SetRatioZoom(CHslViewZoomSite* zoomSite, float zoom)
     {
         ZoomSiteHandle* site = (ZoomSiteHandle*)((byte*)zoomSite + 4);
         if (GetZoomSiteCli(site) != null)

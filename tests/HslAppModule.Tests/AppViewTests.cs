@@ -92,20 +92,20 @@ namespace HslAppModule.Tests
             var total = stackalloc int[] { 1000, 2000 };
             var page = stackalloc int[] { 100, 200 };
             int pos = 7;
-            Module1.SetScrollSize2(scroll, (tagSIZE*)total, (tagSIZE*)page);
-            Module1.ResetScrollSize2(scroll, (tagSIZE*)total, (tagSIZE*)page);
+            Module1.SetScrollSize(scroll, (tagSIZE*)total, (tagSIZE*)page);
+            Module1.ResetScrollSize(scroll, (tagSIZE*)total, (tagSIZE*)page);
             Module1.ResetScrollPosition(scroll);
             Module1.ResetScrollPositionAt(scroll, 1);
             Module1.SetScrollPosition(scroll, 1, &pos);
             Assert.Equal(new[] { "SetScrollSize 1000 2000 100 200", "ResetScrollSize 1000 2000 100 200", "ResetScrollPos", "ResetScrollPos 1", "SetScrollPos 1 7" }, m_Scroll.Calls);
             Assert.Equal(640, Module1.GetHorizontalScrollSize(scroll));
             Assert.Equal(480, Module1.GetVerticalScrollSize(scroll));
-            Assert.Equal(new[] { 100, 101 }, new[] { Module1.GetScrollLimit2(scroll, 0), Module1.GetScrollLimit2(scroll, 1) });
+            Assert.Equal(new[] { 100, 101 }, new[] { Module1.GetScrollLimit(scroll, 0), Module1.GetScrollLimit(scroll, 1) });
             Assert.Equal(new[] { 10, 11 }, new[] { Module1.GetScrollPosition(scroll, 0), Module1.GetScrollPosition(scroll, 1) });
             Assert.Equal(new[] { 1, 0 }, new[] { Module1.IsScrollbarEnabled(scroll, 0), Module1.IsScrollbarEnabled(scroll, 1) });
             Assert.Equal(new[] { 0, 1 }, new[] { Module1.IsScrollbarVisible(scroll, 0), Module1.IsScrollbarVisible(scroll, 1) });
-            Assert.False(Module1.IsAlwaysShowScrollBar2(scroll, 0));
-            Assert.True(Module1.IsAlwaysShowScrollBar2(scroll, 1));
+            Assert.False(Module1.IsAlwaysShowScrollBar(scroll, 0));
+            Assert.True(Module1.IsAlwaysShowScrollBar(scroll, 1));
         }
 
         [Fact]
@@ -114,11 +114,11 @@ namespace HslAppModule.Tests
             var update = (CHslViewUpdate*)m_View.GetViewUpdate();
             var zoom = (CHslViewZoomSite*)m_View.GetViewZoomSite();
             Module1.UpdateViewState(update, ViewUpdateState.SelectChanged, 1, 2, 3, 4, true);
-            Module1.UpdateResetPage2(update, 1, 0);
-            Module1.UpdateChangePage2(update, 1);
-            Module1.UpdateLivePreview2(update);
-            Module1.UpdateThumbnailPage2(update, 5);
-            Module1.SetRatioZoom2(zoom, 2f);
+            Module1.UpdateResetPage(update, 1, 0);
+            Module1.UpdateChangePage(update, 1);
+            Module1.UpdateLivePreview(update);
+            Module1.UpdateThumbnailPage(update, 5);
+            Module1.SetRatioZoom(zoom, 2f);
             Assert.Equal(1.5f, Module1.GetZoomRatio(zoom));
             Assert.Equal(0.75f, Module1.GetFitZoomRatio(zoom));
             Assert.Equal(new[] { "Update SelectChanged 1 2 3 4 True", "UpdateResetPage True False", "UpdateChangePage True", "UpdateLivePreview",
@@ -165,7 +165,7 @@ namespace HslAppModule.Tests
             {
                 Assert.Equal(1f, Module1.GetZoomRatio((CHslViewZoomSite*)view.GetViewZoomSite()));
                 Assert.Equal(0, Module1.GetHorizontalScrollSize((HslViewScrollSiteProxy*)view.GetViewScroll()));
-                Assert.False(Module1.IsAlwaysShowScrollBar2((HslViewScrollSiteProxy*)view.GetViewScroll(), 0));
+                Assert.False(Module1.IsAlwaysShowScrollBar((HslViewScrollSiteProxy*)view.GetViewScroll(), 0));
                 Module1.ForwardInvalidateRulerRect((CHslRulerUpdate*)view.GetRulerUpdate(), 0, null);
                 Module1.ForwardHideSmartTag((CHslSmartTagCtrl*)view.GetTooltipCtrl());
                 Module1.SetFocusViewSite((HslAppViewSite*)view.GetNativeView()->m_pSite);

@@ -113,10 +113,10 @@ namespace HslAppModule.Tests
             Module1.SetActiveShowView2(proxy);
             Module1.SetThumbnailWidth(proxy, 1, 120);
             Module1.SerializeFrameLayout(proxy, true);
-            Assert.True(Module1.IsRestoreLayout2(proxy, 3));
+            Assert.True(Module1.IsRestoreLayout(proxy, 3));
             Module1.RestoreFrameLayout(proxy, 3);
             Module1.ResetFrameLayout(proxy, false);
-            Assert.True(Module1.ShowRehearsalToolbar2(proxy, true, false));
+            Assert.True(Module1.ShowRehearsalToolbar(proxy, true, false));
             Assert.True(Module1.ForwardMoveRehearsalToolbar(proxy, 5, 6, false));
             Module1.ForwardNotifyAttachDocTemplate(proxy);
             Assert.True(Module1.ForwardProcessShortCut(proxy, 1, 65));
