@@ -219,83 +219,83 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe FrameSiteHandle* BindFrameSiteClient(FrameSiteHandle* n, HslAppModule.IHslFrameSiteCli t)
+  internal static unsafe FrameSiteHandle* BindFrameSiteClient(FrameSiteHandle* handle, HslAppModule.IHslFrameSiteCli client)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = t;
-    return n;
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+    gcHandle.Target = client;
+    return handle;
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslFrameSiteCli GetFrameSiteClient(FrameSiteHandle* n)
+  internal static unsafe HslAppModule.IHslFrameSiteCli GetFrameSiteClient(FrameSiteHandle* handle)
   {
-    return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslFrameSiteCli ResolveFrameSiteClient(FrameSiteHandle* n)
+  internal static unsafe HslAppModule.IHslFrameSiteCli ResolveFrameSiteClient(FrameSiteHandle* handle)
   {
-    return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslFrameSiteCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
 
   [SecuritySafeCritical]
-  internal static unsafe HncOfficeModule.IFrameAutomationSiteCli GetFrameAutomationSiteClient(FrameAutomationSiteHandle* n)
+  internal static unsafe HncOfficeModule.IFrameAutomationSiteCli GetFrameAutomationSiteClient(FrameAutomationSiteHandle* handle)
   {
-    return (HncOfficeModule.IFrameAutomationSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HncOfficeModule.IFrameAutomationSiteCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   [SpecialName]
-  internal static unsafe PageChangeHandle* CopyPageChangeHandle(PageChangeHandle* n, PageChangeHandle* r)
+  internal static unsafe PageChangeHandle* CopyPageChangeHandle(PageChangeHandle* handle, PageChangeHandle* source)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) source);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
-    *(int*) n = intPtr.ToInt32();
-    return n;
+    *(int*) handle = intPtr.ToInt32();
+    return handle;
   }
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void FreePageChangeHandle(PageChangeHandle* n)
+  internal static unsafe void FreePageChangeHandle(PageChangeHandle* handle)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
     gcHandle.Free();
-    *(int*) n = 0;
+    *(int*) handle = 0;
   }
   
   [DebuggerStepThrough]
   [SecurityCritical]
   internal static unsafe PageChangeHandle* BindPageChangeClient(
-    PageChangeHandle* n,
-    HslAppModule.IHslNotifyChangePageCli t)
+    PageChangeHandle* handle,
+    HslAppModule.IHslNotifyChangePageCli client)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = t;
-    return n;
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+    gcHandle.Target = client;
+    return handle;
   }
   
   [SecuritySafeCritical]
   internal static unsafe HslAppModule.IHslNotifyChangePageCli GetPageChangeClient(
-    PageChangeHandle* n)
+    PageChangeHandle* handle)
   {
-    return (HslAppModule.IHslNotifyChangePageCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslNotifyChangePageCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   [SpecialName]
-  internal static unsafe PresenterSiteHandle* CopyPresenterSiteHandle(PresenterSiteHandle* n, PresenterSiteHandle* r)
+  internal static unsafe PresenterSiteHandle* CopyPresenterSiteHandle(PresenterSiteHandle* handle, PresenterSiteHandle* source)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) source);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
-    *(int*) n = intPtr.ToInt32();
-    return n;
+    *(int*) handle = intPtr.ToInt32();
+    return handle;
   }
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreePresenterSiteHandle(PresenterSiteHandle* n)
+  internal static unsafe void FreePresenterSiteHandle(PresenterSiteHandle* handle)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
     gcHandle.Free();
-    *(int*) n = 0;
+    *(int*) handle = 0;
   }
   
   internal static unsafe void ForwardChangePage(HslAppModule.HslPresenterSiteProxy* n, int pageIndex)
@@ -341,18 +341,18 @@ internal partial class Module1
   [DebuggerStepThrough]
   [SecurityCritical]
   internal static unsafe PresenterSiteHandle* BindPresenterSiteClient(
-    PresenterSiteHandle* n,
-    HslAppModule.IHslPresenterSiteCli t)
+    PresenterSiteHandle* handle,
+    HslAppModule.IHslPresenterSiteCli client)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = t;
-    return n;
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+    gcHandle.Target = client;
+    return handle;
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslPresenterSiteCli GetPresenterSiteClient(PresenterSiteHandle* n)
+  internal static unsafe HslAppModule.IHslPresenterSiteCli GetPresenterSiteClient(PresenterSiteHandle* handle)
   {
-    return (HslAppModule.IHslPresenterSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslPresenterSiteCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   internal static unsafe void ClearOpaqueHandle(Hnc.Type.OpaqueHandle* n)
@@ -493,35 +493,35 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe RulerUpdateHandle* BindRulerUpdateClient(RulerUpdateHandle* n, HslAppModule.IHslRulerUpdateCli t)
+  internal static unsafe RulerUpdateHandle* BindRulerUpdateClient(RulerUpdateHandle* handle, HslAppModule.IHslRulerUpdateCli client)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = t;
-    return n;
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+    gcHandle.Target = client;
+    return handle;
   }
   
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslRulerUpdateCli GetRulerUpdateClient(RulerUpdateHandle* n)
+  internal static unsafe HslAppModule.IHslRulerUpdateCli GetRulerUpdateClient(RulerUpdateHandle* handle)
   {
-    return (HslAppModule.IHslRulerUpdateCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslRulerUpdateCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   [SpecialName]
-  internal static unsafe ShowControlManagerSiteHandle* CopyShowControlManagerHandle(ShowControlManagerSiteHandle* n, ShowControlManagerSiteHandle* r)
+  internal static unsafe ShowControlManagerSiteHandle* CopyShowControlManagerHandle(ShowControlManagerSiteHandle* handle, ShowControlManagerSiteHandle* source)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) source);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
-    *(int*) n = intPtr.ToInt32();
-    return n;
+    *(int*) handle = intPtr.ToInt32();
+    return handle;
   }
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreeShowControlManagerHandle(ShowControlManagerSiteHandle* n)
+  internal static unsafe void FreeShowControlManagerHandle(ShowControlManagerSiteHandle* handle)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
     gcHandle.Free();
-    *(int*) n = 0;
+    *(int*) handle = 0;
   }
   
   internal static unsafe void ForwardNotification(
@@ -557,37 +557,37 @@ internal partial class Module1
   [SecurityCritical]
   [DebuggerStepThrough]
   internal static unsafe ShowControlManagerSiteHandle* BindShowControlManagerClient(
-    ShowControlManagerSiteHandle* n,
-    HslAppModule.IHslShowControlManagerSiteCli t)
+    ShowControlManagerSiteHandle* handle,
+    HslAppModule.IHslShowControlManagerSiteCli client)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = t;
-    return n;
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+    gcHandle.Target = client;
+    return handle;
   }
   
   [SecuritySafeCritical]
   internal static unsafe HslAppModule.IHslShowControlManagerSiteCli GetShowControlManagerClient(
-    ShowControlManagerSiteHandle* n)
+    ShowControlManagerSiteHandle* handle)
   {
-    return (HslAppModule.IHslShowControlManagerSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslShowControlManagerSiteCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   [SpecialName]
-  internal static unsafe ShowPreviewSiteHandle* CopyShowPreviewHandle(ShowPreviewSiteHandle* n, ShowPreviewSiteHandle* r)
+  internal static unsafe ShowPreviewSiteHandle* CopyShowPreviewHandle(ShowPreviewSiteHandle* handle, ShowPreviewSiteHandle* source)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) r);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) source);
     IntPtr intPtr = (IntPtr) GCHandle.Alloc(gcHandle.Target);
-    *(int*) n = intPtr.ToInt32();
-    return n;
+    *(int*) handle = intPtr.ToInt32();
+    return handle;
   }
   
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void FreeShowPreviewHandle(ShowPreviewSiteHandle* n)
+  internal static unsafe void FreeShowPreviewHandle(ShowPreviewSiteHandle* handle)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
     gcHandle.Free();
-    *(int*) n = 0;
+    *(int*) handle = 0;
   }
   
   internal static unsafe void ForwardShowView(
@@ -640,19 +640,19 @@ internal partial class Module1
   [DebuggerStepThrough]
   [SecurityCritical]
   internal static unsafe ShowPreviewSiteHandle* BindShowPreviewClient(
-    ShowPreviewSiteHandle* n,
-    HslAppModule.IHslShowPreviewSiteCli t)
+    ShowPreviewSiteHandle* handle,
+    HslAppModule.IHslShowPreviewSiteCli client)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = t;
-    return n;
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+    gcHandle.Target = client;
+    return handle;
   }
   
   [SecuritySafeCritical]
   internal static unsafe HslAppModule.IHslShowPreviewSiteCli GetShowPreviewClient(
-    ShowPreviewSiteHandle* n)
+    ShowPreviewSiteHandle* handle)
   {
-    return (HslAppModule.IHslShowPreviewSiteCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslShowPreviewSiteCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   internal static unsafe HWND__* ForwardCreateSmartTag(
@@ -740,17 +740,17 @@ internal partial class Module1
   
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe SmartTagHandle* BindSmartTagControlClient(SmartTagHandle* n, HslAppModule.IHslSmartTagCtrlCli t)
+  internal static unsafe SmartTagHandle* BindSmartTagControlClient(SmartTagHandle* handle, HslAppModule.IHslSmartTagCtrlCli client)
   {
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) n);
-    gcHandle.Target = t;
-    return n;
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+    gcHandle.Target = client;
+    return handle;
   }
 
   [SecuritySafeCritical]
-  internal static unsafe HslAppModule.IHslSmartTagCtrlCli GetSmartTagControlClient(SmartTagHandle* n)
+  internal static unsafe HslAppModule.IHslSmartTagCtrlCli GetSmartTagControlClient(SmartTagHandle* handle)
   {
-    return (HslAppModule.IHslSmartTagCtrlCli) ((GCHandle) new IntPtr(*(int*) n)).Target;
+    return (HslAppModule.IHslSmartTagCtrlCli) ((GCHandle) new IntPtr(*(int*) handle)).Target;
   }
   
   internal static unsafe void ClearElementVector(std.ElementVector2* n) => ReleaseElementStorage(n);

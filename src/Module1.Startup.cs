@@ -191,21 +191,21 @@ unsafe internal partial class Module1
     }
     
     [SecurityCritical]
-    internal static unsafe void InitializeAppDomain(LanguageSupport* n)
+    internal static unsafe void InitializeAppDomain(LanguageSupport* support)
     {
         // The message goes into the slot before InitializeAppDomainExitList runs, so any report
         // that reads the slot after a failure in InitializeAppDomainExitList gets this step's text.
-        SetHandleMessage((HandleSlot*)n, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetHandleMessage((HandleSlot*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeAppDomainExitList();
     }
     
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void RegisterUnloadEvents(LanguageSupport* n)
+    internal static unsafe void RegisterUnloadEvents(LanguageSupport* support)
     {
         // Sets this step's message first, then registers OnProcessUnload for the unload
         // notification.
-        SetHandleMessage((HandleSlot*)n, "The C++ module failed to load during registration for the unload events.\n");
+        SetHandleMessage((HandleSlot*)support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterUninitializer(new EventHandler(OnProcessUnload));
     }
     
@@ -260,7 +260,7 @@ unsafe internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void HandleUnloadFailure(LanguageSupport* n, Exception innerException)
+    internal static unsafe void HandleUnloadFailure(LanguageSupport* support, Exception innerException)
     {
         // Undoes the load count taken in LoadNativeModule and runs the same exit steps as
         // OnProcessUnload.
@@ -285,32 +285,32 @@ unsafe internal partial class Module1
     }
 
     [SecurityCritical]
-    internal static unsafe LanguageSupport* CreateNativeHandle(LanguageSupport* n)
+    internal static unsafe LanguageSupport* CreateNativeHandle(LanguageSupport* support)
     {
-        // Fills n with a fresh GCHandle slot for SetHandleMessage; FreeNativeHandle must release
-        // it later.
-        AllocateGcHandle((HandleSlot*)n);
-        return n;
+        // Fills the slot in support with a fresh GCHandle for SetHandleMessage; FreeNativeHandle
+        // must release it later.
+        AllocateGcHandle((HandleSlot*)support);
+        return support;
     }
     
     [SecurityCritical]
-    internal static unsafe void FreeNativeHandle(LanguageSupport* n)
+    internal static unsafe void FreeNativeHandle(LanguageSupport* support)
     {
-        FreeGcHandle((HandleSlot*)n);
+        FreeGcHandle((HandleSlot*)support);
     }
     
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void LoadNativeModule(LanguageSupport* n)
+    internal static unsafe void LoadNativeModule(LanguageSupport* support)
     {
         bool flag;
         flag = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try {
-            // n must already hold a live handle from CreateNativeHandle, since SetHandleMessage
-            // converts the slot to a GCHandle.
-            SetHandleMessage((HandleSlot*)n, "The C++ module failed to load.\n");
+            // support must already hold a live handle from CreateNativeHandle, since
+            // SetHandleMessage converts the slot to a GCHandle.
+            SetHandleMessage((HandleSlot*)support, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try {
             } finally {
@@ -320,60 +320,60 @@ unsafe internal partial class Module1
                 Interlocked.Increment(ref LoadCount);
                 flag = true;
             }
-            InitializeModule(n);
+            InitializeModule(support);
         } catch (Exception ex) {
             if (flag) {
-                HandleUnloadFailure(n, ex);
+                HandleUnloadFailure(support, ex);
             }
             // Every failure ends in ModuleLoadException with whatever message the slot holds at
             // that moment.
-            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)n), ex);
+            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)support), ex);
         } catch {
             if (flag) {
-                HandleUnloadFailure(n, null);
+                HandleUnloadFailure(support, null);
             }
-            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)n), null);
+            throw new ModuleLoadException(GetHandleMessage((HandleSlot*)support), null);
         }
     }
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static unsafe HandleSlot* AllocateGcHandle(HandleSlot* n)
+    internal static unsafe HandleSlot* AllocateGcHandle(HandleSlot* slot)
     {
         // Allocates an empty normal GCHandle and keeps its IntPtr cast to int, which matches the
         // four-byte slot.
         IntPtr intPtr = GCHandle.ToIntPtr(GCHandle.Alloc(null));
-        *(int*)n = (int)((void*)intPtr);
-        return n;
+        *(int*)slot = (int)((void*)intPtr);
+        return slot;
     }
     
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeGcHandle(HandleSlot* n)
+    internal static unsafe void FreeGcHandle(HandleSlot* slot)
     {
-        IntPtr intPtr = new IntPtr(*(int*)n);
+        IntPtr intPtr = new IntPtr(*(int*)slot);
         GCHandle gCHandle = (GCHandle)intPtr;
         // After freeing, the slot is zeroed, so later readers see 0 instead of a freed handle.
         gCHandle.Free();
-        *(int*)n = 0;
+        *(int*)slot = 0;
     }
     
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe HandleSlot* SetHandleMessage(HandleSlot* n, string t)
+    internal static unsafe HandleSlot* SetHandleMessage(HandleSlot* slot, string message)
     {
         // A zero slot cannot be converted to a GCHandle and throws, so this needs a handle from
         // AllocateGcHandle.
-        IntPtr intPtr = new IntPtr(*(int*)n);
+        IntPtr intPtr = new IntPtr(*(int*)slot);
         GCHandle gCHandle = (GCHandle)intPtr;
-        gCHandle.Target = t;
-        return n;
+        gCHandle.Target = message;
+        return slot;
     }
     
     [SecuritySafeCritical]
-    internal static unsafe string GetHandleMessage(HandleSlot* n)
+    internal static unsafe string GetHandleMessage(HandleSlot* slot)
     {
-        IntPtr intPtr = new IntPtr(*(int*)n);
+        IntPtr intPtr = new IntPtr(*(int*)slot);
         GCHandle gCHandle = (GCHandle)intPtr;
         return (string)gCHandle.Target;
     }
@@ -648,11 +648,11 @@ unsafe internal partial class Module1
     static unsafe Module1()
     {
         LanguageSupport languageSupport;
-        LanguageSupport* n = CreateNativeHandle(&languageSupport);
+        LanguageSupport* support = CreateNativeHandle(&languageSupport);
         try {
-            LoadNativeModule(n);
+            LoadNativeModule(support);
         } finally {
-            FreeNativeHandle(n);
+            FreeNativeHandle(support);
         }
     }
 
@@ -665,14 +665,14 @@ unsafe internal partial class Module1
     internal static void InitializeAppDomainExitList() => _initatexit_app_domain();
 
     [SecurityCritical]
-    internal static unsafe void InitializeModule(LanguageSupport* n)
+    internal static unsafe void InitializeModule(LanguageSupport* support)
     {
         AppDomainProgress = Progress.State.Started;
-        InitializeAppDomain(n);
+        InitializeAppDomain(support);
         AppDomainProgress = Progress.State.Finished;
         if (ShouldRunStartup()) {
             NativeProgress = Progress.State.Started;
-            SetHandleMessage((HandleSlot*)n, "The C++ module failed to load during native initialization.\n");
+            SetHandleMessage((HandleSlot*)support, "The C++ module failed to load during native initialization.\n");
             if (__native_startup_state != __enative_startup_state.__uninitialized) {
                 throw new InvalidOperationException("The native part of the module is already being initialized.");
             }
@@ -690,7 +690,7 @@ unsafe internal partial class Module1
             NativeProgress = Progress.State.Finished;
         }
         UnloadEventsProgress = Progress.State.Started;
-        RegisterUnloadEvents(n);
+        RegisterUnloadEvents(support);
         UnloadEventsProgress = Progress.State.Finished;
         UnloadHandlerRegistered = true;
         DomainInitialized = 1;
